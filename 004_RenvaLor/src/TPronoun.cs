@@ -1,0 +1,96 @@
+using System;
+using System.Xml;
+using System.Xml.Serialization;
+using System.Windows.Forms;
+
+namespace RenvaLor
+{
+    //Местоимения
+    public class TPronoun : IDictTranslation
+    {	//Местоимения помечены влагом - они ищутся не в словаре, а в этом файле
+        //этот флаг непонятно зачем, пусть будет на будущее
+        //Короче был нужен для того, чтоб формировать prm=-1.
+        //Но сейчас я обошелся без этого
+        public bool is_phrase;
+        public string word;
+        public erod rod;
+        //значение свойства GNC.pid
+        public string trans;	//Что подставлять в качестве перевода.
+        [XmlElement(ElementName = "ti")]
+        public Int32 template_ind;
+
+        private IPronounDB db;
+
+        //параметры, которым подходят местоимения.
+        //тобишь падеж число, лицо и т.д.
+        TwrdParam dep_cust_pronoun;
+
+        /// <summary>
+        /// Only this constructor fills dep_cust_pronoun; the two word constructors leave it null
+        /// and the 56 constructor also leaves db null, so GetTranslations on such an entry fails at
+        /// db.find_id.
+        /// </summary>
+        public TPronoun(IPronounDB db)
+        {
+            //ищем только там, где стоит непричастное
+            dep_cust_pronoun = new TwrdParam(eparam.prm);
+
+            dep_cust_pronoun.add(eparam.pno);
+            //нам нужно от остального, чтоб было любое
+            dep_cust_pronoun.is_change = false;
+
+            this.db = db;
+        }
+
+        //это конструктор, по которому создается пронон
+        public TPronoun(string w, bool ip, IPronounDB db)
+        {
+            // The translation starts equal to the English word and gender defaults to masculine
+            // until set otherwise.
+            word = w;
+            trans = w;
+            is_phrase = ip;
+            rod = erod.m;
+            template_ind = -1;
+
+            this.db = db;
+        }
+
+        public TPronoun(string w, bool ip, erod syn)
+        {
+            word = w;
+            trans = w;
+            is_phrase = ip;
+            rod = syn;
+            // A template_ind of -1 means no template is attached.
+            template_ind = -1;
+        }
+
+        //каждый раз, когда встречается это слово
+        //поиск среди словаря не идет. И все остальные устаревшие перевода мигом забываются
+        public TTranslation GetTranslations(etype[] except_types, TwrdParam prm)
+        {
+            int id = db.find_id(word);
+
+            TTranslation d = new TTranslation();
+            // The caller's parameters are cloned so adding gender or reflexive markers below never
+            // alters the prm passed in; the same id serves as the word id and the translation id.
+            TtrnsWord values = new TtrnsWord(trans, etype.local, (TwrdParam)prm.Clone(), false, id, new TTranslationId(id, -1, true));
+
+            // Neuter gender is not added as a gender: a neuter entry is marked reflexive with vzvr
+            // instead, so erod.n doubles as the reflexive flag.
+            if (rod == erod.n)
+            {
+                values.prm.add(eparam.vzvr);    //vzvr знаменует признак возвратности
+            }
+            else
+            {
+                values.prm.add(rod);
+            }
+            // The result always holds exactly one variant, the fixed trans text, so no dictionary
+            // lookup competes with it.
+            d.add(values);
+            return d;
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Linq;
+using System.Diagnostics;
+
+namespace RenvaLor
+{
+    public class PhrasesFinder: IMStrProcessor
+    {
+        public void ProcessString(TMStr s, int par, int sent)
+        {
+            SearchPhrases2(s);
+        }
+
+        private void SearchPhrases2(TMStr eng)
+        {
+            for (int i = 0; i < eng.Count; i++)
+            {
+                for (int j = 0; j < eng[i].trans.Count; j++)
+                {
+                    bool done = false;
+                    if (eng[i].trans[j].is_linkedwords)
+                    {
+                        if (DetectPhrase(eng, i, eng[i].trans[j].linked_words))
+                        {
+                            switch (eng[i].trans[j].linked_words.action)
+                            {
+                                // The phrase words stay as separate tokens, and only the matching
+                                // candidate is kept.
+                                case elwaction.join:
+                                    eng[i].trans.RemoveExcept(j);
+                                    break;
+                                case elwaction.delete:
+                                    // Each pass appends the next token to token i and deletes it,
+                                    // so i + 1 always points at the next unmerged word. No
+                                    // separator is added: two linked words turn three tokens into
+                                    // one.
+                                    for (int k = 0; k < eng[i].trans[j].linked_words.Count; k++)
+                                    {
+                                        eng[i].orig += eng[i + 1].orig;
+                                        eng[i].mod += eng[i + 1].mod;
+                                        eng.delete(i + 1);
+                                    }
+
+                                    eng[i].trans.RemoveExcept(j);
+                                    break;
+                            }
+                            done = true;
+                        }
+                        else
+                        {
+                            // Removing shifts the later candidates down by one, so j steps back to
+                            // avoid skipping one.
+                            eng[i].trans.RemoveAt(j);
+                            j--;
+                        }
+                    }
+                    // After a match only one candidate is left, so the scan of this word stops.
+                    if (done)
+                        break;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Checks that the tokens right after position i match the linked words in order, by their
+        /// mod text. If the last word of the sentence is at i, the answer is always false, even
+        /// when the list is empty.
+        /// </summary>
+        private bool DetectPhrase(TMStr eng, int i, TtrnsLinkedWordList lwords)
+        {
+            if (i + 1 >= eng.Count)
+                return false;
+
+            for (int j = i + 1; j < i + 1 + lwords.Count; j++)
+            {
+                // A phrase that would run past the end of the sentence counts as absent.
+                if (j >= eng.Count)
+                    return false;
+                if (eng[j].mod != (lwords)[j - i - 1].word)
+                    return false;
+            }
+            return true;
+        }
+
+        private static bool DeclenseCompare(string decl_word, string word)
+        {
+            return false;
+        }
+
+        private static int JoinPhraseWords(TMStr eng, int i, string[] phr)
+        {
+            int j;
+            int jend = phr.Length - 1;
+            for (j = 0; j < jend; j++)
+            {
+                System.Diagnostics.Debug.WriteLine("removing: " + eng[i + 1]);
+                eng.delete(i + 1);
+            }
+            eng[i].orig = "";
+            for (j = 0; j < phr.Length; j++)
+            {
+                if (j != 0)
+                {
+                    eng[i].orig += " ";
+                }
+                eng[i].orig += phr[j];
+            }
+            eng[i].mod = eng[i].orig;
+            System.Diagnostics.Debug.WriteLine(eng);
+            return j;
+        }
+    }
+}
