@@ -33,9 +33,9 @@ namespace RenvaLor
         public TPronoun(IPronounDB db)
         {
             //ищем только там, где стоит непричастное
-            dep_cust_pronoun = new TwrdParam(eparam.prm);
+            dep_cust_pronoun = new TwrdParam(eparam.dep_dep);
 
-            dep_cust_pronoun.add(eparam.pno);
+            dep_cust_pronoun.add(eparam.custom_pronoun);
             //нам нужно от остального, чтоб было любое
             dep_cust_pronoun.is_change = false;
 
@@ -50,7 +50,7 @@ namespace RenvaLor
             word = w;
             trans = w;
             is_phrase = ip;
-            rod = erod.m;
+            rod = erod.man;
             template_ind = -1;
 
             this.db = db;
@@ -75,13 +75,13 @@ namespace RenvaLor
             TTranslation d = new TTranslation();
             // The caller's parameters are cloned so adding gender or reflexive markers below never
             // alters the prm passed in; the same id serves as the word id and the translation id.
-            TtrnsWord values = new TtrnsWord(trans, etype.local, (TwrdParam)prm.Clone(), false, id, new TTranslationId(id, -1, true));
+            TtrnsWord values = new TtrnsWord(trans, etype.pronoun, (TwrdParam)prm.Clone(), false, id, new TTranslationId(id, -1, true));
 
-            // Neuter gender is not added as a gender: a neuter entry is marked reflexive with vzvr
-            // instead, so erod.n doubles as the reflexive flag.
-            if (rod == erod.n)
+            // Neuter gender is not added as a gender: a neuter entry is marked reflexive with mnog
+            // instead, so erod.thing doubles as the reflexive flag.
+            if (rod == erod.thing)
             {
-                values.prm.add(eparam.vzvr);    //vzvr знаменует признак возвратности
+                values.prm.add(eparam.mnog);    //mnog знаменует признак возвратности
             }
             else
             {

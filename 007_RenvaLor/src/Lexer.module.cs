@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using DefaultInterfaces;
 
 namespace RenvaLor
 {
@@ -66,7 +65,7 @@ namespace RenvaLor
       {
          for (int i = 0; i < words.Count; i++)
          {
-            if (words[i].type != eswtype.space)
+            if (words[i].type != eswtype.separator)
                words[i].capital = GetCapitalType(words[i].word);
          }
       }
@@ -78,7 +77,7 @@ namespace RenvaLor
       /// </summary>
       static ecapital GetCapitalType(string s)
       {
-         if (s == "I") return ecapital.UPPER;
+         if (s == "I") return ecapital.capital;
 
          int cnt1 = 0;
          int cnt2 = 0;
@@ -91,15 +90,15 @@ namespace RenvaLor
 
          if (cnt1 == 1 && cnt2 != 0)
          {
-            if (s.Length > 0 && char.IsUpper(s[0])) return ecapital.UPPER;
-            else return ecapital.MIX;
+            if (s.Length > 0 && char.IsUpper(s[0])) return ecapital.capital;
+            else return ecapital.mixed;
          }
 
-         if (cnt1 > 0 && cnt2 == 0) return ecapital.ALL_UPPER;
+         if (cnt1 > 0 && cnt2 == 0) return ecapital.all_capital;
 
-         if (cnt1 != 0 && cnt2 != 0) return ecapital.MIX;
+         if (cnt1 != 0 && cnt2 != 0) return ecapital.mixed;
 
-         return ecapital.NO;
+         return ecapital.plain;
       }
 
       /// <summary>
@@ -110,7 +109,7 @@ namespace RenvaLor
       {
          for (int i = 0; i < words.Count; i++)
          {
-            if (words[i].type == eswtype.space)
+            if (words[i].type == eswtype.separator)
             {
                if (words[i].word.StartsWith(".") || words[i].word.StartsWith("?") || words[i].word.StartsWith("!"))
                {
@@ -118,7 +117,7 @@ namespace RenvaLor
                   if (CheckQuote(words, i + 1)) continue;
 
                   if (i + 1 < words.Count)
-                     if (words[i + 1].capital == ecapital.UPPER || words[i + 1].capital == ecapital.ALL_UPPER)
+                     if (words[i + 1].capital == ecapital.capital || words[i + 1].capital == ecapital.all_capital)
                      { words[i].sentence_end = true; continue; }
 
                   // A quote directly after the punctuation with a space after it takes the end
@@ -131,11 +130,11 @@ namespace RenvaLor
             }
 
             if (i + 1 < words.Count && words[i].type == eswtype.abbrev)
-               if (words[i + 1].capital == ecapital.UPPER || words[i + 1].capital == ecapital.ALL_UPPER)
+               if (words[i + 1].capital == ecapital.capital || words[i + 1].capital == ecapital.all_capital)
                   if (words[i].need_add_word == false)
                      words[i].sentence_end = true;
 
-            if (words[i].type == eswtype.new_line)
+            if (words[i].type == eswtype.abzac)
             {
                if (i - 1 >= 0) words[i - 1].sentence_end = true;
             }
@@ -144,11 +143,11 @@ namespace RenvaLor
          // The last token always ends a sentence, and a trailing new line is added so every text
          // finishes with a paragraph break.
          if (words.Count != 0)
-            if (words[words.Count - 1].type != eswtype.new_line)
+            if (words[words.Count - 1].type != eswtype.abzac)
             {
                words[words.Count - 1].sentence_end = true;
 
-               words.Add(new TSimpleWord("\n", eswtype.new_line));
+               words.Add(new TSimpleWord("\n", eswtype.abzac));
             }
       }
 
@@ -160,13 +159,13 @@ namespace RenvaLor
          //-- идет после END_SENTENCE
          if (p >= words.Count) return false;
 
-         if (words[p].type == eswtype.space)
+         if (words[p].type == eswtype.separator)
             if (words[p].word == TSimpleWord.quote)
             {
                p++;
                if (p >= words.Count) return false;
 
-               if (words[p].type == eswtype.space)
+               if (words[p].type == eswtype.separator)
                   if (words[p].word == "--")
                      return true;
 
@@ -208,7 +207,7 @@ namespace RenvaLor
          var tmp = te.GetTranslations(null, null);
          for (int j = 0; j < tmp.Count; j++)
          {
-            if (tmp[j].prm.find(eparam.need_add_word)) return true;
+            if (tmp[j].prm.find(eparam.not_single_abbrev)) return true;
          }
          return false;
       }
@@ -317,7 +316,7 @@ namespace RenvaLor
       {
          for (int i = 0; i < words.Count; i++)
          {
-            if (words[i].type == eswtype.space)
+            if (words[i].type == eswtype.separator)
             {
                if (words[i].word == ".")
                   AppendAnySymb(words, i, ".");
@@ -419,8 +418,8 @@ namespace RenvaLor
 
                }
 
-               if (words[i].word == TSimpleWord.amp && i - 1 >= 0 && words[i - 1].type != eswtype.space && words[i - 1].type != eswtype.new_line && 
-                  i + 1 < words.Count && words[i + 1].type != eswtype.space && words[i + 1].type != eswtype.new_line)
+               if (words[i].word == TSimpleWord.amp && i - 1 >= 0 && words[i - 1].type != eswtype.separator && words[i - 1].type != eswtype.abzac && 
+                  i + 1 < words.Count && words[i + 1].type != eswtype.separator && words[i + 1].type != eswtype.abzac)
                {
                   i--;
                   words[i].word += TSimpleWord.amp + words[i + 2].word;
@@ -467,7 +466,7 @@ namespace RenvaLor
       {
          for (int i = 0; i < words.Count; i++)
          {
-            if (words[i].type == eswtype.new_line)
+            if (words[i].type == eswtype.abzac)
             {
                if (i + 1 < words.Count)
                {
@@ -495,7 +494,7 @@ namespace RenvaLor
          int cnt = 0;
          for (int i = 0; i < words.Count; i++)
          {
-            if (words[i].type == eswtype.space)
+            if (words[i].type == eswtype.separator)
             {
                if (words[i].word != TSimpleWord.space)
                {
@@ -579,9 +578,9 @@ namespace RenvaLor
                }
 
                if (s[i] == '\n')
-                  tmp = new TSimpleWord(s.Substring(i, 1), eswtype.new_line);
+                  tmp = new TSimpleWord(s.Substring(i, 1), eswtype.abzac);
                else
-                  tmp = new TSimpleWord(s.Substring(i, 1), eswtype.space);
+                  tmp = new TSimpleWord(s.Substring(i, 1), eswtype.separator);
 
                res.Add(tmp);
                // This equals i + 1, so the next word starts just after the separator.
@@ -648,7 +647,7 @@ namespace RenvaLor
          sb.Append(type);
          sb.Append(spaces_before == 0 ? "" : ", spaces_before=" + spaces_before);
          sb.Append(spaces_after == 0 ? "" : ", spaces_after=" + spaces_after);
-         sb.Append(capital == ecapital.NO ? "" : ", " + capital);
+         sb.Append(capital == ecapital.plain ? "" : ", " + capital);
          sb.Append(sentence_end ? ", sentence_end" : "");
          sb.Append(need_add_word ? ", need_add_word" : "");
          sb.Append("]");
@@ -671,12 +670,12 @@ namespace RenvaLor
 
          switch (type)
          {
-            case eswtype.space: tmp.set_symb(); break;
-            case eswtype.new_line: tmp.text.paragraph = true; break;
+            case eswtype.separator: tmp.set_symb(); break;
+            case eswtype.abzac: tmp.text.paragraph = true; break;
             case eswtype.abbrev: tmp.prm.add(ParamFactory.Get(eparam.abbrev)); break;
          }
 
-         if (capital != ecapital.NO)
+         if (capital != ecapital.plain)
             tmp.prm.add(ParamFactory.Get(capital));
 
          //копируем важные параметры

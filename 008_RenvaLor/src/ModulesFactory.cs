@@ -1,4 +1,3 @@
-using Globals;
 using System;
 using System.Collections.Generic;
 using System.Reflection;

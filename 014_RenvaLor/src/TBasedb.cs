@@ -240,7 +240,7 @@ namespace RenvaLor
 			public List <TLink> tlinks;
 			
 			public List <TLinkedWord> lwords = new List<TLinkedWord> ();
-			public elwaction lwords_action = elwaction.none;
+			public elwaction lwords_action = elwaction.replace_trans;
 			public bool is_linkedwords = false;
 			private bool _is_phrase;
 
@@ -278,7 +278,7 @@ namespace RenvaLor
 			public void DeleteLinkedWords () {
 				is_linkedwords = false;
 				lwords = new List <TLinkedWord> ();
-				lwords_action = elwaction.none;
+				lwords_action = elwaction.replace_trans;
 				is_const_phrase = true;
 			}
 			//добавляет ссылку в TtrnsVariant, но при том условии, что ссылка не была внего включена(сравнение ведется по уникальным id-шникам)

@@ -93,11 +93,11 @@ public class TemplateManager: ICloneable // Класс для работы с ш
 	public static string[] GenTemplate(etype type, string[] w) { // генератор (один из вариантов)
 		int i, j, wrds_cnt;
 		switch(type) {
-		case etype.ET_NOUN_SINGLE: wrds_cnt = 12; 		break;
-		case etype.ET_NOUN_PLURAL: wrds_cnt = 24;		break;
-		case etype.ET_VERB_SINGLE: wrds_cnt = 24; 		break;
-		case etype.ET_ADJECTIVE:   wrds_cnt = 24; 		break;
-		case etype.ET_NUMERAL:
+		case etype.noun: wrds_cnt = 12; 		break;
+		case etype.pronoun: wrds_cnt = 24;		break;
+		case etype.verb: wrds_cnt = 24; 		break;
+		case etype.adjective:  wrds_cnt = 24; 		break;
+		case etype.numeral:
 			return w;
 		default: wrds_cnt = -1;
 			Debug.WriteLine("Некорректное использование TTemplateMan.GenTemplate - неподдерживаемый тип (неизвестно кол-во слов)!");

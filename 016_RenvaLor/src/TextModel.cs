@@ -228,7 +228,7 @@ namespace RenvaLor
             if (pos_en.CheckAny()) return null;
             // Words carrying the translation parameter are resolved in the English variant with
             // the same index as the Russian one; others in the source sentence.
-            if (this[pos_en.par][pos_en.snt].rus[pos_en.rus][pos_en.wrd].prm.find(eparam._trans))
+            if (this[pos_en.par][pos_en.snt].rus[pos_en.rus][pos_en.wrd].prm.find(eparam.inserted))
                 return (TMWord)this[pos_en.par][pos_en.snt].eng[pos_en.rus].FindWord(
                     this[pos_en.par][pos_en.snt].rus[pos_en.rus][pos_en.wrd].luid);
             else

@@ -46,7 +46,7 @@ namespace RenvaLor
         /// <summary>
         /// Режим вывода текста.
         /// </summary>
-        public etextmode textmode = etextmode.tm_result;
+        public etextmode textmode = etextmode.rtf;
 
         /// <summary>
         /// Модуль для генерации вывода текста
@@ -407,14 +407,14 @@ namespace RenvaLor
 
                 ComplexParam<ecapital> c = snt.words[i].prm.capital;
                 par[0] = snt.words[i].prm.find(eparam.Protected);
-                par[1] = snt.words[i].prm.find(eparam.Auxiliary);
+                par[1] = snt.words[i].prm.find(eparam.auxverb);
                 par[2] = snt.words[i].prm.find(eparam.iterative);
 
                 snt.words[i].prm.Clear();
 
                 // Zero capitalization is not re-added, so words with no capitalization end up with
                 // no capital parameter.
-                if (!c.value.Equals(ecapital.Zero))
+                if (!c.value.Equals(ecapital.plain))
                 {
                     snt.words[i].prm.add(ParamFactory.Get(c.value));
                 }
@@ -426,7 +426,7 @@ namespace RenvaLor
 
                 if (par[1])
                 {
-                    snt.words[i].prm.add(eparam.Auxiliary);
+                    snt.words[i].prm.add(eparam.auxverb);
                 }
 
                 if (par[2])

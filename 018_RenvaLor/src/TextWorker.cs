@@ -1,7 +1,6 @@
 using System;
 using System.Text;
 using RenvaLor;
-using RenvaLor.DataModel;
 using System.Diagnostics;
 
 namespace RenvaLor
@@ -184,16 +183,16 @@ namespace RenvaLor
         static String text_new_paragraph = "\\n";
         static String text_space_simbol = " ";
 
-        static etype[] template_types = new etype[] { etype.et_verb, etype.et_misc, etype.et_noun, etype.et_preposition, etype.et_conjunction };
+        static etype[] template_types = new etype[] { etype.verb, etype.et_misc, etype.noun, etype.prep, etype.conj };
 
         static void AppendBorder(StringBuilder ss, TMWord w, etextmode textmode, bool left)
         {
             switch (textmode)
             {
-                case etextmode.txm_rtf:
+                case etextmode.rtf:
                     AppendRTFBorder(ss, w, left);
                     break;
-                case etextmode.txm_xml:
+                case etextmode.xml:
                     AppendXMLBorder(ss, w, left);
                     break;
                 default:
@@ -206,7 +205,7 @@ namespace RenvaLor
             if (left)
             {
                 // content has single translation or symbol
-                if (w.trans.Count == 0 || w.type.find(etype.et_symbol))
+                if (w.trans.Count == 0 || w.type.find(etype.symb))
                 {
                     ss.Append(rtf_c_type); // |blue
                     return;
@@ -228,7 +227,7 @@ namespace RenvaLor
             }
             else
             {
-                if (w.trans.Count == 0 || w.type.find(etype.et_symbol))
+                if (w.trans.Count == 0 || w.type.find(etype.symb))
                 {
                     ss.Append(rtf_none_type);
                     return;
@@ -255,7 +254,7 @@ namespace RenvaLor
             {
                 ss.Append(xml_word_borderL);
 
-                if (w.trans.Count == 0 || w.type.find(etype.et_symbol))
+                if (w.trans.Count == 0 || w.type.find(etype.symb))
                 {
                     ss.Append(xml_c_type);
                     return;
@@ -285,12 +284,12 @@ namespace RenvaLor
 
         static void AppendSpaceSymb(StringBuilder ss, etextmode textmode)
         {
-            if (textmode == etextmode.txm_xml)
+            if (textmode == etextmode.xml)
                 ss.Append(xml_space_borderL);
 
             ss.Append(text_space_simbol);
 
-            if (textmode == etextmode.txm_xml)
+            if (textmode == etextmode.xml)
                 ss.Append(xml_space_borderR);
             
         }
@@ -299,7 +298,7 @@ namespace RenvaLor
         {
             switch (textmode)
             {
-                case etextmode.txm_text:
+                case etextmode.text:
                     if (GlobalParams.any_sent_abzac)
                     {
                         sb.Append(text_new_paragraph);
@@ -309,7 +308,7 @@ namespace RenvaLor
                         sb.Append(text_space_simbol);
                     }
                     break;
-                case etextmode.txm_rtf:
+                case etextmode.rtf:
                     if (GlobalParams.any_sent_abzac)
                     {
                         sb.Append(rtf_new_paragraph);
@@ -318,7 +317,7 @@ namespace RenvaLor
                         add++;
                     }
                     break;
-                case etextmode.txm_xml:
+                case etextmode.xml:
                     if (GlobalParams.any_sent_abzac)
                         sb.Append(xml_new_paragraph);
                     else
@@ -343,10 +342,10 @@ namespace RenvaLor
             for (int i = 0; i < s.Count; i++)
             {
                 //Пробел между словами и символами не надо писать
-                if (s[i].text.spaces_after == 0 && i + 1 < s.Count && s[i + 1].text.spaces_before == 0 && !s[i + 1].type.find(etype.et_none) && !s[i].type.find(etype.et_none))
+                if (s[i].text.spaces_after == 0 && i + 1 < s.Count && s[i + 1].text.spaces_before == 0 && !s[i + 1].type.find(etype.symb) && !s[i].type.find(etype.symb))
                     s[i].text.spaces_after = 1;
 
-                if (s[i].text.spaces_before == 0 && !s[i].type.find(etype.et_none) && i - 1 >= 0 && s[i - 1].text.spaces_after == 0 && !s[i - 1].type.find(etype.et_none) && !s[i].type.find(etype.et_none))
+                if (s[i].text.spaces_before == 0 && !s[i].type.find(etype.symb) && i - 1 >= 0 && s[i - 1].text.spaces_after == 0 && !s[i - 1].type.find(etype.symb) && !s[i].type.find(etype.symb))
                     s[i].text.spaces_before = 1;
             }
         }
@@ -368,7 +367,7 @@ namespace RenvaLor
                 AppendBorder(sb, str.words[i], textmode, true);
 
                 //Фикс SPR 2617 дескрипторы {>} выводятся, а {,} - нет
-                if(textmode == etextmode.txm_rtf && str.words[i].type.is_symbol)
+                if(textmode == etextmode.rtf && str.words[i].type.is_symbol)
                     if (str.words[i].orig == "}" || str.words[i].orig == "{")
                         sb.Append("\\");
                 
@@ -404,19 +403,19 @@ namespace RenvaLor
         {
             if (str.Count == 0) return; //Fix SPR 2871
             //Не ставится для цифр
-            if (str[0].prm.find(eparam.pm_num))
+            if (str[0].prm.find(eparam.cardinal_num))
                 return;
 
             //Фикс SPR:2734 
             if (str.set_first_word_capital)
-                str[0].prm.add(ParamFactory.Get(ecapital.et_first_upper));
+                str[0].prm.add(ParamFactory.Get(ecapital.capital));
             
             TMWord w = null;
             for (int i = 0; i < str.Count; i++)
             {
                 // Looks for the first numeric word; if its capital setting is first-upper, that
                 // setting is copied onto the first word.
-                if (str[i].prm.find(eparam.pm_num))
+                if (str[i].prm.find(eparam.cardinal_num))
                 {
                     w = str[i];
                     break;
@@ -426,7 +425,7 @@ namespace RenvaLor
                 return;
             
             ComplexParam<ecapital> pc = w.prm.capital;
-            if (pc.value == ecapital.et_first_upper)
+            if (pc.value == ecapital.capital)
                 str[0].prm.add(pc);
         }
 
@@ -436,7 +435,7 @@ namespace RenvaLor
         {
             StringBuilder sb = new StringBuilder();
             
-            if(textmode == etextmode.txm_xml)
+            if(textmode == etextmode.xml)
                 sb.Append(xml_sentence_start);// '<Sentence>'
 
             int j, n;
@@ -450,7 +449,7 @@ namespace RenvaLor
                     // Здесь конец предложения
                     switch (textmode)
                     {
-                        case etextmode.txm_rtf: 
+                        case etextmode.rtf: 
                             sb.Append(rtf_sentence_start); // ' {'
                             break;
                     }
@@ -462,13 +461,13 @@ namespace RenvaLor
                     {
                         switch (textmode)
                         {
-                            case etextmode.txm_text:
+                            case etextmode.text:
                                 sb.Append(text_left_bracket);
                                 break;
-                            case etextmode.txm_rtf:
+                            case etextmode.rtf:
                                 sb.Append(rtf_left_bracket);
                                 break;
-                            case etextmode.txm_xml:
+                            case etextmode.xml:
                                 sb.Append(xml_left_bracket);
                                 break;
                             default: break;
@@ -495,13 +494,13 @@ namespace RenvaLor
                     {
                         switch (textmode)
                         {
-                            case etextmode.txm_text:
+                            case etextmode.text:
                                 sb.Append(text_right_bracket);
                                 break;
-                            case etextmode.txm_rtf:
+                            case etextmode.rtf:
                                 sb.Append(rtf_right_bracket);
                                 break;
-                            case etextmode.txm_xml:
+                            case etextmode.xml:
                                 sb.Append(xml_right_bracket);
                                 break;
                             default: break;
@@ -523,7 +522,7 @@ namespace RenvaLor
                     {
                         switch (textmode)
                         {
-                            case etextmode.txm_rtf:
+                            case etextmode.rtf:
                                 sb.Append(rtf_sentence_end); // '}'
                                 break;
                             default: break;
@@ -550,14 +549,14 @@ namespace RenvaLor
 
             switch (textmode)
             {
-                case etextmode.txm_rtf:
+                case etextmode.rtf:
                     // The colour table's indexes set the colours used by cf2, cf5 and cf6 above;
                     // reordering entries changes those colours.
                     sb.Append("{\\rtf1\\ansi\\ansicpg1251");
                     sb.Append("{\\colortbl;\\red0\\green0\\blue0;\\red0\\green0\\blue255;\\red0\\green255\\blue255;");
                     sb.Append("\\red0\\green255\\blue0;\\red255\\green0\\blue255;\\red255\\green0\\blue0;\\red255\\green255\\blue0;\\red255\\green255\\blue255;\\red45\\green205\\blue24;}");
                     break;
-                case etextmode.txm_xml:
+                case etextmode.xml:
                     sb.Append("<?xml version=\"1.0\" encoding=\"utf-8\" ?>");
                     sb.Append("<Text>");
                     break;
@@ -568,7 +567,7 @@ namespace RenvaLor
             {
                 switch (textmode)
                 {
-                    case etextmode.txm_xml:
+                    case etextmode.xml:
                         sb.Append("<Paragraph>");
                         break;
                 }
@@ -578,23 +577,23 @@ namespace RenvaLor
 
                 switch (textmode)
                 {
-                    case etextmode.txm_text:
+                    case etextmode.text:
                         sb.Append("\n");
                         break;
-                    case etextmode.txm_rtf:
+                    case etextmode.rtf:
                         sb.Append("\\par ");
                         break;
-                    case etextmode.txm_xml:
+                    case etextmode.xml:
                         sb.Append("</Paragraph>");
                         break;
                 }
             }
             switch (textmode)
             {
-                case etextmode.txm_rtf:
+                case etextmode.rtf:
                     sb.Append("}");
                     break;
-                case etextmode.txm_xml:
+                case etextmode.xml:
                     //Fix SPR 2978
                     sb.Append("</Text>");
                     break;

@@ -300,7 +300,7 @@ namespace RenvaLor
         {
 			words = tmw;
             if (words.Count > 0)
-                words[0].prm.add(eparam.cap);
+                words[0].prm.add(eparam.first_word);
             str = new List<TIndInfo>();
             links = new TstrLink();
             seg = new List<TSegment>();
@@ -481,9 +481,9 @@ namespace RenvaLor
         public void InsertWord(int pos, TMWord wrd)
         {
             TMWord nw = (TMWord)wrd.Clone();
-            nw.prm.add(eparam.new_word);
+            nw.prm.add(eparam.inserted);
             for (int i = 0; i < nw.trans.Count; i++)
-                nw.trans[i].prm.add(eparam.new_word);
+                nw.trans[i].prm.add(eparam.inserted);
             nw.luid = next_luid;
             words.Add(nw);
             TIndInfo ti = new TIndInfo();
@@ -772,7 +772,7 @@ namespace RenvaLor
             for (i = 0; i < s.Count; i++)
             {
                 // Entries flagged incorrect_segment are left out of the output.
-                if (s[i].prm.find(eparam.incorrect_segment))
+                if (s[i].prm.find(eparam.hidden))
                     continue;
                 if (s.str[i].is_segment)
                     CreateSegmentRus(s.seg[s.str[i].ind], words);
@@ -797,7 +797,7 @@ namespace RenvaLor
             int srccount = seg.str.Count;
             for (int i = 0; i < srccount; i++)
             {
-				if (seg[i].prm.find(eparam.incorrect_segment))
+				if (seg[i].prm.find(eparam.hidden))
 					continue;
                 if (seg.str[i].is_segment)
                     CreateSegmentRus(seg.main_str.seg[seg.str[i].ind], wrd);

@@ -186,7 +186,7 @@ namespace RenvaLor
             if (trans.Count == 0)
                 ss.Append(orig);
             else
-                ss.Append(trans.ToString(prm.get_capital().value));
+                ss.Append(trans.ToString(prm.capital.value));
         }
 
         public void RememberTransCount()

@@ -121,7 +121,7 @@ namespace RenvaLor
 		/// Each getter returns a default such as erod.unknown or padeg p_im when the kind is
 		/// absent. Callers therefore cannot tell an explicit default from a missing entry.
 		/// </summary>
-		public ComplexParam<erod> get_rod()
+		public ComplexParam<erod> rod { get
 		{
 		Int32 ind = find_num(eparam.rod);
 			if (ind != -1)
@@ -129,9 +129,9 @@ namespace RenvaLor
 				return (ComplexParam<erod>)prms[ind];
 			}
 			else return ParamFactory.Get(erod.unknown);
-		}
+		} }
 
-		public ComplexParam<ecapital> get_capital()
+		public ComplexParam<ecapital> capital { get
 		{
 		Int32 ind = find_num(eparam.capitalization);
 			if (ind != -1)
@@ -139,9 +139,9 @@ namespace RenvaLor
 				return (ComplexParam<ecapital>)prms[ind];
 			}
 			else return ParamFactory.Get(ecapital.plain);
-		}
+		} }
 
-		public ComplexParam<epadeg> get_padeg()
+		public ComplexParam<epadeg> padeg { get
 		{
 		Int32 ind = find_num(eparam.padeg);
 			if (ind != -1)
@@ -149,9 +149,9 @@ namespace RenvaLor
 				return (ComplexParam<epadeg>)prms[ind];
 			}
 			else return ParamFactory.Get(epadeg.p_im);
-		}
+		} }
 
-		public ComplexParam<String> get_insert_word()
+		public ComplexParam<String> insert_word { get
 		{
 		Int32 ind = find_num(eparam.insert_wrd);
 			if (ind != -1)
@@ -159,9 +159,9 @@ namespace RenvaLor
 				return (ComplexParam<String>)prms[ind];
 			}
 			else return ParamFactory.Get(eparam.insert_wrd, "");
-		}
+		} }
 
-		public ComplexParam<String> get_change_word()
+		public ComplexParam<String> change_word { get
 		{
 		Int32 ind = find_num(eparam.change_wrd);
 			if (ind != -1)
@@ -169,7 +169,7 @@ namespace RenvaLor
 				return (ComplexParam<String>)prms[ind];
 			}
 			else return ParamFactory.Get(eparam.change_wrd, "");
-		}
+		} }
 
 		public Boolean find_cust_param(String param_name)
 		{
@@ -183,7 +183,7 @@ namespace RenvaLor
 			return false;
 		}
 
-		public ComplexParam<etime> get_time()
+		public ComplexParam<etime> time { get
 		{
 		Int32 ind = find_num(eparam.time);
 			if (ind != -1)
@@ -191,9 +191,9 @@ namespace RenvaLor
 				return (ComplexParam<etime>)prms[ind];
 			}
 			else return ParamFactory.Get(etime.present);
-		}
+		} }
 
-		public ComplexParam<etime_en> get_time_en()
+		public ComplexParam<etime_en> time_en { get
 		{
 		Int32 ind = find_num(eparam.time_en);
 			if (ind != -1)
@@ -201,9 +201,9 @@ namespace RenvaLor
 				return (ComplexParam<etime_en>)prms[ind];
 			}
 			else return ParamFactory.Get(etime_en.present_indef);
-		}
+		} }
 
-		public ComplexParam<econj> get_conj()
+		public ComplexParam<econj> conj { get
 		{
 		Int32 ind = find_num(eparam.conj);
 			if (ind != -1)
@@ -211,12 +211,12 @@ namespace RenvaLor
 				return (ComplexParam<econj>)prms[ind];
 			}
 			else return ParamFactory.Get(econj.ec_unknown);
-		}
+		} }
 		
 		/// <summary>
 		/// Unlike the other getters, this one returns null when the entry is absent.
 		/// </summary>
-		public ComplexParam<TwrdParam> get_dontcopy_params()
+		public ComplexParam<TwrdParam> dontcopy_params { get
 		{
 		Int32 ind = find_num(eparam.dontcopy_params);
 			if (ind != -1)
@@ -224,9 +224,9 @@ namespace RenvaLor
 				return (ComplexParam<TwrdParam>)prms[ind];
 			}
 			else return null;
-		}
+		} }
 
-		public ComplexParam<edegr> get_degree()
+		public ComplexParam<edegr> degree { get
 		{
 		Int32 ind = find_num(eparam.degree);
 			if (ind != -1)
@@ -234,9 +234,9 @@ namespace RenvaLor
 				return (ComplexParam<edegr>)prms[ind];
 			}
 			else return ParamFactory.Get(edegr.ed_normal);
-		}
+		} }
 		
-		public ComplexParam<Int32> get_copyRod_luid()
+		public ComplexParam<Int32> copyRod_luid { get
 		{
 		Int32 ind = find_num(eparam.copyRod_luid);
 			if (ind != -1)
@@ -244,7 +244,7 @@ namespace RenvaLor
 				return (ComplexParam<Int32>)prms[ind];
 			}
 			else return ParamFactory.Get(-1);
-		}
+		} }
 
 
 		public Param this[Int32 ind]

@@ -54,7 +54,7 @@ namespace RenvaLor
 		/// <summary>
 		/// Indexed by the etype numeric value, so the order must follow the etype declaration.
 		/// </summary>
-		private static Char[] type_chrs = {'s', 'u', 'v', 'n', 'a', 'p', 't', 'd', '?', 'r', 'c', 'o', 'm'};
+		private static Char[] type_chrs = {'s', 'u', 'v', 'n', 'a', 'p', 't', 'd', '?', 'r', 'c', 'o', 'm', 'e', 'b', 'x', 'y', 'z'};
 		private static Hashtable cmbs = InitHT();
 		private bool can_change = true;
 		private StringBuilder tmp_sb = new StringBuilder();

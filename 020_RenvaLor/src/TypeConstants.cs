@@ -362,7 +362,19 @@ namespace RenvaLor
 		statal,
 		[EnumNameAttribute("динамический глагол"), EnumDescriptionAttribute("")]
 		[ApplyToLangAttribute(elang.english), ApplyToTypeAttribute(new etype[] { etype.verb }), ShowInEditorAttribute(eprog.any), CopyToSecondAnalizeAttribute(false)]
-		dynamic
+		dynamic,
+		[EnumNameAttribute("защищенное слово"), EnumDescriptionAttribute("")]
+		[ApplyToLangAttribute(elang.any), ApplyToTypeAttribute(new etype[] { etype.unknown }), ShowInEditorAttribute(eprog.none), CopyToSecondAnalizeAttribute(false)]
+		Protected,
+		[EnumNameAttribute("повторяющееся действие"), EnumDescriptionAttribute("")]
+		[ApplyToLangAttribute(elang.any), ApplyToTypeAttribute(new etype[] { etype.unknown }), ShowInEditorAttribute(eprog.none), CopyToSecondAnalizeAttribute(false)]
+		iterative,
+		[EnumNameAttribute("единственный перевод частицы"), EnumDescriptionAttribute("")]
+		[ApplyToLangAttribute(elang.any), ApplyToTypeAttribute(new etype[] { etype.unknown }), ShowInEditorAttribute(eprog.none), CopyToSecondAnalizeAttribute(false)]
+		PRM_PARTICLE_UNIQUE_TRANS,
+		[EnumNameAttribute("правило по варианту"), EnumDescriptionAttribute("")]
+		[ApplyToLangAttribute(elang.any), ApplyToTypeAttribute(new etype[] { etype.unknown }), ShowInEditorAttribute(eprog.none), CopyToSecondAnalizeAttribute(false)]
+		ByVariant
 	}
 
 	/// <summary>
@@ -479,6 +491,16 @@ namespace RenvaLor
 		[EnumNameAttribute("предлог")]
 		prep,
 		[EnumNameAttribute("числительное")]
-		numeral
+		numeral,
+		[EnumNameAttribute("причастие")]
+		participle1,
+		[EnumNameAttribute("глагол-местоимение")]
+		VBS_PRON,
+		[EnumNameAttribute("прочее")]
+		et_misc,
+		[EnumNameAttribute("вариант правила")]
+		VARIANT,
+		[EnumNameAttribute("замена правила")]
+		REPLACE
 	}
 }

@@ -70,7 +70,7 @@ namespace RenvaLor
                     w = s[i].trans[j];
                     if (w.type == etype.VBS_PRON)
                     {
-                        w.type = etype.VB;
+                        w.type = etype.verb;
                         w.is_was_pronoun = true;
                     }
                     else
