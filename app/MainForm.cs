@@ -333,11 +333,15 @@ namespace RenvaLor
                     break;
                 case 4:
                     if (model.text_parced)
+                    {
                         File.WriteAllText(filename, ModulesFactory.GetModule<ITextGenerator>().ConvertText(model, etextmode.text).ToString());
+                        // Генерация текста переписала позиции слов перевода; возвращаем позиции показанного RTF.
+                        translator.ConvertText();
+                    }
                     break;
                 case 5:
                     if (model.text_parced)
-                        File.WriteAllText(filename, ModulesFactory.GetModule<ITextGenerator>().ConvertText(model, etextmode.rtf).ToString());
+                        File.WriteAllText(filename, ModulesFactory.GetModule<ITextGenerator>().ConvertText(model, etextmode.rtf).ToString(), Encoding.GetEncoding(1251));
                     break;
             }
         }

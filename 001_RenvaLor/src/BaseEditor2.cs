@@ -66,7 +66,7 @@ namespace RenvaLor
 
             // открываем форму параметров для добавления
             ParamsAdd pradd = new ParamsAdd();
-            pradd.where_edit = eprog.MainEditor;
+            pradd.where_edit = eprog.dbedit;
 
             DialogResult dr = pradd.ShowDialog();
             if (dr != DialogResult.OK) return false;
@@ -298,12 +298,12 @@ namespace RenvaLor
 
             TBasedb.TtrnsVariant tmp = bse[sel_ind].trans[trans_num];
 
-            // Only two actions are toggled. Any value other than wa_cp_before becomes
-            // wa_cp_before.
-            if (tmp.lwords_action == elwaction.wa_cp_before)
-                tmp.lwords_action = elwaction.wa_cp_after;
+            // Only two actions are toggled. Any value other than replace_trans becomes
+            // replace_trans.
+            if (tmp.lwords_action == elwaction.replace_trans)
+                tmp.lwords_action = elwaction.join_words;
             else
-                tmp.lwords_action = elwaction.wa_cp_before;
+                tmp.lwords_action = elwaction.replace_trans;
 
             UpdateInfo();
 
@@ -540,13 +540,13 @@ namespace RenvaLor
         /// <summary>
         /// is_phrase_param is 1 for the phrase's own parameters and 0 for the parameters of one
         /// word. It is passed on so DelTransParam knows which list to remove from. When the set
-        /// contains p_no_params it is shown as empty, whatever its count.
+        /// contains none it is shown as empty, whatever its count.
         /// </summary>
         private static void AppendParamsTable(StringBuilder sb, TwrdParam prm, int trans_num, int word_num, int is_phrase_param)
         {
             sb.Append("<table border=0 width=100%>");
             if (prm.Count == 0 ||
-                prm.find(eparam.p_no_params))
+                prm.find(eparam.none))
             {
                 sb.Append("Нет параметров");
             }
@@ -575,12 +575,15 @@ namespace RenvaLor
 
             // отображаемое слово Мегашапками
             sb.Append("<div class='outer1'><div class='outer2'><div class='outer3'><div class='outer4'><div class='outer5'><div class='outer6'><div class='outer7'><div class='outer8'> ");
-            sb.Append("<table width='95%' border=0");
+            sb.Append("<table width='95%' border=0>");
 
             sb.Append("<tr><td align=center><br><h1>");
             sb.Append(tmp.orig.ToString());
             sb.Append("</h1><br></td>");
-            sb.Append("</tr>");
+            if (tmp.orig.is_phrase)
+                AppendEngPhraseParams(tmp, sb, editor);
+            else
+                sb.Append("</tr>");
 
             sb.Append("</table>");
             sb.Append("</div></div></div></div></div></div></div></div>");
@@ -589,7 +592,7 @@ namespace RenvaLor
 
             // переводы (таблица с возможностью проваливания)
             sb.Append("<div class='outer1'><div class='outer2'><div class='outer3'><div class='outer4'><div class='outer5'><div class='outer6'><div class='outer7'><div class='outer8'> ");
-            sb.Append("<table width='95%' border=0 CELLPADDING=7");
+            sb.Append("<table width='95%' border=0 CELLPADDING=7>");
 
             sb.Append("<tr>");
             sb.Append("<td align=center><b>Перевод</b></td>");
@@ -620,7 +623,7 @@ namespace RenvaLor
 
             // кнопка добавления перевода
             sb.Append("<div class='outer1'><div class='outer2'><div class='outer3'><div class='outer4'><div class='outer5'><div class='outer6'><div class='outer7'><div class='outer8'> ");
-            sb.Append("<table width='95%' border=0");
+            sb.Append("<table width='95%' border=0>");
 
             sb.Append("<tr><td>&nbsp;</td></tr>");
             sb.Append("<tr><td align=center>");
@@ -837,9 +840,9 @@ namespace RenvaLor
                 sb.Append("</td>");
 
                 sb.Append("<td valign=top align=center>");
-                // A part of speech is shown and editable only for lwt_array linked words. Other
+                // A part of speech is shown and editable only for dinamic_word linked words. Other
                 // kinds leave the cell empty.
-                if (lword.word_type == elwtype.lwt_array)
+                if (lword.word_type == elwtype.dinamic_word)
                     AppendLink(sb, ERTNames.GetEnumName<etype>(lword.type),
                         "ChangeLinkedWordType", new int[] { trans_num, k });
                 else
@@ -1109,7 +1112,7 @@ namespace RenvaLor
                 int trans_num = bse[e.Index].trans.Count;
                 for (int i = 0; i < trans_num; i++)
                 {
-                    // A phrase entry, or a phrase variant, is blue when highlighting t_phrase. A
+                    // A phrase entry, or a phrase variant, is blue when highlighting phrase. A
                     // word entry with a phrase variant checks the phrase-level type. A plain
                     // variant checks words[0]. Any variant that matches makes the whole entry
                     // blue.
@@ -1117,7 +1120,7 @@ namespace RenvaLor
                         || (bse[e.Index].orig.is_phrase))
                     {
                         //Если искомое часть фразы проверяем ее параметры
-                        if (te_chk == etype.t_phrase)
+                        if (te_chk == etype.phrase)
                             color_brush = Brushes.Blue;
                         else if (!bse[e.Index].orig.is_phrase)
                         {

@@ -15,8 +15,8 @@ namespace RenvaLor
         public TInject GetInjection()
         {
             TInject result = new TInject();
-            result.where = einject.menu_mock;
-            result.position = emenupos.after;
+            result.where = einject.DinamicContextMenu;
+            result.position = emenupos.bottom;
             result.splitter_after = true;
             result.splitter_before = true;
             // Only the single new item is injected here, with no submenu list.

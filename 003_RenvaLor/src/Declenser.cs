@@ -59,11 +59,11 @@ namespace RenvaLor
         {
             switch (type)
             {
-                case etype.etVerb: vers.verbs = new_tman; break;
-                case etype.etNoun: ns.nouns = new_tman; break;
-                case etype.etAdjective: adjs.adjs = new_tman; break;
-                case etype.etNumber: nums.nums = new_tman; break;
-                case etype.etPronoun: pronounSklon.pns = new_tman; break;
+                case etype.verb: vers.verbs = new_tman; break;
+                case etype.noun: ns.nouns = new_tman; break;
+                case etype.adjective: adjs.adjs = new_tman; break;
+                case etype.numeral: nums.nums = new_tman; break;
+                case etype.pronoun: pronounSklon.pns = new_tman; break;
                 default: throw new SystemException("Склонение типа " + type + " не поддерживается! Нет менеджера шаблонов!");   
             }
         }
@@ -79,11 +79,11 @@ namespace RenvaLor
         {
             switch (type)
             {
-                case etype.etVerb: return vers.verbs;
-                case etype.etNoun: return ns.nouns;
-                case etype.etAdjective: return adjs.adjs;
-                case etype.etNumber: return nums.nums;
-                case etype.etPronoun: return pronounSklon.pns;
+                case etype.verb: return vers.verbs;
+                case etype.noun: return ns.nouns;
+                case etype.adjective: return adjs.adjs;
+                case etype.numeral: return nums.nums;
+                case etype.pronoun: return pronounSklon.pns;
                 default: throw new SystemException("Склонение типа " + type + " не поддерживается! Нет менеджера шаблонов!"); 
             }
         }
@@ -91,39 +91,39 @@ namespace RenvaLor
 
         public static void SetVerbConj(TMWord wrd1, TMWord wrd2, bool is_segment_mnog)
         {
-            econj cnj = econj.ecInf;
+            econj cnj = econj.ec_unknown;
             bool is_future = false;
-            if (wrd2.prm.time.value == etime.etFuture) is_future = true;
+            if (wrd2.prm.time.value == etime.past) is_future = true;
             if (is_segment_mnog)
             {
-                if (is_future) cnj = econj.ecPrFormMnog;
-                else cnj = econj.ecThirdMnog;
+                if (is_future) cnj = econj.ec_we_they_past;
+                else cnj = econj.ec_they;
                 wrd2.prm.add(cnj);
                 return;
             }
 
-            if (wrd1.type.find(etype.etPronoun))
+            if (wrd1.type.find(etype.pronoun))
             {
-                if (wrd2.prm.find(eparam.ecOboth))
+                if (wrd2.prm.find(eparam.mnog))
                 {
-                    if (is_future) wrd2.prm.add(econj.ecPrFormMnog);
-                    else wrd2.prm.add(econj.ecThirdMnog);
+                    if (is_future) wrd2.prm.add(econj.ec_we_they_past);
+                    else wrd2.prm.add(econj.ec_they);
                     return;
                 }
 
                 switch (wrd1.mod)
                 {
                     case "i": 
-                        if (is_future) cnj = econj.ecPrFormM;
-                        else cnj = econj.ecFirstEdn;
+                        if (is_future) cnj = econj.ec_i_he_past;
+                        else cnj = econj.ec_i;
                         break;
 
                     case "you":
                         {
-                            if (wrd1.prm.find(eparam.ecUvt))
+                            if (wrd1.prm.find(eparam.mnog))
                             {
-                                if (is_future) cnj = econj.ecPrFormMnog;
-                                else cnj = econj.ecSecondMnog;
+                                if (is_future) cnj = econj.ec_we_they_past;
+                                else cnj = econj.ec_you_mnog;
                                 break;
                             }
 
@@ -131,12 +131,12 @@ namespace RenvaLor
                             {
                                 switch (wrd1.prm.rod.value)
                                 {
-                                    case erod.erZhen: cnj = econj.ecPrFormF; break;
-                                    case erod.erSrWithoutAO: cnj = econj.ecPrFormMnog; break;
-                                    default: cnj = econj.ecPrFormM; break;
+                                    case erod.woman: cnj = econj.ec_she_past; break;
+                                    case erod.thing: cnj = econj.ec_we_they_past; break;
+                                    default: cnj = econj.ec_i_he_past; break;
                                 }
                             }
-                            else cnj = econj.ecSecondEdn;
+                            else cnj = econj.ec_you;
                         } break;
 
                     case "who":
@@ -146,47 +146,47 @@ namespace RenvaLor
                         {
                             if (is_future)
                             {
-                                if (wrd1.mod == "he") cnj = econj.ecPrFormM;
-                                if (wrd1.mod == "she") cnj = econj.ecPrFormF;
-                                if (wrd1.mod == "it") cnj = econj.ecPrFormIsZh;
+                                if (wrd1.mod == "he") cnj = econj.ec_i_he_past;
+                                if (wrd1.mod == "she") cnj = econj.ec_she_past;
+                                if (wrd1.mod == "it") cnj = econj.ec_it_past;
                             }
-                            else cnj = econj.ecThirdEdn;
+                            else cnj = econj.ec_he_she_it;
                         } break;
 
                     case "we":
                         {
-                            if (is_future) cnj = econj.ecPrFormMnog;
-                            else cnj = econj.ecFirstMnog;
+                            if (is_future) cnj = econj.ec_we_they_past;
+                            else cnj = econj.ec_we;
                         } break;
 
                     case "they":
                     case "them":
                         {
-                            if (is_future) cnj = econj.ecPrFormMnog;
-                            else cnj = econj.ecThirdMnog;
+                            if (is_future) cnj = econj.ec_we_they_past;
+                            else cnj = econj.ec_they;
                         } break;
 
                     default:
                         {
-                            if (wrd1.prm.find(eparam.ecOtvlch))
+                            if (wrd1.prm.find(eparam.custom_pronoun))
                             {
-                                erod rd = wrd1.trans[0].prm.rod.value;
-                                bool oburd = wrd1.trans[0].prm.find(eparam.ecUvt);
+                                erod rd = is_future ? wrd1.trans[0].prm.rod.value : erod.unknown; // род - только в прошедшем времени
+                                bool oburd = wrd1.trans[0].prm.find(eparam.mnog);
 
                                 switch (rd)
                                 {
-                                    case erod.erNONE: 
+                                    case erod.unknown: 
                                         {
-                                            if (is_future) cnj = econj.ecPrFormMnog;
+                                            if (is_future) cnj = econj.ec_we_they_past;
                                             else
                                             {
-                                                if (oburd) cnj = econj.ecThirdMnog;
-                                                else cnj = econj.ecThirdEdn;
+                                                if (oburd) cnj = econj.ec_they;
+                                                else cnj = econj.ec_he_she_it;
                                             }
                                         } break;
-                                    case erod.erMuzh: cnj = econj.ecPrFormM; break;
-                                    case erod.erZhen: cnj = econj.ecPrFormF; break;
-                                    case erod.erSrWithoutAO: cnj = econj.ecPrFormIsZh; break;
+                                    case erod.man: cnj = econj.ec_i_he_past; break;
+                                    case erod.woman: cnj = econj.ec_she_past; break;
+                                    case erod.thing: cnj = econj.ec_it_past; break;
                                 }
                             }
                         } break;
@@ -195,30 +195,30 @@ namespace RenvaLor
                 return;
             }
 
-            if (wrd1.type.find(etype.etNoun))
+            if (wrd1.type.find(etype.noun))
             {
-                if (wrd2.prm.find(eparam.ecOboth))
+                if (wrd2.prm.find(eparam.mnog))
                 {
-                    if (is_future) wrd2.prm.add(econj.ecPrFormMnog);
-                    else wrd2.prm.add(econj.ecThirdMnog);
+                    if (is_future) wrd2.prm.add(econj.ec_we_they_past);
+                    else wrd2.prm.add(econj.ec_they);
                     return;
                 }
 
-                if (wrd1.prm.find(eparam.ecUvt))
+                if (wrd1.prm.find(eparam.mnog))
                 {
-                    if (is_future) cnj = econj.ecPrFormMnog;
-                    else cnj = econj.ecThirdMnog;
+                    if (is_future) cnj = econj.ec_we_they_past;
+                    else cnj = econj.ec_they;
                 }
                 else
                 {
-                    if (!is_future) cnj = econj.ecThirdEdn;
+                    if (!is_future) cnj = econj.ec_he_she_it;
                     else
                     {
                         switch (wrd1.prm.rod.value)
                         {
-                            case erod.erMuzh: cnj = econj.ecPrFormM; break;
-                            case erod.erZhen: cnj = econj.ecPrFormF; break;
-                            case erod.erSrWithoutAO: cnj = econj.ecPrFormIsZh; break;
+                            case erod.man: cnj = econj.ec_i_he_past; break;
+                            case erod.woman: cnj = econj.ec_she_past; break;
+                            case erod.thing: cnj = econj.ec_it_past; break;
                         }
                     }
                 }
@@ -231,8 +231,8 @@ namespace RenvaLor
         {
             wrd1.prm.add(wrd2.prm.padeg);
             wrd1.prm.add(wrd2.prm.rod);
-            wrd1.prm.addif(eparam.ecUvt, wrd2.prm);
-            wrd1.prm.addif(eparam.ecIsSokr, wrd2.prm);
+            wrd1.prm.addif(eparam.mnog, wrd2.prm);
+            wrd1.prm.addif(eparam.soul, wrd2.prm);
         }
 
         
@@ -241,52 +241,52 @@ namespace RenvaLor
         {
             switch (twt.type)
             {
-                case etype.etNoun: { ApplyNounSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
-                case etype.etPronoun: { ApplyProNounSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
-                case etype.etAdjective: { ApplyAdjSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
-                case etype.etNumber: { ApplyNumSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
-                case etype.etVerb: { ApplyVerbSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
+                case etype.noun: { ApplyNounSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
+                case etype.pronoun: { ApplyProNounSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
+                case etype.adjective: { ApplyAdjSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
+                case etype.numeral: { ApplyNumSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
+                case etype.verb: { ApplyVerbSklon(skl, ref twt.wrd, twt.template_ind, wrd.prm); twt.skloned = true; } return;
             }
         }
 
         public static void ApplyVerbSklon(Declenser skl, ref string s, int template_ind, TwrdParam prm)
         {
-            if (prm.find(eparam.ecInf))
+            if (prm.find(eparam.infinitive))
             {
-                if (prm.find(eparam.ecSov))
+                if (prm.find(eparam.sov))
                 {
-                    s = skl.vers.SklonVerb(s, prm.conj.value, prm.time.value, true, prm.find(eparam.ecNeg), template_ind);
+                    s = skl.vers.SklonVerb(s, prm.conj.value, prm.time.value, true, prm.find(eparam.negate), template_ind);
                 }
                 else
-                    if (prm.find(eparam.ecNeg)) s = "не " + s;
+                    if (prm.find(eparam.negate)) s = "не " + s;
             }
             else
-                s = skl.vers.SklonVerb(s, prm.conj.value, prm.time.value, prm.find(eparam.ecSov), prm.find(eparam.ecNeg), template_ind);
+                s = skl.vers.SklonVerb(s, prm.conj.value, prm.time.value, prm.find(eparam.sov), prm.find(eparam.negate), template_ind);
         }
 
         public static void ApplyProNounSklon(Declenser skl, ref string s, int template_ind, TwrdParam prm)
         {
-            if (prm.find(eparam.ecOtvlch))
+            if (prm.find(eparam.custom_pronoun))
             {
                 s = skl.pronList.pns.Sklon(s, skl.pronList[template_ind].template_ind, (int)prm.padeg.value);
             }
             else
-                s = skl.pns.SklonPronoun(s, prm.padeg.value, prm.rod.value, prm.find(eparam.ecUvt),template_ind);
+                s = skl.pns.SklonPronoun(s, prm.padeg.value, prm.rod.value, prm.find(eparam.mnog),template_ind);
         }
 
         public static void ApplyAdjSklon(Declenser skl, ref string s, int template_ind, TwrdParam prm)
         {
-            s = skl.adjs.SklonAdj(s, prm.padeg.value, prm.rod.value, prm.find(eparam.ecUvt), prm.degree.value, prm.find(eparam.ecIsSokr), template_ind);
+            s = skl.adjs.SklonAdj(s, prm.padeg.value, prm.rod.value, prm.find(eparam.mnog), prm.degree.value, prm.find(eparam.soul), template_ind);
         }
 
         public static void ApplyNumSklon(Declenser skl, ref string s, int template_ind, TwrdParam prm)
         {
-            s = skl.nums.SklonNum(s, prm.padeg.value, prm.rod.value, prm.find(eparam.ecUvt), prm.find(eparam.ecIsSokr), template_ind);
+            s = skl.nums.SklonNum(s, prm.padeg.value, prm.rod.value, prm.find(eparam.mnog), prm.find(eparam.soul), template_ind);
         }
 
         public static void ApplyNounSklon(Declenser skl, ref string s, int template_ind, TwrdParam prm)
         {
-            s = skl.ns.SklonNoun(s, prm.padeg.value, prm.find(eparam.ecUvt), template_ind);
+            s = skl.ns.SklonNoun(s, prm.padeg.value, prm.find(eparam.mnog), template_ind);
         }
 
         public bool ProcessVariantString(TMStr s, int par, int sent, int variant)
@@ -310,7 +310,7 @@ namespace RenvaLor
                 if (s.links[i].forwardlink)
                 {
                     wrd1 = s.seg[s.links[i].from].main_wrd;
-                    is_mnog = s.seg[s.links[i].from].word.prm.find(eparam.ecUvt);
+                    is_mnog = s.seg[s.links[i].from].word.prm.find(eparam.mnog);
                 }
                 else
                 {
@@ -325,7 +325,7 @@ namespace RenvaLor
                 else
                     wrd2 = s.words[s.links[i].to];
 
-                if (wrd2.type.find(etype.etVerb)) SetVerbConj(wrd1, wrd2, is_mnog);
+                if (wrd2.type.find(etype.verb)) SetVerbConj(wrd1, wrd2, is_mnog);
             }
 
             if (GlobalParams.write_debug)
@@ -343,7 +343,7 @@ namespace RenvaLor
             {
                 TMWord wrd = s[w];
 
-                if (wrd.prm.find(eparam.ecIgn)) continue;
+                if (wrd.prm.find(eparam.unchanged)) continue;
 
                 for (int t = 0; t < wrd.trans.Count; t++)
                 {

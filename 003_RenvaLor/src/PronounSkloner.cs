@@ -12,15 +12,8 @@ namespace RenvaLor
 
         public string SklonPronoun(string s, epadeg padeg, erod rod, bool is_mnog, int template)
         {
-            if (template == -1)
-            {
-                int tmp = pns.find(s);
-                if (tmp != -1)
-                {
-                    return pns.Sklon(s, tmp, (int)padeg);
-                }
-            }
-            else
+            if (template == -1) template = pns.find(s);
+            if (template != -1)
             {
                 int add = 0;
                 if (is_mnog) add = 18;
@@ -28,8 +21,8 @@ namespace RenvaLor
                 {
                     switch (rod)
                     {
-                        case erod.erZhen: add = 6; break;
-                        case erod.erSrWithoutAO: add = 12; break;
+                        case erod.woman: add = 6; break;
+                        case erod.thing: add = 12; break;
                     }
                 }
                 return pns.Sklon(s, template, (int)padeg + add);

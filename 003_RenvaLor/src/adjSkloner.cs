@@ -14,20 +14,20 @@ namespace RenvaLor
             int add = 0;
             switch (rod)
             {
-                case erod.erMuzh: add = 0; break;
-                case erod.erZhen: add = 6; break;
-                case erod.erSrWithoutAO: add = 12; break;
+                case erod.man: add = 0; break;
+                case erod.woman: add = 6; break;
+                case erod.thing: add = 12; break;
             }
 
             if (is_mnog) add = 18;
             string mnout = "";
 
-            if (degr == edegr.edComparative) mnout = "более ";
-            if (degr == edegr.edSuperlative)
+            if (degr == edegr.ed_comp) mnout = "более ";
+            if (degr == edegr.ed_exc)
             {
                 try
                 {
-                    mnout = SklonAdj("самый", padeg, rod, is_mnog, edegr.edDefault, is_soul, -1) + " ";
+                    mnout = SklonAdj("самый", padeg, rod, is_mnog, edegr.ed_normal, is_soul, -1) + " ";
                 }
                 catch
                 {
@@ -44,9 +44,9 @@ namespace RenvaLor
                     if (is_soul) return mnout + adjs.Sklon(s, ind, (int)padeg + add);
                     else
                     {
-                        if (padeg == epadeg.epVin)
+                        if (padeg == epadeg.p_vin)
                         {
-                            if ((rod == erod.erMuzh) || (is_mnog))
+                            if ((rod == erod.man) || (is_mnog))
                             {
                                 return mnout + adjs.Sklon(s, ind, (int)padeg + add - 3);
                             }
@@ -60,9 +60,9 @@ namespace RenvaLor
                 if (is_soul) return mnout + adjs.Sklon(s, template, (int)padeg + add);
                 else
                 {
-                    if (padeg == epadeg.epVin)
+                    if (padeg == epadeg.p_vin)
                     {
-                        if ((rod == erod.erMuzh) || (is_mnog))
+                        if ((rod == erod.man) || (is_mnog))
                         {
                             return mnout + adjs.Sklon(s, template, (int)padeg + add - 3);
                         }

@@ -15,9 +15,9 @@ namespace RenvaLor
             int add = 0;
             switch (rod)
             {
-                case erod.erMuzh: add = 0; break;
-                case erod.erZhen: add = 6; break;
-                case erod.erSrWithoutAO: add = 12; break;
+                case erod.man: add = 0; break;
+                case erod.woman: add = 6; break;
+                case erod.thing: add = 12; break;
             }
 
             if (is_mnog) add = 18;
@@ -30,9 +30,9 @@ namespace RenvaLor
                     if (is_soul) return nums.Sklon(s, ind, (int)padeg + add);
                     else
                     {
-                        if (padeg == epadeg.epVin)
+                        if (padeg == epadeg.p_vin)
                         {
-                            if ((rod == erod.erMuzh) || (is_mnog))
+                            if ((rod == erod.man) || (is_mnog))
                             {
                                 return nums.Sklon(s, ind, (int)padeg + add - 3);
                             }
@@ -46,9 +46,9 @@ namespace RenvaLor
                 if (is_soul) return nums.Sklon(s, template, (int)padeg + add);
                 else
                 {
-                    if (padeg == epadeg.epVin)
+                    if (padeg == epadeg.p_vin)
                     {
-                        if ((rod == erod.erMuzh) || (is_mnog))
+                        if ((rod == erod.man) || (is_mnog))
                         {
                             return nums.Sklon(s, template, (int)padeg + add - 3);
                         }

@@ -13,7 +13,7 @@ namespace RenvaLor
             bool is_correct = true;
             for (int i = 0; i < ph.words.Count; i++)
             {
-                if (ph.words[i].template_ind == -1 && !ph.words[i].prm.find(eparam.ecSove))
+                if (ph.words[i].template_ind == -1 && !ph.words[i].prm.find(eparam.unchanged))
                 {
                     is_correct = false;
                     break;
@@ -23,7 +23,7 @@ namespace RenvaLor
 
             for (int i = 0; i < ph.words.Count; i++)
             {
-                if (ph.words[i].prm.find(eparam.ecCopyp))
+                if (ph.words[i].prm.find(eparam.dep_main))
                 {
                     ComplexParam<TwrdParam> dcp = ph.words[i].prm.dontcopy_params;
                     if (dcp == null) ph.words[i].prm.add(prms);
@@ -41,26 +41,26 @@ namespace RenvaLor
             {
                 TMWord wrd1 = ph.words[ph.tlinks[i].from];
                 TMWord wrd2 = ph.words[ph.tlinks[i].to];
-                if (!wrd1.prm.find(eparam.ecSove) && !wrd2.prm.find(eparam.ecSove))
+                if (!wrd1.prm.find(eparam.unchanged) && !wrd2.prm.find(eparam.unchanged))
                 {
-                    if (wrd1.type.find(etype.etAdjective) || wrd1.type.find(etype.etNumber))
+                    if (wrd1.type.find(etype.adjective) || wrd1.type.find(etype.numeral))
                     {
                         Declenser.CopyRodPadegInfo(wrd1, wrd2);
                     }
-                    if (wrd1.type.find(etype.etPronoun) && (!wrd2.type.find(etype.etVerb)))
+                    if (wrd1.type.find(etype.pronoun) && (!wrd2.type.find(etype.verb)))
                     {
                         Declenser.CopyRodPadegInfo(wrd1, wrd2);
                     }
 
-                    if (wrd2.type.find(etype.etNoun) && wrd1.type.find(etype.etNoun))
+                    if (wrd2.type.find(etype.noun) && wrd1.type.find(etype.noun))
                     {
-                        wrd2.prm.addif(eparam.ecUvt, wrd1.prm);
+                        wrd2.prm.addif(eparam.mnog, wrd1.prm);
                     }
-                    if (wrd2.type.find(etype.etAdjective) || wrd2.type.find(etype.etNumber))
+                    if (wrd2.type.find(etype.adjective) || wrd2.type.find(etype.numeral))
                     {
                         Declenser.CopyRodPadegInfo(wrd2, wrd1);
                     }
-                    if (wrd2.type.find(etype.etVerb)) Declenser.SetVerbConj(wrd1, wrd2, false);
+                    if (wrd2.type.find(etype.verb)) Declenser.SetVerbConj(wrd1, wrd2, false);
                 }
             }
             
@@ -77,11 +77,11 @@ namespace RenvaLor
         {
             switch (type)
             {
-                case etype.etNoun: Declenser.ApplyNounSklon(skl, ref word, template_ind, prm); return;
-                case etype.etPronoun: Declenser.ApplyProNounSklon(skl, ref word, template_ind, prm); return;
-                case etype.etAdjective: Declenser.ApplyAdjSklon(skl, ref word, template_ind, prm); return;
-                case etype.etNumber: Declenser.ApplyNumSklon(skl, ref word, template_ind, prm); return;
-                case etype.etVerb: Declenser.ApplyVerbSklon(skl, ref word, template_ind, prm); return;
+                case etype.noun: Declenser.ApplyNounSklon(skl, ref word, template_ind, prm); return;
+                case etype.pronoun: Declenser.ApplyProNounSklon(skl, ref word, template_ind, prm); return;
+                case etype.adjective: Declenser.ApplyAdjSklon(skl, ref word, template_ind, prm); return;
+                case etype.numeral: Declenser.ApplyNumSklon(skl, ref word, template_ind, prm); return;
+                case etype.verb: Declenser.ApplyVerbSklon(skl, ref word, template_ind, prm); return;
             }
         }
     }

@@ -60,55 +60,55 @@ namespace RenvaLor
             string neg_out = "";
             switch (time)
             {
-                case etime.etFuture:
+                case etime.past:
                     if (is_sov) add = 4;
                     else add = 0;
                     switch (conj)
                     {
-                        case econj.ecPrFormF: add += 1; break;
-                        case econj.ecPrFormIsZh: add += 2; break;
-                        case econj.ecPrFormMnog: add += 3; break;
+                        case econj.ec_she_past: add += 1; break;
+                        case econj.ec_it_past: add += 2; break;
+                        case econj.ec_we_they_past: add += 3; break;
                     } break;
-                case etime.etPresent:
-                case etime.etPast:
+                case etime.present:
+                case etime.none:
                     {
                         switch (conj)
                         {
-                            case econj.ecInf: add = 9; break;
-                            case econj.ecFirstEdn: add = 8; break;
-                            case econj.ecThirdEdn: add = 9; break;
-                            case econj.ecSecondEdn: add = 10; break;
-                            case econj.ecFirstMnog: add = 11; break;
-                            case econj.ecSecondMnog: add = 12; break;
-                            case econj.ecThirdMnog: add = 13; break;
+                            case econj.ec_unknown: add = 9; break;
+                            case econj.ec_i: add = 8; break;
+                            case econj.ec_he_she_it: add = 9; break;
+                            case econj.ec_you: add = 10; break;
+                            case econj.ec_we: add = 11; break;
+                            case econj.ec_you_mnog: add = 12; break;
+                            case econj.ec_they: add = 13; break;
                         }
                     } break;
-                case etime.etFutureIdet:
+                case etime.future:
                     {
                         if (is_sov)
                         {
                             switch (conj)
                             {
-                                case econj.ecInf: add = 21; break;
-                                case econj.ecFirstEdn: add = 20; break;
-                                case econj.ecThirdEdn: add = 21; break;
-                                case econj.ecSecondEdn: add = 22; break;
-                                case econj.ecFirstMnog: add = 23; break;
-                                case econj.ecSecondMnog: add = 24; break;
-                                case econj.ecThirdMnog: add = 25; break;
+                                case econj.ec_unknown: add = 21; break;
+                                case econj.ec_i: add = 20; break;
+                                case econj.ec_he_she_it: add = 21; break;
+                                case econj.ec_you: add = 22; break;
+                                case econj.ec_we: add = 23; break;
+                                case econj.ec_you_mnog: add = 24; break;
+                                case econj.ec_they: add = 25; break;
                             }
                         }
                         else
                         {
                             switch (conj)
                             {
-                                case econj.ecInf: add = 15; break;
-                                case econj.ecFirstEdn: add = 14; break;
-                                case econj.ecThirdEdn: add = 15; break;
-                                case econj.ecSecondEdn: add = 16; break;
-                                case econj.ecFirstMnog: add = 17; break;
-                                case econj.ecSecondMnog: add = 18; break;
-                                case econj.ecThirdMnog: add = 19; break;
+                                case econj.ec_unknown: add = 15; break;
+                                case econj.ec_i: add = 14; break;
+                                case econj.ec_he_she_it: add = 15; break;
+                                case econj.ec_you: add = 16; break;
+                                case econj.ec_we: add = 17; break;
+                                case econj.ec_you_mnog: add = 18; break;
+                                case econj.ec_they: add = 19; break;
                             }
                             if (s != tmp_bit) neg_out = SklonVerb(tmp_bit, conj, time, is_sov, false, 1);
                         }
@@ -116,9 +116,9 @@ namespace RenvaLor
             }
 
             if (neg_out.Length != 0) neg_out += " ";
-            if (is_negate) neg_out += "не ";
+            if (is_negate) neg_out = "не " + neg_out;
 
-            if (time == etime.etPast)
+            if (time == etime.none)
             {
                 if (is_sov) return neg_out + ToSovForm(s);
             }
@@ -127,7 +127,7 @@ namespace RenvaLor
 
             if (is_sov)
             {
-                if (time == etime.etFutureIdet)
+                if (time == etime.future)
                 {
                     if ((verbs[template, add] == s))
                     {

@@ -234,30 +234,20 @@ namespace RenvaLor
 				// The name row is added first; every case below appends its value as a subitem of
 				// that last row.
 				prmView.Items.Add(ERTNames.GetParamName(prm.param));
-				// Cases that only break show the name with an empty value column.
+				// Kinds without a case show the name with an empty value column.
 				switch (prm.param)
 				{
-						case eparam.ret_spr: break;
-						case eparam.is_return: break;
-						case eparam.is_prodol: break;
-						case eparam.is_attrib: break;
-						case eparam.is_main: break;
-						case eparam.is_inf: break;
-						case eparam.is_tavt: break;
-						case eparam.is_tforma: break;
-						case eparam.voice: break;
-						case eparam.vr_action: break;
 						// The as cast must match the ComplexParam type stored for this parameter,
 						// or it yields null and .value throws.
-						case eparam.ptype: prmView.Items[prmView.Items.Count - 1].SubItems.Add(ERTNames.GetEnumName<ecapital>((prm as ComplexParam<ecapital>).value)); break;
-						case eparam.odush: prmView.Items[prmView.Items.Count - 1].SubItems.Add(ERTNames.GetEnumName<erod>((prm as ComplexParam<erod>).value)); break;
+						case eparam.capitalization: prmView.Items[prmView.Items.Count - 1].SubItems.Add(ERTNames.GetEnumName<ecapital>((prm as ComplexParam<ecapital>).value)); break;
+						case eparam.rod: prmView.Items[prmView.Items.Count - 1].SubItems.Add(ERTNames.GetEnumName<erod>((prm as ComplexParam<erod>).value)); break;
 						case eparam.padeg: prmView.Items[prmView.Items.Count - 1].SubItems.Add(ERTNames.GetEnumName<epadeg>((prm as ComplexParam<epadeg>).value)); break;
-						case eparam.itime: prmView.Items[prmView.Items.Count - 1].SubItems.Add(ERTNames.GetEnumName<etime>((prm as ComplexParam<etime>).value)); break;
-						case eparam.itime_en: prmView.Items[prmView.Items.Count - 1].SubItems.Add((prm as ComplexParam<etime_en>).value.ToString()); break;
+						case eparam.time: prmView.Items[prmView.Items.Count - 1].SubItems.Add(ERTNames.GetEnumName<etime>((prm as ComplexParam<etime>).value)); break;
+						case eparam.time_en: prmView.Items[prmView.Items.Count - 1].SubItems.Add((prm as ComplexParam<etime_en>).value.ToString()); break;
 						case eparam.degree: prmView.Items[prmView.Items.Count - 1].SubItems.Add(ERTNames.GetEnumName<edegr>((prm as ComplexParam<edegr>).value)); break;
-						case eparam.Stype:
-						case eparam.isCas:
-						case eparam.isSpr:
+						case eparam.del_type:
+						case eparam.is_type:
+						case eparam.is_oneoftype:
 								// Joins the types with commas and no spaces, e.g. three types give
 								// "a,b,c"; an empty set gives "".
 								string r = "";
@@ -269,57 +259,27 @@ namespace RenvaLor
 								}
 								prmView.Items[prmView.Items.Count - 1].SubItems.Add(r);
 								break;
-						case eparam.commValue:
-						case eparam.startValue:
-						case eparam.endValue:
-						case eparam.smallValue:
+						case eparam.del_param:
+						case eparam.paramsAndList:
+						case eparam.paramsOrList:
+						case eparam.dontcopy_params:
 								prmView.Items[prmView.Items.Count - 1].SubItems.Add((prm as ComplexParam<TwrdParam>).value.ToString());
 								break;
-						case eparam.maskaGlag:
-						case eparam.maskaGlagNew:
-						case eparam.rule:
-						case eparam.QuestionType:
+						case eparam.insert_wrd:
+						case eparam.change_wrd:
+						case eparam.cust_param:
+						case eparam.orig_word:
 								prmView.Items[prmView.Items.Count - 1].SubItems.Add((prm as ComplexParam<string>).value);
 								break;
-						case eparam.plural:
-						case eparam.polisemy:
-						case eparam.role:
-						case eparam.proffesia:
+						case eparam.copyMnog:
+						case eparam.copyPadeg:
+						case eparam.copyRod:
+						case eparam.swap:
 								prmView.Items[prmView.Items.Count - 1].SubItems.Add((prm as ComplexParam<TPos>).value.ToString());
 								break;
-						case eparam.odushC: break;
-						case eparam.kluch: break;
-						case eparam.ret_hash: break;
-						case eparam.ret_szn: break;
-						case eparam.levels: break;
-						case eparam.hard_value: break;
-						case eparam.super: break;
-						case eparam.sub: break;
-						case eparam.rod: break;
-						case eparam.petime: break;
-						case eparam.isPast: break;
-						case eparam.isPart: break;
-						case eparam.isOdush: break;
-						case eparam.isPadeg: break;
-						case eparam.isTrans: break;
-						case eparam.rule_number: break;
-						case eparam.replaceOrder: break;
-						case eparam.require: break;
-						case eparam.rule_command: break;
-						case eparam.rule_distance: break;
-						case eparam.brief: break;
-						case eparam.noexpand: break;
-						case eparam.leave: break;
-						case eparam.el_stat: break;
-						case eparam.clear: break;
-						case eparam.delete: break;
-						case eparam.optional: 
+						case eparam.conj: 
 								prmView.Items[prmView.Items.Count - 1].SubItems.Add((prm as ComplexParam<econj>).value.ToString()); 
 								break;
-						case eparam.stst: break;
-						case eparam.act_type: break;
-						case eparam.commands: break;
-						case eparam.relation: break;
 				}
 		}
 

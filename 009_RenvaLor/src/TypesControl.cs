@@ -200,5 +200,18 @@ namespace RenvaLor
             _types.del(types[typesLB.SelectedIndex]);
             ReInit(true);
         }
+
+        void EdTypeCBCheckedChanged(object sender, EventArgs e)
+        {
+            // Loading the checkbox in ReInit is not a user's change.
+            if (updating)
+                return;
+            // A fixed type keeps only main_type; clearing the flag leaves the types as they are.
+            if (edTypeCB.Checked)
+                _types.set_hard_type(_types.main_type);
+            else
+                _types.remove_hard_flag();
+            ReInit(true);
+        }
     }
 }

@@ -26,10 +26,10 @@ namespace RenvaLor
                             {
                                 // The phrase words stay as separate tokens, and only the matching
                                 // candidate is kept.
-                                case elwaction.join:
+                                case elwaction.replace_trans:
                                     eng[i].trans.RemoveExcept(j);
                                     break;
-                                case elwaction.delete:
+                                case elwaction.join_words:
                                     // Each pass appends the next token to token i and deletes it,
                                     // so i + 1 always points at the next unmerged word. No
                                     // separator is added: two linked words turn three tokens into

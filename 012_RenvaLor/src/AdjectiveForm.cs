@@ -187,14 +187,12 @@ namespace RenvaLor
 				// cases each.
 				this.templ[i] = this.tboxs[i].Text;
 			}
-			this.templ = TemplateManager.GenTemplate(etype.et_adjective, this.templ);
+			this.templ = TemplateManager.GenTemplate(etype.adjective, this.templ);
 			StringBuilder sb = new StringBuilder();
 			for (int i = 0; i < this.templ.Length; i++)
 			{
 				sb.Append(this.templ[i]);
-				// Only the item after index 11 gets no separator; every other item, including the
-				// last, is followed by "; ".
-				if (i != 11)
+				if (i != this.templ.Length - 1)
 				{
 					sb.Append("; ");
 				}

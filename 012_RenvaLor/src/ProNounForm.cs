@@ -162,14 +162,12 @@ namespace RenvaLor
 				// Forms are passed grouped by column: masculine, feminine, neuter, plural.
 				this.templ[i] = this.tboxs[i].Text;
 			}
-			this.templ = TemplateManager.GenTemplate(etype.et_pronoun, this.templ);
+			this.templ = TemplateManager.GenTemplate(etype.pronoun, this.templ);
 			StringBuilder sb = new StringBuilder();
 			for (int i = 0; i < this.templ.Length; i++)
 			{
 				sb.Append(this.templ[i]);
-				// Only the item after index 11 lacks the "; " separator; all others, including the
-				// last, have one.
-				if (i != 11)
+				if (i != this.templ.Length - 1)
 				{
 					sb.Append("; ");
 				}

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
-using TStructs;
 
 #endregion
 
@@ -51,8 +50,8 @@ namespace RenvaLor
 									  "" };
 		private string[] present_names = {"я", "он, она, оно", "ты", "мы", "вы", "они" };
 		/// <summary>
-		/// Case captions passed to the template editing dialogs, one per epadeg value from IMENIT
-		/// to PREDLOJ.
+		/// Case captions passed to the template editing dialogs, one per epadeg value from p_im
+		/// to p_pad.
 		/// </summary>
 		private static string[] padeg_txt =  {  "Именительный (кто/что)",
 												"Родительный   (нет кого/чего)", 
@@ -110,7 +109,7 @@ namespace RenvaLor
 			// GetElems filters by cb1.SelectedIndex cast to etype, so the combo must be filled in
 			// enum order before the first GetElems call.
 			cb1.Items.AddRange(ERTNames.GetAllEnumNames<etype>());
-			cb1.Text = (string)cb1.Items[(int)etype.CAP_NOUN];
+			cb1.Text = (string)cb1.Items[(int)etype.noun];
 			GetElems();
 			MRedraw();
 			// Switches the keyboard to Russian because the user types Russian forms and search
@@ -489,12 +488,12 @@ namespace RenvaLor
 				for(int i = 0; i < tmp.trans[0].tphrase.words.Count; i++) {
 					sb.Length = 0;
 					// Prefix marks: "(+)" means a template is set, "(Н)" means no template but the
-					// word has ANIMAT, "( )" means neither.
+					// word has unchanged, "( )" means neither.
 					if(tmp.trans[0].tphrase.words[i].template_ind != -1) {
 						sb.Append("(+) ");
 					}
 					else {
-						if(tmp.trans[0].tphrase.words[i].prm.find(eparam.ANIMAT)) {
+						if(tmp.trans[0].tphrase.words[i].prm.find(eparam.unchanged)) {
 							sb.Append("(Н) ");
 						}
 						else {
@@ -565,23 +564,23 @@ namespace RenvaLor
 					cur_type = tmp.trans[0].type;
 				}
 				switch(cur_type) {
-					case etype.CAP_NOUN:
+					case etype.noun:
 						skl = FindNounSklons(tmp,selt-4);
 						PrintNounSklons(skl);
 					break;
-					case etype.CAP_PRONOUN:
+					case etype.pronoun:
 						skl = FindProNounSklons(tmp,selt-4);
 						PrintProNounSklons(skl);
 					break;					
-					case etype.ADJECTIVE:
+					case etype.adjective:
 						skl = FindAdjSklons(tmp,selt-4);
 						PrintAdjSklons(skl);
 					break;
-					case etype.NUMERAL:
+					case etype.numeral:
 						skl = FindNumSklons(tmp,selt-4);
 						PrintNumSklons(skl);
 					break;
-					case etype.VERB:
+					case etype.verb:
 						skl = FindVerbSklons(tmp,selt-4);
 						PrintVerbSklons(skl);
 						infinLabel.Enabled = true;
@@ -597,12 +596,12 @@ namespace RenvaLor
 				}
 			}
 			// Whole-phrase forms are built only when every word either has a template or carries
-			// ANIMAT. Otherwise the method returns without changing the table.
+			// unchanged. Otherwise the method returns without changing the table.
 			if(selt == 1) {
 				if(tmp.trans[0].is_phrase) {
 					for(t = 0; t < tmp.trans[0].tphrase.words.Count; t++) {
 						if(tmp.trans[0].tphrase.words[t].template_ind == -1) {
-							if(!tmp.trans[0].tphrase.words[t].prm.find(eparam.ANIMAT)) {
+							if(!tmp.trans[0].tphrase.words[t].prm.find(eparam.unchanged)) {
 								return;
 							}
 						}
@@ -610,54 +609,54 @@ namespace RenvaLor
 					// The phrase is declined according to the entry's main type, and each form
 					// goes into the same slot layout the Print methods expect.
 					switch(tmp.trans[0].type) {
-						case etype.CAP_NOUN:
+						case etype.noun:
 							skl = new string[12];
-							for(epadeg i = epadeg.IMENIT; i <= epadeg.PREDLOJ; i++) {
+							for(epadeg i = epadeg.p_im; i <= epadeg.p_pad; i++) {
 								// A fresh clone goes into every SklonPhrase call, so no call sees
 								// changes an earlier call may have made to the phrase.
 								TTransPhrase tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
 								TwrdParam prm = new TwrdParam(i);
 								skl[(int)i] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
-								prm.add(eparam.MN_CH);
+								prm.add(eparam.mnog);
 								tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
 								skl[(int)i+6] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							}
 							PrintNounSklons(skl);
 						break;
-						case etype.ADJECTIVE:
+						case etype.adjective:
 							// Layout: 0-5 masculine, 6-11 feminine, 12-17 neuter (six cases each),
 							// 18-23 plural. Example: i = 7 gives curr = 1 with the second gender.
 							skl = new string[24];
-							erod rod = erod.M_R;
+							erod rod = erod.man;
 							int curr = 0;
 							for(int i = 0; i < 18; i++) {
 								TTransPhrase tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
 								TwrdParam prm = new TwrdParam((epadeg)curr);
 								prm.add(rod);
-								prm.add(edegr.POLOGITELNAJA);
+								prm.add(edegr.ed_normal);
 								skl[i] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 								curr++;
 								// After each block of six, curr goes back to 0 and the gender
-								// moves to the next erod value. This relies on M_R and the two
+								// moves to the next erod value. This relies on man and the two
 								// values after it being consecutive.
 								if(curr == 6 || curr == 12) {
 									rod++;
 									curr = 0;
 								}							
 							}
-							for(epadeg i = epadeg.IMENIT; i <= epadeg.PREDLOJ; i++) {
+							for(epadeg i = epadeg.p_im; i <= epadeg.p_pad; i++) {
 								TTransPhrase tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
 								TwrdParam prm = new TwrdParam(i);
-								prm.add(erod.NT);
-								prm.add(edegr.POLOGITELNAJA);								
-								prm.add(eparam.MN_CH);
+								prm.add(erod.unknown);
+								prm.add(edegr.ed_normal);								
+								prm.add(eparam.mnog);
 								skl[(int)i+18] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							}
 							PrintAdjSklons(skl);						
 						break;
-						case etype.NUMERAL:
+						case etype.numeral:
 							skl = new string[24];
-							rod = erod.M_R;
+							rod = erod.man;
 							curr = 0;
 							for(int i = 0; i < 18; i++) {
 								TTransPhrase tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
@@ -670,155 +669,155 @@ namespace RenvaLor
 									curr = 0;
 								}							
 							}
-							for(epadeg i = epadeg.IMENIT; i <= epadeg.PREDLOJ; i++) {
+							for(epadeg i = epadeg.p_im; i <= epadeg.p_pad; i++) {
 								TTransPhrase tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
 								TwrdParam prm = new TwrdParam(i);
-								prm.add(erod.NT);
-								prm.add(eparam.MN_CH);
+								prm.add(erod.unknown);
+								prm.add(eparam.mnog);
 								skl[(int)i+18] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							}					
 							PrintNumSklons(skl);						
 						break;
-						case etype.CAP_PRONOUN:
+						case etype.pronoun:
 							skl = new string[24];
-							for(epadeg i = epadeg.IMENIT; i <= epadeg.PREDLOJ; i++) {
+							for(epadeg i = epadeg.p_im; i <= epadeg.p_pad; i++) {
 								TTransPhrase tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
 								TwrdParam prm = new TwrdParam(i);
-								prm.add(erod.M_R);
+								prm.add(erod.man);
 								skl[(int)i] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 								tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
 								prm = new TwrdParam(i);
-								prm.add(erod.J_R);
+								prm.add(erod.woman);
 								skl[(int)i+6] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 								tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
 								prm = new TwrdParam(i);
-								prm.add(erod.SR_R);
+								prm.add(erod.thing);
 								skl[(int)i+12] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 								tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
 								prm = new TwrdParam(i);
-								prm.add(erod.M_R);
-								prm.add(eparam.MN_CH);
+								prm.add(erod.man);
+								prm.add(eparam.mnog);
 								skl[(int)i+18] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							}
 							PrintProNounSklons(skl);
 						break;
-						case etype.VERB: {
+						case etype.verb: {
 							// Same 26-slot verb layout as GetSklonVerb: past 0-3, perfective past
 							// 4-7, present 8-13, future 14-19, perfective future 20-25.
 							skl = new string[26];
 							TTransPhrase tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							TwrdParam prm = new TwrdParam(econj.RODI_MUZH);
-							prm.add(etime.PROSHED);
+							TwrdParam prm = new TwrdParam(econj.ec_i_he_past);
+							prm.add(etime.past);
 							skl[0] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.RODI_ZHEN);
-							prm.add(etime.PROSHED);
+							prm = new TwrdParam(econj.ec_she_past);
+							prm.add(etime.past);
 							skl[1] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.RODI_SREDN);
-							prm.add(etime.PROSHED);
+							prm = new TwrdParam(econj.ec_it_past);
+							prm.add(etime.past);
 							skl[2] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.RODI_MN_CH);
-							prm.add(etime.PROSHED);
+							prm = new TwrdParam(econj.ec_we_they_past);
+							prm.add(etime.past);
 							skl[3] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.RODI_MUZH);
-							prm.add(etime.PROSHED);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_i_he_past);
+							prm.add(etime.past);
+							prm.add(eparam.sov);
 							skl[4] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.RODI_ZHEN);
-							prm.add(etime.PROSHED);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_she_past);
+							prm.add(etime.past);
+							prm.add(eparam.sov);
 							skl[5] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.RODI_SREDN);
-							prm.add(etime.PROSHED);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_it_past);
+							prm.add(etime.past);
+							prm.add(eparam.sov);
 							skl[6] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.RODI_MN_CH);
-							prm.add(etime.PROSHED);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_we_they_past);
+							prm.add(etime.past);
+							prm.add(eparam.sov);
 							skl[7] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.PERVAJA);
-							prm.add(etime.NASTOJSH);
+							prm = new TwrdParam(econj.ec_i);
+							prm.add(etime.present);
 							skl[8] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.TRETJA);
-							prm.add(etime.NASTOJSH);
+							prm = new TwrdParam(econj.ec_he_she_it);
+							prm.add(etime.present);
 							skl[9] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.VTORAJA);
-							prm.add(etime.NASTOJSH);
+							prm = new TwrdParam(econj.ec_you);
+							prm.add(etime.present);
 							skl[10] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.PERVAJA_MN);
-							prm.add(etime.NASTOJSH);
+							prm = new TwrdParam(econj.ec_we);
+							prm.add(etime.present);
 							skl[11] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.VTORAJA_MN);
-							prm.add(etime.NASTOJSH);
+							prm = new TwrdParam(econj.ec_you_mnog);
+							prm.add(etime.present);
 							skl[12] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.TRETJA_MN);
-							prm.add(etime.NASTOJSH);
+							prm = new TwrdParam(econj.ec_they);
+							prm.add(etime.present);
 							skl[13] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.PERVAJA);
-							prm.add(etime.BUDUSH);
+							prm = new TwrdParam(econj.ec_i);
+							prm.add(etime.future);
 							skl[14] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.TRETJA);
-							prm.add(etime.BUDUSH);
+							prm = new TwrdParam(econj.ec_he_she_it);
+							prm.add(etime.future);
 							skl[15] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.VTORAJA);
-							prm.add(etime.BUDUSH);
+							prm = new TwrdParam(econj.ec_you);
+							prm.add(etime.future);
 							skl[16] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.PERVAJA_MN);
-							prm.add(etime.BUDUSH);
+							prm = new TwrdParam(econj.ec_we);
+							prm.add(etime.future);
 							skl[17] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.VTORAJA_MN);
-							prm.add(etime.BUDUSH);
+							prm = new TwrdParam(econj.ec_you_mnog);
+							prm.add(etime.future);
 							skl[18] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.TRETJA_MN);
-							prm.add(etime.BUDUSH);
+							prm = new TwrdParam(econj.ec_they);
+							prm.add(etime.future);
 							skl[19] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.PERVAJA);
-							prm.add(etime.BUDUSH);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_i);
+							prm.add(etime.future);
+							prm.add(eparam.sov);
 							skl[20] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.TRETJA);
-							prm.add(etime.BUDUSH);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_he_she_it);
+							prm.add(etime.future);
+							prm.add(eparam.sov);
 							skl[21] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.VTORAJA);
-							prm.add(etime.BUDUSH);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_you);
+							prm.add(etime.future);
+							prm.add(eparam.sov);
 							skl[22] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.PERVAJA_MN);
-							prm.add(etime.BUDUSH);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_we);
+							prm.add(etime.future);
+							prm.add(eparam.sov);
 							skl[23] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.VTORAJA_MN);
-							prm.add(etime.BUDUSH);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_you_mnog);
+							prm.add(etime.future);
+							prm.add(eparam.sov);
 							skl[24] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							tmp_phr = (TTransPhrase)tmp.trans[0].tphrase.Clone();
-							prm = new TwrdParam(econj.TRETJA_MN);
-							prm.add(etime.BUDUSH);
-							prm.add(eparam.SOVERSH);
+							prm = new TwrdParam(econj.ec_they);
+							prm.add(etime.future);
+							prm.add(eparam.sov);
 							skl[25] = sklon.phraseSklon.SklonPhrase(tmp_phr, prm);
 							PrintVerbSklons(skl);					
 						}
@@ -839,7 +838,7 @@ namespace RenvaLor
 			listView1.Items.Clear();
 			// Columns are rebuilt only when the table last showed another type. curr_type records
 			// the layout that is on screen.
-			if(curr_type != etype.VERB) {
+			if(curr_type != etype.verb) {
 				listView1.Columns.Clear();
 				listView1.Columns.Add("Наименование",143,HorizontalAlignment.Left);
 				listView1.Columns.Add("Прошедшее несов.",133,HorizontalAlignment.Left);
@@ -870,7 +869,7 @@ namespace RenvaLor
 				listView1.Items[listView1.Items.Count-1].SubItems.Add(skl[curr+4+4+6+6]);			
 				curr++;
 			}
-			curr_type = etype.VERB;
+			curr_type = etype.verb;
 		}
 		
 		/// <summary>
@@ -880,7 +879,7 @@ namespace RenvaLor
 		private void PrintAdjSklons(string[] skl)
 		{
 			listView1.Items.Clear();
-			if(curr_type != etype.CAP_PRONOUN || curr_type != etype.ADJECTIVE) {
+			if(curr_type != etype.pronoun || curr_type != etype.adjective) {
 				listView1.Columns.Clear();
 				listView1.Columns.Add("Падеж",100,HorizontalAlignment.Left);
 				listView1.Columns.Add("Мужской род",123,HorizontalAlignment.Left);
@@ -895,14 +894,14 @@ namespace RenvaLor
 				listView1.Items[listView1.Items.Count-1].SubItems.Add(skl[i+12]);
 				listView1.Items[listView1.Items.Count-1].SubItems.Add(skl[i+18]);
 			}
-			// Records the layout as ADJECTIVE, the same shape as the numeral and pronoun tables.
-			curr_type = etype.ADJECTIVE;
+			// Records the layout as adjective, the same shape as the numeral and pronoun tables.
+			curr_type = etype.adjective;
 		}
 		
 		private void PrintNumSklons(string[] skl)
 		{
 			listView1.Items.Clear();
-			if(curr_type != etype.CAP_PRONOUN || curr_type != etype.ADJECTIVE || curr_type != etype.NUMERAL) {
+			if(curr_type != etype.pronoun || curr_type != etype.adjective || curr_type != etype.numeral) {
 				listView1.Columns.Clear();
 				listView1.Columns.Add("Падеж",100,HorizontalAlignment.Left);
 				listView1.Columns.Add("Мужской род",123,HorizontalAlignment.Left);
@@ -917,13 +916,13 @@ namespace RenvaLor
 				listView1.Items[listView1.Items.Count-1].SubItems.Add(skl[i+12]);
 				listView1.Items[listView1.Items.Count-1].SubItems.Add(skl[i+18]);
 			}
-			curr_type = etype.ADJECTIVE;
+			curr_type = etype.adjective;
 		}		
 		
 		private void PrintProNounSklons(string[] skl)
 		{
 			listView1.Items.Clear();
-			if(curr_type != etype.CAP_PRONOUN || curr_type != etype.ADJECTIVE) {
+			if(curr_type != etype.pronoun || curr_type != etype.adjective) {
 				listView1.Columns.Clear();
 				listView1.Columns.Add("Падеж",100,HorizontalAlignment.Left);
 				listView1.Columns.Add("Мужской род",123,HorizontalAlignment.Left);
@@ -938,7 +937,7 @@ namespace RenvaLor
 				listView1.Items[listView1.Items.Count-1].SubItems.Add(skl[i+12]);
 				listView1.Items[listView1.Items.Count-1].SubItems.Add(skl[i+18]);
 			}
-			curr_type = etype.CAP_PRONOUN;
+			curr_type = etype.pronoun;
 		}
 		
 		
@@ -948,7 +947,7 @@ namespace RenvaLor
 		private void PrintNounSklons(string[] skl)
 		{
 			listView1.Items.Clear();
-			if(curr_type != etype.CAP_NOUN) {	
+			if(curr_type != etype.noun) {	
 				listView1.Columns.Clear();				
 				listView1.Columns.Add("Падеж",123,HorizontalAlignment.Left);
 				listView1.Columns.Add("Единственное число",143,HorizontalAlignment.Left);
@@ -959,7 +958,7 @@ namespace RenvaLor
 				listView1.Items.Add(phr[i]).SubItems.Add(skl[i]);
 				listView1.Items[listView1.Items.Count-1].SubItems.Add(skl[i+6]);
 			}
-			curr_type = etype.CAP_NOUN;
+			curr_type = etype.noun;
 		}
 		
 		/// <summary>
@@ -1141,7 +1140,7 @@ namespace RenvaLor
 			}
 			SklonInfo(skloned);
 			string[] str = new string[12];
-			for(epadeg i = epadeg.IMENIT; i <= epadeg.PREDLOJ; i++) {
+			for(epadeg i = epadeg.p_im; i <= epadeg.p_pad; i++) {
 				str[(int)i] = sklon.nounSklon.SklonNoun(w, i, false, ti);
 				str[(int)i+6] = sklon.nounSklon.SklonNoun(w, i, true, ti);
 			}
@@ -1156,20 +1155,20 @@ namespace RenvaLor
 			}
 			SklonInfo(skloned);
 			string[] str = new string[24];
-			for(epadeg i = epadeg.IMENIT; i <= epadeg.PREDLOJ; i++) {
-				str[(int)i] = sklon.pronounSklon.SklonPronoun(w, i, erod.M_R, false, ti);
-				str[(int)i+6] = sklon.pronounSklon.SklonPronoun(w, i, erod.J_R, false, ti);
-				str[(int)i+12] = sklon.pronounSklon.SklonPronoun(w, i, erod.SR_R, false, ti);
+			for(epadeg i = epadeg.p_im; i <= epadeg.p_pad; i++) {
+				str[(int)i] = sklon.pronounSklon.SklonPronoun(w, i, erod.man, false, ti);
+				str[(int)i+6] = sklon.pronounSklon.SklonPronoun(w, i, erod.woman, false, ti);
+				str[(int)i+12] = sklon.pronounSklon.SklonPronoun(w, i, erod.thing, false, ti);
 				// Plural pronoun forms are requested with masculine gender and the plural flag
 				// set.
-				str[(int)i+18] = sklon.pronounSklon.SklonPronoun(w, i, erod.M_R, true, ti);
+				str[(int)i+18] = sklon.pronounSklon.SklonPronoun(w, i, erod.man, true, ti);
 			}
 			return str;
 		}		
 		
 		/// <summary>
 		/// Returns 24 forms: masculine, feminine and neuter cases at 0-17, plural at 18-23. The
-		/// erod.NT value is passed for the plural block.
+		/// erod.unknown value is passed for the plural block.
 		/// </summary>
 		private string[] GetSklonAdj(string w, int ti, bool skloned)
 		{
@@ -1179,7 +1178,7 @@ namespace RenvaLor
 			}
 			SklonInfo(skloned);			
 			string[] str = new string[24];
-			erod rod = erod.M_R;
+			erod rod = erod.man;
 			epadeg padeg;
 			int curr = 0;
 			bool plural = false;
@@ -1189,7 +1188,7 @@ namespace RenvaLor
 				if(i == 3) {
 					plural = true;
 				}
-				str[i] = sklon.adjSklon.SklonAdj(w, (epadeg)curr, rod, false, edegr.POLOGITELNAJA, plural, ti);
+				str[i] = sklon.adjSklon.SklonAdj(w, (epadeg)curr, rod, false, edegr.ed_normal, plural, ti);
 				plural = false;
 				curr++;
 				if(curr == 6 || curr == 12) {
@@ -1198,12 +1197,12 @@ namespace RenvaLor
 				}							
 			}
 			plural = false;
-			for(padeg = epadeg.IMENIT; padeg <= epadeg.PREDLOJ; padeg++) {
-				// In the plural block the extra flag is set only for VINITELNJ.
-				if(padeg == epadeg.VINITELNJ) {
+			for(padeg = epadeg.p_im; padeg <= epadeg.p_pad; padeg++) {
+				// In the plural block the extra flag is set only for p_vin.
+				if(padeg == epadeg.p_vin) {
 					plural = true;
 				}
-				str[(int)padeg+18] = sklon.adjSklon.SklonAdj(w, padeg, erod.NT, true, edegr.POLOGITELNAJA, plural, ti);
+				str[(int)padeg+18] = sklon.adjSklon.SklonAdj(w, padeg, erod.unknown, true, edegr.ed_normal, plural, ti);
 				plural = false;
 			}	
 			return str;		
@@ -1217,7 +1216,7 @@ namespace RenvaLor
 			}
 			SklonInfo(skloned);			
 			string[] str = new string[24];
-			erod rod = erod.M_R;
+			erod rod = erod.man;
 			epadeg padeg;
 			int curr = 0;
 			bool plural = false;
@@ -1234,11 +1233,11 @@ namespace RenvaLor
 				}							
 			}
 			plural = false;
-			for(padeg = epadeg.IMENIT; padeg <= epadeg.PREDLOJ; padeg++) {
-				if(padeg == epadeg.VINITELNJ) {
+			for(padeg = epadeg.p_im; padeg <= epadeg.p_pad; padeg++) {
+				if(padeg == epadeg.p_vin) {
 					plural = true;
 				}
-				str[(int)padeg+18] = sklon.numSklon.SklonNum(w, padeg, erod.NT, true, plural, ti);
+				str[(int)padeg+18] = sklon.numSklon.SklonNum(w, padeg, erod.unknown, true, plural, ti);
 				plural = false;
 			}	
 			return str;		
@@ -1258,32 +1257,32 @@ namespace RenvaLor
 				curr_word = w;
 			}			
 			string[] str = new string[26];
-			str[0] = sklon.verbSklon.SklonVerb(w, econj.RODI_MUZH, etime.PROSHED, false, false, ti);
-			str[1] = sklon.verbSklon.SklonVerb(w, econj.RODI_ZHEN, etime.PROSHED, false, false, ti);
-			str[2] = sklon.verbSklon.SklonVerb(w, econj.RODI_SREDN, etime.PROSHED, false, false, ti);
-			str[3] = sklon.verbSklon.SklonVerb(w, econj.RODI_MN_CH, etime.PROSHED, false, false, ti);
-			str[4] = sklon.verbSklon.SklonVerb(w, econj.RODI_MUZH, etime.PROSHED, true, false, ti);
-			str[5] = sklon.verbSklon.SklonVerb(w, econj.RODI_ZHEN, etime.PROSHED, true, false, ti);
-			str[6] = sklon.verbSklon.SklonVerb(w, econj.RODI_SREDN, etime.PROSHED, true, false, ti);
-			str[7] = sklon.verbSklon.SklonVerb(w, econj.RODI_MN_CH, etime.PROSHED, true, false, ti);
-			str[8] = sklon.verbSklon.SklonVerb(w, econj.PERVAJA, etime.NASTOJSH, false, false, ti);
-			str[9] = sklon.verbSklon.SklonVerb(w, econj.TRETJA, etime.NASTOJSH, false, false, ti);
-			str[10] = sklon.verbSklon.SklonVerb(w, econj.VTORAJA, etime.NASTOJSH, false, false, ti);
-			str[11] = sklon.verbSklon.SklonVerb(w, econj.PERVAJA_MN, etime.NASTOJSH, false, false, ti);
-			str[12] = sklon.verbSklon.SklonVerb(w, econj.VTORAJA_MN, etime.NASTOJSH, false, false, ti);
-			str[13] = sklon.verbSklon.SklonVerb(w, econj.TRETJA_MN, etime.NASTOJSH, false, false, ti);
-			str[14] = sklon.verbSklon.SklonVerb(w, econj.PERVAJA, etime.BUDUSH, false, false, ti);
-			str[15] = sklon.verbSklon.SklonVerb(w, econj.TRETJA, etime.BUDUSH, false, false, ti);
-			str[16] = sklon.verbSklon.SklonVerb(w, econj.VTORAJA, etime.BUDUSH, false, false, ti);
-			str[17] = sklon.verbSklon.SklonVerb(w, econj.PERVAJA_MN, etime.BUDUSH, false, false, ti);
-			str[18] = sklon.verbSklon.SklonVerb(w, econj.VTORAJA_MN, etime.BUDUSH, false, false, ti);
-			str[19] = sklon.verbSklon.SklonVerb(w, econj.TRETJA_MN, etime.BUDUSH, false, false, ti);
-			str[20] = sklon.verbSklon.SklonVerb(w, econj.PERVAJA, etime.BUDUSH, true, false, ti);
-			str[21] = sklon.verbSklon.SklonVerb(w, econj.TRETJA, etime.BUDUSH, true, false, ti);
-			str[22] = sklon.verbSklon.SklonVerb(w, econj.VTORAJA, etime.BUDUSH, true, false, ti);
-			str[23] = sklon.verbSklon.SklonVerb(w, econj.PERVAJA_MN, etime.BUDUSH, true, false, ti);
-			str[24] = sklon.verbSklon.SklonVerb(w, econj.VTORAJA_MN, etime.BUDUSH, true, false, ti);
-			str[25] = sklon.verbSklon.SklonVerb(w, econj.TRETJA_MN, etime.BUDUSH, true, false, ti);
+			str[0] = sklon.verbSklon.SklonVerb(w, econj.ec_i_he_past, etime.past, false, false, ti);
+			str[1] = sklon.verbSklon.SklonVerb(w, econj.ec_she_past, etime.past, false, false, ti);
+			str[2] = sklon.verbSklon.SklonVerb(w, econj.ec_it_past, etime.past, false, false, ti);
+			str[3] = sklon.verbSklon.SklonVerb(w, econj.ec_we_they_past, etime.past, false, false, ti);
+			str[4] = sklon.verbSklon.SklonVerb(w, econj.ec_i_he_past, etime.past, true, false, ti);
+			str[5] = sklon.verbSklon.SklonVerb(w, econj.ec_she_past, etime.past, true, false, ti);
+			str[6] = sklon.verbSklon.SklonVerb(w, econj.ec_it_past, etime.past, true, false, ti);
+			str[7] = sklon.verbSklon.SklonVerb(w, econj.ec_we_they_past, etime.past, true, false, ti);
+			str[8] = sklon.verbSklon.SklonVerb(w, econj.ec_i, etime.present, false, false, ti);
+			str[9] = sklon.verbSklon.SklonVerb(w, econj.ec_he_she_it, etime.present, false, false, ti);
+			str[10] = sklon.verbSklon.SklonVerb(w, econj.ec_you, etime.present, false, false, ti);
+			str[11] = sklon.verbSklon.SklonVerb(w, econj.ec_we, etime.present, false, false, ti);
+			str[12] = sklon.verbSklon.SklonVerb(w, econj.ec_you_mnog, etime.present, false, false, ti);
+			str[13] = sklon.verbSklon.SklonVerb(w, econj.ec_they, etime.present, false, false, ti);
+			str[14] = sklon.verbSklon.SklonVerb(w, econj.ec_i, etime.future, false, false, ti);
+			str[15] = sklon.verbSklon.SklonVerb(w, econj.ec_he_she_it, etime.future, false, false, ti);
+			str[16] = sklon.verbSklon.SklonVerb(w, econj.ec_you, etime.future, false, false, ti);
+			str[17] = sklon.verbSklon.SklonVerb(w, econj.ec_we, etime.future, false, false, ti);
+			str[18] = sklon.verbSklon.SklonVerb(w, econj.ec_you_mnog, etime.future, false, false, ti);
+			str[19] = sklon.verbSklon.SklonVerb(w, econj.ec_they, etime.future, false, false, ti);
+			str[20] = sklon.verbSklon.SklonVerb(w, econj.ec_i, etime.future, true, false, ti);
+			str[21] = sklon.verbSklon.SklonVerb(w, econj.ec_he_she_it, etime.future, true, false, ti);
+			str[22] = sklon.verbSklon.SklonVerb(w, econj.ec_you, etime.future, true, false, ti);
+			str[23] = sklon.verbSklon.SklonVerb(w, econj.ec_we, etime.future, true, false, ti);
+			str[24] = sklon.verbSklon.SklonVerb(w, econj.ec_you_mnog, etime.future, true, false, ti);
+			str[25] = sklon.verbSklon.SklonVerb(w, econj.ec_they, etime.future, true, false, ti);
 			return str;
 		}
 
@@ -1497,9 +1496,9 @@ namespace RenvaLor
 					cur_type = tmp.trans[0].type;
 				}			
 				switch(cur_type) {
-					case etype.CAP_NOUN:
+					case etype.noun:
 						skl_b = FindNounSklons(tmp,selt-4);
-						NounForm nf = new NounForm(padeg_txt, sklon.GetTemplateMan(etype.CAP_NOUN));
+						NounForm nf = new NounForm(padeg_txt, sklon.GetTemplateMan(etype.noun));
 						for(t = 0; t < 6; t++) {
 							nf.tboxs[t].Text = skl_b[t];
 							nf.tboxs[t+6].Text = skl_b[t+6];
@@ -1514,9 +1513,9 @@ namespace RenvaLor
 							trackBar1.Maximum = 0;			
 						}
 					break;
-					case etype.ADJECTIVE:
+					case etype.adjective:
 						skl_b = FindAdjSklons(tmp,selt-4);
-						AdjectiveForm af = new AdjectiveForm(padeg_txt, sklon.GetTemplateMan(etype.ADJECTIVE));
+						AdjectiveForm af = new AdjectiveForm(padeg_txt, sklon.GetTemplateMan(etype.adjective));
 						for(t = 0; t < 6; t++) {
 							af.tboxs[t].Text = skl_b[t];
 							af.tboxs[t+6].Text = skl_b[t+6];
@@ -1533,9 +1532,9 @@ namespace RenvaLor
 							trackBar1.Maximum = 0;			
 						}
 					break;
-					case etype.NUMERAL:
+					case etype.numeral:
 						skl_b = FindNumSklons(tmp,selt-4);
-						NumeralForm numf = new NumeralForm(padeg_txt, sklon.GetTemplateMan(etype.NUMERAL));
+						NumeralForm numf = new NumeralForm(padeg_txt, sklon.GetTemplateMan(etype.numeral));
 						for(t = 0; t < 6; t++) {
 							numf.tboxs[t].Text = skl_b[t];
 							numf.tboxs[t+6].Text = skl_b[t+6];
@@ -1552,9 +1551,9 @@ namespace RenvaLor
 							trackBar1.Maximum = 0;			
 						}
 					break;
-					case etype.CAP_PRONOUN:
+					case etype.pronoun:
 						skl_b = FindProNounSklons(tmp,selt-4);
-						ProNounForm proform = new ProNounForm(padeg_txt, sklon.GetTemplateMan(etype.CAP_PRONOUN));
+						ProNounForm proform = new ProNounForm(padeg_txt, sklon.GetTemplateMan(etype.pronoun));
 						for(t = 0; t < 6; t++) {
 							proform.tboxs[t].Text = skl_b[t];
 							proform.tboxs[t+6].Text = skl_b[t+6];
@@ -1571,9 +1570,9 @@ namespace RenvaLor
 							trackBar1.Maximum = 0;			
 						}
 					break;					
-					case etype.VERB:
+					case etype.verb:
 						skl_b = FindVerbSklons(tmp,selt-4);
-						VerbForm vb = new VerbForm(padeg_txt, sklon.GetTemplateMan(etype.VERB));
+						VerbForm vb = new VerbForm(padeg_txt, sklon.GetTemplateMan(etype.verb));
 						// Verb boxes follow the 26-slot layout. Two blocks of four past forms come
 						// first, then three blocks of six with the block length taken from the
 						// number of epadeg values.
@@ -1606,7 +1605,7 @@ namespace RenvaLor
 		
 		/// <summary>
 		/// Plain words are drawn blue with a template and black without one. Phrases are drawn
-		/// italic: green, or red when the first untemplated word lacks ANIMAT. Only the first
+		/// italic: green, or red when the first untemplated word lacks unchanged. Only the first
 		/// untemplated word decides the colour.
 		/// </summary>
 		private void ListBox1DrawItem(object sender, DrawItemEventArgs e)
@@ -1618,7 +1617,7 @@ namespace RenvaLor
 				bool is_sk = true;
 				for(t = 0; t < phrases[e.Index].trans[0].tphrase.words.Count; t++) {
 					if(phrases[e.Index].trans[0].tphrase.words[t].template_ind == -1) {
-						if(phrases[e.Index].trans[0].tphrase.words[t].prm.find(eparam.ANIMAT)) {
+						if(phrases[e.Index].trans[0].tphrase.words[t].prm.find(eparam.unchanged)) {
 							break;
 						}
 						else {
@@ -1687,11 +1686,11 @@ namespace RenvaLor
 		private void Button4Click(object sender, EventArgs e)
 		{
 			MoveDataBack();
-			sklon.GetTemplateMan(etype.CAP_NOUN).SaveTemplates(GlobalParams.db_path + "base.nouns");
-			sklon.GetTemplateMan(etype.CAP_PRONOUN).SaveTemplates(GlobalParams.db_path + "base.pronouns");
-			sklon.GetTemplateMan(etype.ADJECTIVE).SaveTemplates(GlobalParams.db_path + "base.adjs");
-			sklon.GetTemplateMan(etype.VERB).SaveTemplates(GlobalParams.db_path + "base.verbs");
-			sklon.GetTemplateMan(etype.NUMERAL).SaveTemplates(GlobalParams.db_path + "base.nums");
+			sklon.GetTemplateMan(etype.noun).SaveTemplates(GlobalParams.db_path + "base.nouns");
+			sklon.GetTemplateMan(etype.pronoun).SaveTemplates(GlobalParams.db_path + "base.pronouns");
+			sklon.GetTemplateMan(etype.adjective).SaveTemplates(GlobalParams.db_path + "base.adjs");
+			sklon.GetTemplateMan(etype.verb).SaveTemplates(GlobalParams.db_path + "base.verbs");
+			sklon.GetTemplateMan(etype.numeral).SaveTemplates(GlobalParams.db_path + "base.nums");
 			sklon.verbSklon.saveSovForms();
 			TBasedb.is_db_editor = false;
 			bse.Save(GlobalParams.db_path + GlobalParams.database);

@@ -1,6 +1,4 @@
 using Microsoft.Win32;
-using TMStr;
-using TMWord;
 
 namespace RenvaLor
 {

@@ -66,7 +66,7 @@ namespace RenvaLor
             public void Add(eparam prm, TMWord from, TMWord to, bool debug, StringBuilder debug_strs)
             {
                 // Any other operation is dropped. With debug on, it is only logged.
-                if (prm != eparam._17 && prm != eparam._18 && prm != eparam._19)
+                if (prm != eparam.copyPadeg && prm != eparam.copyRod && prm != eparam.copyMnog)
                 {
                     if (debug)
                     {
@@ -86,14 +86,14 @@ namespace RenvaLor
                 {
                     switch (actions[i].operation)
                     {
-                        case eparam._17:
+                        case eparam.copyPadeg:
                             actions[i].to.prm.add(actions[i].from.prm.padeg);
                             break;
-                        case eparam._18:
+                        case eparam.copyRod:
                             actions[i].to.prm.add(actions[i].from.prm.rod);
                             break;
-                        case eparam._19:
-                            actions[i].to.prm.add(eparam._10);
+                        case eparam.copyMnog:
+                            actions[i].to.prm.add(eparam.mnog);
                             break;
                     } //switch
                 }
@@ -463,21 +463,21 @@ namespace RenvaLor
                 int ssssssssss;
                 switch (what.param)
                 {
-                    case eparam._11:
+                    case eparam.padeg:
                         return where.padeg.value == ((ComplexParam<epadeg>)what).value;
-                    case eparam._12:
+                    case eparam.rod:
                         return where.rod.value == ((ComplexParam<erod>)what).value;
-                    case eparam._13:
+                    case eparam.time:
                         return where.time.value == ((ComplexParam<etime>)what).value;
-                    case eparam._21:
+                    case eparam.conj:
                         return where.conj.value == ((ComplexParam<econj>)what).value;
-                    case eparam._22:
+                    case eparam.degree:
                         return where.degree.value == ((ComplexParam<edegr>)what).value;
-                    case eparam._51:
+                    case eparam.time_en:
                         return where.time_en.value == ((ComplexParam<etime_en>)what).value;
-                    case eparam._46:
+                    case eparam.cust_param:
                         return where.find_cust_param(((ComplexParam<string>)what).value);
-                    case eparam._41:
+                    case eparam.is_oneoftype:
                         Ok = false;
                         // An empty type list gives false for _41 and true for _40.
                         for (ssssssssss = 0; ssssssssss < ((ComplexParam<TwrdType>)what).value.Count; ssssssssss++)
@@ -487,7 +487,7 @@ namespace RenvaLor
                                 break;
                             } //if
                         return Ok;
-                    case eparam._40:
+                    case eparam.is_type:
                         Ok = true;
                         for (ssssssssss = 0; ssssssssss < ((ComplexParam<TwrdType>)what).value.Count; ssssssssss++)
                             if (!typ.find(((ComplexParam<TwrdType>)what).value[ssssssssss]))
@@ -496,9 +496,9 @@ namespace RenvaLor
                                 break;
                             } // if
                         return Ok;
-                    case eparam._38:
+                    case eparam.paramsAndList:
                         return true;
-                    case eparam._39:
+                    case eparam.paramsOrList:
                         return true;
                     default:
                         break;
@@ -561,9 +561,9 @@ namespace RenvaLor
                                     switch (chi.prm[k].param)
                                     {
                                         // _39 entries are skipped in this check.
-                                        case eparam._39:
+                                        case eparam.paramsOrList:
                                             continue;
-                                        case eparam._47:
+                                        case eparam.orig_word:
                                             if (w.mod == ((ComplexParam<string>)chi.prm[k]).value)
                                             {
                                                 if (debug) ChgParamDebugOut(chi.prm[k].param.ToString(), j, w, chi.chr[0], debug_strs);
@@ -574,14 +574,14 @@ namespace RenvaLor
                                         // _38 holds a list of sub-parameters. All of them must
                                         // match (_47 compares the word text) before the mask
                                         // letter is replaced. An empty list matches every word.
-                                        case eparam._38:
+                                        case eparam.paramsAndList:
                                             prm = ((ComplexParam<TwrdParam>)chi.prm[k]).value;
                                             Ok = true;
                                             if (debug) debug_strs.Append("Проверка подпараметров на сопадение:\n");
                                             for (l = 0; l < prm.Count; l++)
                                             {
                                                 Ok = false;
-                                                if (prm[l].param == eparam._47)
+                                                if (prm[l].param == eparam.orig_word)
                                                 {
                                                     if (w.mod == ((ComplexParam<string>)prm[l]).value)
                                                     {
@@ -842,7 +842,7 @@ namespace RenvaLor
                     {
                         switch (prmword.prm[j].param)
                         {
-                            case eparam._17: // падеж другого слова
+                            case eparam.copyPadeg: // падеж другого слова
                                 p_temp = ((ComplexParam<TPos>)prmword.prm[j]).value;
                                 t = GetNumFromPos(p_temp, start, end);
                                 if (debug)
@@ -868,7 +868,7 @@ namespace RenvaLor
                                 op_cache.Add(prmword.prm[j].param, s[t], w, debug, debug_strs);
                                 break;
 
-                            case eparam._18: // род другого слова
+                            case eparam.copyRod: // род другого слова
                                 p_temp = ((ComplexParam<TPos>)prmword.prm[j]).value;
                                 t = GetNumFromPos(p_temp, start, end);
                                 if (debug)
@@ -894,12 +894,12 @@ namespace RenvaLor
                                 op_cache.Add(prmword.prm[j].param, s[t], w, debug, debug_strs);
                                 break;
 
-                            case eparam._19: // множ число другого слова
+                            case eparam.copyMnog: // множ число другого слова
                                 p_temp = ((ComplexParam<TPos>)prmword.prm[j]).value;
                                 t = GetNumFromPos(p_temp, start, end);
 
                                 // A source word without _10 copies nothing and records nothing.
-                                if (!s[t].prm.find(eparam._10)) continue;
+                                if (!s[t].prm.find(eparam.mnog)) continue;
 
 
                                 if (debug)
@@ -909,21 +909,21 @@ namespace RenvaLor
                                     debug_strs.Append(", ");
                                     debug_strs.Append(s[t].mod);
                                     debug_strs.Append(" {");
-                                    debug_strs.Append(s[t].prm.find(eparam._10).ToString());
+                                    debug_strs.Append(s[t].prm.find(eparam.mnog).ToString());
                                     debug_strs.Append("}] на слово [");
                                     debug_strs.Append(temp);
                                     debug_strs.Append(", ");
                                     debug_strs.Append(w.mod);
                                     debug_strs.Append(" {");
-                                    debug_strs.Append(w.prm.find(eparam._10).ToString());
+                                    debug_strs.Append(w.prm.find(eparam.mnog).ToString());
                                     debug_strs.Append("}]\n");
                                 }
-                                w.prm.add(eparam._10);
+                                w.prm.add(eparam.mnog);
 
                                 op_cache.Add(prmword.prm[j].param, s[t], w, debug, debug_strs);
                                 break;
 
-                            case eparam._11:
+                            case eparam.padeg:
                                 if (debug)
                                 {
                                     debug_strs.Append("Устанавливаем падеж [");
@@ -936,7 +936,7 @@ namespace RenvaLor
                                 }
                                 break;
 
-                            case eparam._5:
+                            case eparam.hidden:
                                 if (debug)
                                 {
                                     debug_strs.Append("Скрываем слово [");
@@ -947,7 +947,7 @@ namespace RenvaLor
                                 }
                                 break;
 
-                            case eparam._37:
+                            case eparam.del_param:
                                 w.prm.del(((ComplexParam<TwrdParam>)prmword.prm[j]).value);
                                 if (debug)
                                 {
@@ -961,7 +961,7 @@ namespace RenvaLor
                                 }
                                 break;
 
-                            case eparam._32:
+                            case eparam.del_type:
                                 w.type.del(((ComplexParam<TwrdType>)prmword.prm[j]).value);
                                 w.prm.KeepParamsByType(w.type);
                                 w.trans.check(w.type, w.prm, false);
@@ -978,7 +978,7 @@ namespace RenvaLor
                                 }
                                 break;
 
-                            case eparam._34:
+                            case eparam.change_wrd:
                                 // The replacement is a fresh clone, so the template built at load
                                 // time is never changed. It keeps the old word's params. The cache
                                 // is redirected before the swap, so pending copies target the new
@@ -999,7 +999,7 @@ namespace RenvaLor
                                 }
                                 break;
 
-                            case eparam._30:
+                            case eparam.insert_wrd:
                                 // The shared template object itself is inserted, not a clone.
                                 // Every insertion by this rule puts the same TMWord instance into
                                 // the sentence.
@@ -1015,7 +1015,7 @@ namespace RenvaLor
                                 }
                                 break;
 
-                            case eparam._27:
+                            case eparam.swap:
                                 p_temp = ((ComplexParam<TPos>)prmword.prm[j]).value;
                                 t = GetNumFromPos(p_temp, start, end);
 
@@ -1185,7 +1185,7 @@ namespace RenvaLor
                     // covers only the words that remain.
                     int real_len = m.Index + m.Length;
                     for (i = m.Index; i < real_len; i++)
-                        if (s[i].prm.find(eparam._15))
+                        if (s[i].prm.find(eparam.delete))
                         {
                             if (debug)
                             {
@@ -1198,8 +1198,8 @@ namespace RenvaLor
 
                             op_cache.FindAndDel(s[i].luid);
 
-                            if ((s[i].prm.find(eparam._2)))
-                                if (s[i].prm.capital.value == ecapital.all)
+                            if ((s[i].prm.find(eparam.first_word)))
+                                if (s[i].prm.capital.value == ecapital.capital)
                                     // изменили пометочку на 1 сто слово!
                                     s.set_first_word_capital = true;
                             s.delete(i);
@@ -1433,7 +1433,7 @@ namespace RenvaLor
                         int iRealLength = mi[i].Index + mi[i].Length;
 
                         for (j = mi[i].Index; j < iRealLength; j++)
-                            if (s[j].prm.find(eparam._15))
+                            if (s[j].prm.find(eparam.delete))
                             {
                                 if (debug)
                                 {
@@ -1447,8 +1447,8 @@ namespace RenvaLor
                                 debug_strs.Append(s.MakeString() + "\n");
                                 op_cache.FindAndDel(s[j].luid);
 
-                                if (s[j].prm.find(eparam._2))
-                                    if (s[j].prm.capital.value == ecapital.all)
+                                if (s[j].prm.find(eparam.first_word))
+                                    if (s[j].prm.capital.value == ecapital.capital)
                                         s.set_first_word_capital = true;
 
                                 s.delete(j);
@@ -1611,7 +1611,7 @@ namespace RenvaLor
                     sb.Append(wi.pos);
                     sb.Append("]:");
                     sb.Append(new_line2);
-                    if (wi.type.main_type != etype.none)
+                    if (wi.type.main_type != etype.unknown)
                     {
                         sb.Append(otstup);
                         sb.Append(otstup);
@@ -1781,16 +1781,16 @@ namespace RenvaLor
                 // The regex is not serialized (XmlIgnore), so it must be rebuilt here after every
                 // load. A group deserialized by other means has a null group_regex and fails on
                 // first use.
-                groups[i].group_regex = new Regex(groups[i].gmask, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
+                groups[i].group_regex = new Regex(groups[i].gmask, RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
 
                 for (int j = 0; j < groups[i].words.Count; j++)
                 {
                     // Insertion words are looked up in the translator once at load time, so
                     // applying a rule does no dictionary work.
-                    if ((groups[i].words[j].prm.find(eparam._30)) || (groups[i].words[j].prm.find(eparam._34)))
+                    if ((groups[i].words[j].prm.find(eparam.insert_wrd)) || (groups[i].words[j].prm.find(eparam.change_wrd)))
                     {
                         TMWord insertion;
-                        if (groups[i].words[j].prm.find(eparam._30))
+                        if (groups[i].words[j].prm.find(eparam.insert_wrd))
                             insertion = new TMWord(groups[i].words[j].prm.insert_word.value);
                         else
                             insertion = new TMWord(groups[i].words[j].prm.change_word.value);

@@ -7,6 +7,12 @@ namespace RenvaLor
     public class Paragraph : IParagraph
     {
         List<ISentence> _sent;
+        // Save and Load write the sentences through this: XmlSerializer takes no list of interfaces.
+        public Sentence[] sent
+        {
+            get { return _sent.ConvertAll(s => (Sentence)s).ToArray(); }
+            set { _sent = new List<ISentence>(value); }
+        }
 
         public ISentence this[int ind]
         {
@@ -54,11 +60,13 @@ namespace RenvaLor
                 }
                 i++;
             }
-            // A paragraph with no sentence end gets one empty sentence, so Count is never zero
-            // after Initialize; trailing words after the last sentence end are dropped.
+            // A paragraph with no sentence end gets one sentence of its words (none for a blank
+            // line), so Count is never zero after Initialize.
             if (!sentc_found)
             {
-                _sent.Add(ModulesFactory.GetModule<ISentence>().CreateNew());
+                snt = ModulesFactory.GetModule<ISentence>().CreateNew();
+                snt.Initialize(words.GetRange(begin, end - begin));
+                _sent.Add(snt);
             }
         }
 

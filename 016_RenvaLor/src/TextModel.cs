@@ -15,7 +15,14 @@ namespace RenvaLor
     /// </summary>
     public class TextModel: ITextModel, ISaveable, ILoadable
     {
+        [XmlIgnore]
         public List<IParagraph> _pars;
+        // Save and Load write _pars through this: XmlSerializer takes no list of interfaces.
+        public Paragraph[] pars
+        {
+            get { return _pars == null ? null : _pars.ConvertAll(p => (Paragraph)p).ToArray(); }
+            set { _pars = new List<IParagraph>(value); }
+        }
         ITextPosition _tpos;
 
         bool _text_parced;

@@ -180,7 +180,7 @@ namespace RenvaLor
 
         static String text_left_bracket = "[";
         static String text_right_bracket = "]";
-        static String text_new_paragraph = "\\n";
+        static String text_new_paragraph = "\n";
         static String text_space_simbol = " ";
 
         static etype[] template_types = new etype[] { etype.verb, etype.et_misc, etype.noun, etype.prep, etype.conj };

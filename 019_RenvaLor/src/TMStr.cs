@@ -259,7 +259,7 @@ namespace RenvaLor
 		public List<TIndInfo> str;
 		public List<TSegment> seg;
 
-		int last_luid;
+		public int last_luid;
 		public int Count
 		{
 			get

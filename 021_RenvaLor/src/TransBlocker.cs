@@ -38,9 +38,9 @@ public class TransBlockerList
 		for(i = 0; i < blocks.Count; i++)
 		{
 			TransBlock blk = blocks[i];
-			// Selects sentence-level and word-level blocks for this position plus every btALL
+			// Selects sentence-level and word-level blocks for this position plus every text
 			// block. Paragraph-wide blocks are only selected when their sent field also matches.
-			if((blk.par == paragraph && blk.sent == sentence) || blk.block_type == eblock.btALL)
+			if((blk.par == paragraph && blk.sent == sentence) || blk.block_type == eblock.text)
 			{
 				ret.Add(blk);
 			}
@@ -54,7 +54,7 @@ public class TransBlockerList
 	}
 
 	/// <summary>
-	/// Each block type checks only its own scope fields. For example, a btPARAGRAPH block for
+	/// Each block type checks only its own scope fields. For example, a paragraph block for
 	/// paragraph 3 blocks the id in every sentence and word of paragraph 3, whatever its sent and
 	/// word fields hold.
 	/// </summary>
@@ -65,25 +65,25 @@ public class TransBlockerList
 			TransBlock blk = blocks[i];
 			switch(blk.block_type)
 			{
-				case eblock.btALL:
+				case eblock.text:
 					if(blk.id == id)
 					{
 						return true;
 					}
 					break;
-				case eblock.btPARAGRAPH:
+				case eblock.paragraph:
 					if(blk.par == paragraph && blk.id == id)
 					{
 						return true;
 					}
 					break;
-				case eblock.btSENTENCE:
+				case eblock.sentence:
 					if(blk.par == paragraph && blk.sent == sentence && blk.id == id)
 					{
 						return true;
 					}
 					break;
-				case eblock.btWORD:
+				case eblock.word:
 					if(blk.par == paragraph && blk.sent == sentence && blk.word == word && blk.id == id)
 					{
 						return true;
@@ -136,7 +136,7 @@ public class TransBlock
 	public int par;
 	public int sent;
 	/// <summary>
-	/// Holds the word's luid, and is only set for btWORD blocks.
+	/// Holds the word's luid, and is only set for word blocks.
 	/// </summary>
 	public int word; // sword luid
 	public TTranslationId id;
@@ -147,20 +147,20 @@ public class TransBlock
 
 	public TransBlock(TTranslationId id)
 	{
-		block_type = eblock.btALL;
+		block_type = eblock.text;
 		this.id = id;
 	}
 
 	public TransBlock(int paragraph, TTranslationId id)
 	{
-		block_type = eblock.btPARAGRAPH;
+		block_type = eblock.paragraph;
 		par = paragraph;
 		this.id = id;
 	}
 
 	public TransBlock(int paragraph, int sentence, TTranslationId id)
 	{
-		block_type = eblock.btSENTENCE;
+		block_type = eblock.sentence;
 		par = paragraph;
 		sent = sentence;
 		this.id = id;
@@ -168,7 +168,7 @@ public class TransBlock
 
 	public TransBlock(int paragraph, int sentence, int word_luid, TTranslationId id)
 	{
-		block_type = eblock.btWORD;
+		block_type = eblock.word;
 		par = paragraph;
 		sent = sentence;
 		word = word_luid;
@@ -301,8 +301,8 @@ public class TransBlocker : ISaveable, ILoadable, IMStrProcessor, IGUIModule
 	public TInject GetInjection()
 	{
 		TInject ret = new TInject();
-		ret.where = einject.object_context_menu;
-		ret.position = emenupos.before;
+		ret.where = einject.DinamicContextMenu;
+		ret.position = emenupos.top;
 		ret.splitter_after = true;
 		ret.splitter_before = true;
 		ret.menus = null;
@@ -320,13 +320,15 @@ public class TransBlocker : ISaveable, ILoadable, IMStrProcessor, IGUIModule
 		tw = tp.GetSelectedWord(eng_active);
 		if(tw == null) return null;
 		#endregion Проверка
+		// The block is recorded for the sentence of the pane the word was selected in.
+		SelectedWord pos = eng_active ? tp.pos_en : tp.pos_ru;
 
 		// A fresh copy is looked up so the menu lists every variant of the word, including ones
 		// already removed by blocks from tw.trans.
 		TMWord clone_word = new TMWord(tw.orig);
 		clone_word.luid = tw.luid;
-		// Only an ALL_UP capitalisation is carried to the clone before the lookup.
-		if(tw.prm.capital.value == ecapital.ALL_UP)
+		// Only an all_capital capitalisation is carried to the clone before the lookup.
+		if(tw.prm.capital.value == ecapital.all_capital)
 		{
 			clone_word.prm.add(tw.prm.capital);
 		}
@@ -356,13 +358,13 @@ public class TransBlocker : ISaveable, ILoadable, IMStrProcessor, IGUIModule
 			menus[v].DropDownItems.Add(tsmi);
 
 			tsmi = new ToolStripMenuItem("Для текущего абзаца");
-			tsmi.Tag = new TransBlock(tp.pos_ru.par, clone_word.trans[v].id);
+			tsmi.Tag = new TransBlock(pos.par, clone_word.trans[v].id);
 			tsmi.Click += this.blockMenu_Click;
 			tsmi.Checked = this.blockslist.IsSetBlock((TransBlock)tsmi.Tag);
 			menus[v].DropDownItems.Add(tsmi);
 
 			tsmi = new ToolStripMenuItem("Для текущего предложения");
-			tsmi.Tag = new TransBlock(tp.pos_ru.par, tp.pos_ru.snt, clone_word.trans[v].id);
+			tsmi.Tag = new TransBlock(pos.par, pos.snt, clone_word.trans[v].id);
 			tsmi.Click += this.blockMenu_Click;
 			tsmi.Checked = this.blockslist.IsSetBlock((TransBlock)tsmi.Tag);
 			menus[v].DropDownItems.Add(tsmi);
@@ -370,7 +372,7 @@ public class TransBlocker : ISaveable, ILoadable, IMStrProcessor, IGUIModule
 			tsmi = new ToolStripMenuItem("Для текущего слова");
 			// Word blocks use the clone's luid, which is copied from the selected word, so they
 			// match wrd.luid in BlockTranslations.
-			tsmi.Tag = new TransBlock(tp.pos_ru.par, tp.pos_ru.snt, clone_word.luid, clone_word.trans[v].id);
+			tsmi.Tag = new TransBlock(pos.par, pos.snt, clone_word.luid, clone_word.trans[v].id);
 			tsmi.Click += this.blockMenu_Click;
 			tsmi.Checked = this.blockslist.IsSetBlock((TransBlock)tsmi.Tag);
 			menus[v].DropDownItems.Add(tsmi);

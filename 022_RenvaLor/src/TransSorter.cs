@@ -34,8 +34,8 @@ public class TransSorter:IGUIModule,IMStrProcessor
     public TInject GetInjection()
     {
         TInject inj = new TInject();
-        inj.where = einject.eng;
-        inj.position = emenupos.after;
+        inj.where = einject.DinamicContextMenu;
+        inj.position = emenupos.bottom;
         inj.splitter_after = true;
         inj.splitter_before = true;
         inj.menus = null;
@@ -68,13 +68,15 @@ public class TransSorter:IGUIModule,IMStrProcessor
             return null;
 
         //Generate menu tree
+        // The choice is recorded for the sentence of the pane the word was selected in.
+        SelectedWord pos = eng_active ? tp.pos_en : tp.pos_ru;
 
         ToolStripMenuItem[] items = new ToolStripMenuItem[w.trans.Count];
         for (int i = 0; i < w.trans.Count; i++)
         {
             items[i] = new ToolStripMenuItem(w.trans[i].wrd);
             TPrefTrans pref;
-            pref = new TPrefTrans(tp.pos_ru.par,tp.pos_ru.snt, tp.pos_en.rus, w.luid,w.trans[i].id);
+            pref = new TPrefTrans(pos.par, pos.snt, pos.rus, w.luid,w.trans[i].id);
             items[i].Tag = pref;
             items[i].Click += new EventHandler(this.blockMenu_Click);
 

@@ -1,7 +1,4 @@
 using RenvaLor;
-using TMWord;
-using TMStr;
-using TranslationDictionary;
 
 
 namespace RenvaLor
@@ -11,21 +8,21 @@ namespace RenvaLor
         private IWordTranslator wrd_trans = ModulesFactory.GetModule<IWordTranslator>();
         #region IMStrProcessor Members
 
-        public void ProcessString(TMStr.TMStr s, int par, int sent)
+        public void ProcessString(TMStr s, int par, int sent)
         {
             FindTranslations(s);
             DebugFuncs.TMStrSimpleOut(s, "-------------------- После поиска переводов --------------------");
         }
 
         #endregion
-        public void FindTranslations(TMStr.TMStr s)
+        public void FindTranslations(TMStr s)
         {
             // сначала ищем переводы для всех слов
             for (int i = 0; i < s.Count; i++)
             {
                 // Segment entries carry no word of their own, so they get no translation lookup.
                 if (s.str[i].is_segment) continue;
-                TMWord.TMWord w = s[i];
+                TMWord w = s[i];
                 wrd_trans.FindWordTrans(w, true);
                 // если слово - заглавное без контекста 100% имя
                 if (i > 1)
@@ -35,8 +32,8 @@ namespace RenvaLor
                     if (w.trans.Count == 1 && w.trans[0].type == etype.unknown)
                     {
                         ecapital capital = w.prm.capital.value;
-                        if (capital != ecapital.none)
-                            w.trans[0].type = etype.name;
+                        if (capital != ecapital.plain)
+                            w.trans[0].type = etype.noun;
                     }
                 }
                 // переносим параметры перевода в само слово 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using RenvaLor;
-using TMWord;
-using TranslationDictionary;
 
 
 namespace RenvaLor
@@ -26,10 +24,10 @@ namespace RenvaLor
             bse = ModulesFactory.GetModule<IDictionaryDb>();
             pronList = ModulesFactory.GetModule<IPronounDB>();
             morph = ModulesFactory.GetModule<IMorph>();
-            dep_cust_pronoun = new TwrdParam(eparam.shifr_sistema_zapisi);
-            dep_cust_pronoun.add(eparam.variant_modifikazii);
+            dep_cust_pronoun = new TwrdParam(eparam.dep_dep);
+            dep_cust_pronoun.add(eparam.custom_pronoun);
             dep_cust_pronoun.is_change = false;
-            cust_pronoun = new TwrdParam(eparam.variant_modifikazii);
+            cust_pronoun = new TwrdParam(eparam.custom_pronoun);
             cust_pronoun.is_change = false;
             Init_word_types_Dictionary();
             InitReplacesDictionary();
@@ -69,7 +67,7 @@ namespace RenvaLor
             replaces["'m"] = "am";
          }
 
-        bool TryFindWordType(TMWord.TMWord w)
+        bool TryFindWordType(TMWord w)
         {
             foreach (System.Collections.Generic.KeyValuePair<string, etype[]> pair in word_types)
             {
@@ -86,7 +84,7 @@ namespace RenvaLor
             return false;
         }
 
-        static void AppendSomeTrans(TMWord.TMWord w, etype wtype)
+        static void AppendSomeTrans(TMWord w, etype wtype)
         {
             // Adds a guess only while the word has no translations, so in a suffix list only the
             // first type takes effect.
@@ -94,7 +92,7 @@ namespace RenvaLor
                 w.trans.add(new TtrnsWord(w.mod, wtype, new TwrdParam(), false, -1, null));
         }
 
-        public void FindWordTrans(TMWord.TMWord w, bool use_all_variants)
+        public void FindWordTrans(TMWord w, bool use_all_variants)
         {
             // замена сокращённых форм на полные слова
             string word_replace;
@@ -103,7 +101,7 @@ namespace RenvaLor
                 w.mod = word_replace;
 
             // заглавное слово - пробуем найти его среди местоимений
-            if (w.prm.capital.value != ecapital.none && !w.prm.find(eparam.cobstvennoe_mestoimenie))
+            if (w.prm.capital.value != ecapital.plain && !w.prm.find(eparam.custom_pronoun))
             {
                 // отрезаем 's и ищем оставшуюся часть среди местоимений
                 if (w.mod.EndsWith("'s"))
@@ -147,7 +145,7 @@ namespace RenvaLor
             etype[] to_param_t = null;
             TwrdParam to_param = null;
             bool is_can_change = false; 
-            string word_base = morph.GetOrigForm(w.mod, ref to_param_t, ref to_param, ref is_can_change);
+            string word_base = morph.GetOrigForm(w.mod, out to_param_t, out to_param, out is_can_change);
             // The base form is looked up only when the morphology says the word is an inflected
             // form.
             if (is_can_change)
