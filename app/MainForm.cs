@@ -102,7 +102,8 @@ namespace RenvaLor
             this.split.Name = "split";
             this.split.Panel1.Controls.Add(this.engBox);
             this.split.Panel2.Controls.Add(this.rusBox);
-            this.split.SplitterDistance = 390;
+            this.split.Size = new System.Drawing.Size(800, 454);
+            this.split.SplitterDistance = 400;
             // 
             // wordMenu
             // 
@@ -267,7 +268,12 @@ namespace RenvaLor
 
         private void ShowResult()
         {
-            rusBox.Rtf = translator.output.ToString();
+            // RichTextBox под Mono читает RTF только в ASCII: русские буквы передаются байтами кодовой страницы 1251.
+            StringBuilder rtf = new StringBuilder();
+            foreach (byte b in Encoding.GetEncoding(1251).GetBytes(translator.output.ToString()))
+                if (b < 128) rtf.Append((char)b);
+                else rtf.Append("\\'" + b.ToString("x2"));
+            rusBox.Rtf = rtf.ToString();
             engBox.Text = translator.txt;
         }
 

@@ -33,11 +33,12 @@ namespace RenvaLor
                                     // Each pass appends the next token to token i and deletes it,
                                     // so i + 1 always points at the next unmerged word. No
                                     // separator is added: two linked words turn three tokens into
-                                    // one.
+                                    // one, which keeps the spaces after the last of them.
                                     for (int k = 0; k < eng[i].trans[j].linked_words.Count; k++)
                                     {
                                         eng[i].orig += eng[i + 1].orig;
                                         eng[i].mod += eng[i + 1].mod;
+                                        eng[i].text.spaces_after = eng[i + 1].text.spaces_after;
                                         eng.delete(i + 1);
                                     }
 

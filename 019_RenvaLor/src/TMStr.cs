@@ -133,13 +133,16 @@ namespace RenvaLor
 		[XmlIgnore]
 		private static string classname = "TSegment.";
 
-		private int _level;
+		// Written in place of level: its setter needs main_str, which is not saved.
+		[XmlElement("level")]
+		public int _level;
 
 		/// <summary>
 		/// Setting a level adds one to the level of every directly nested segment, and that
 		/// assignment runs the same setter on their children, so the whole subtree moves down one
 		/// step per call.
 		/// </summary>
+		[XmlIgnore]
 		public int level
 		{
 			get

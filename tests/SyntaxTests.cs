@@ -1,0 +1,159 @@
+using System.IO;
+using RenvaLor;
+using Xunit;
+
+namespace RenvaLor.Tests
+{
+    /// <summary>
+    /// Синтаксический анализ (SyntaxAnalysator, правила bases/base.idm.xml и base.idm1.xml) и
+    /// связанные слова (PhrasesFinder, статья "at" + "home" словаря bases/base.bse.xml).
+    /// </summary>
+    public class SyntaxTests
+    {
+        static string Translate(string text)
+        {
+            Modules.Load();
+            TextTranslator tr = new TextTranslator(new TextModel());
+            tr.textmode = etextmode.text;
+            tr.txt = text;
+            tr.TranslateText(null, null);
+            return tr.output.ToString().Trim();
+        }
+
+        // Предложение после процессоров, стоящих в modules.cfg до синтаксического анализа.
+        static TMStr Prepare(string text)
+        {
+            Modules.Load();
+            TextModel tm = new TextModel();
+            tm.Initialize(text);
+            TMStr s = tm[0][0].snt;
+            foreach (ModuleInfo m in ModulesFactory.Instance.proccess_queue)
+            {
+                if (m.obj is SyntaxAnalysator) break;
+                ((IMStrProcessor)m.obj).ProcessString(s, 0, 0);
+            }
+            return s;
+        }
+
+        // Правила в XML-виде TFormId, загруженные так же, как их загружает модуль.
+        static TMStr Work(string text, string groups)
+        {
+            TMStr s = Prepare(text);
+            string fn = Path.GetTempFileName();
+            File.WriteAllText(fn, "<TFormId><groups>" + groups + "</groups></TFormId>");
+            TFormId f = new TFormId();
+            f.Load(fn);
+            File.Delete(fn);
+            f.Work(ref s, false);
+            return s;
+        }
+
+        static string Group(string mask, string words, string links = "")
+        {
+            return "<group><gname>test</gname><gmask>" + mask + "</gmask><words>" + words + "</words><links>" + links + "</links></group>";
+        }
+
+        static string Pos(string tag, bool start, int value)
+        {
+            return "<" + tag + "><start>" + (start ? "true" : "false") + "</start><value>" + value + "</value></" + tag + ">";
+        }
+
+        static string Word(int pos, string types, string prms)
+        {
+            return "<word>" + Pos("pos", true, pos) + types + (prms == "" ? "" : "<params><param>" + prms + "</param></params>") + "</word>";
+        }
+
+        static string Prm(string how, string v = null)
+        {
+            return "<s_param><how>" + how + "</how>" + (v == null ? "" : "<v>" + v + "</v>") + "</s_param>";
+        }
+
+        [Fact]
+        public void Translate_ArticlesDeleted()
+        {
+            string ru = Translate("The boy reads a big book.");
+            Assert.DoesNotContain("этот", ru);
+            Assert.DoesNotContain("один", ru);
+            Assert.Contains("мальчик читает большую книгу.", ru);
+        }
+
+        [Fact]
+        public void Translate_LinkedWordsJoined()
+        {
+            Assert.Equal("Они работают дома.", Translate("They work at home."));
+        }
+
+        [Fact]
+        public void Translate_VariantWithoutSentenceRuleDropped()
+        {
+            // like: глагол "любить" или предлог "как"; правило предложения узнаёт только глагол.
+            string ru = Translate("The cat likes the boy.");
+            Assert.Contains("любит мальчика", ru);
+            Assert.DoesNotContain("как", ru);
+        }
+
+        [Fact]
+        public void LinkedWordsAbsent_VariantRemoved()
+        {
+            TMStr s = Prepare("They work at work.");
+            Assert.Equal("at", s[2].orig);
+            Assert.Equal(0, s[2].trans.Count);
+        }
+
+        [Fact]
+        public void Rule_InsertsWordTranslatedAtLoad()
+        {
+            TMStr s = Work("The boy reads a book.", Group("nv", Word(1, "", Prm("insert_wrd", "he"))));
+            Assert.Equal("boy", s[1].orig);
+            Assert.Equal("he", s[2].mod);
+            Assert.Equal("он", s[2].trans[0].wrd);
+            Assert.True(s[2].prm.find(eparam.inserted));
+            Assert.Equal("reads", s[3].orig);
+        }
+
+        [Fact]
+        public void Rule_ChangesWordKeepingItsParams()
+        {
+            TMStr s = Work("He works at home.", Group("p", Word(0, "", Prm("change_wrd", "she"))));
+            Assert.Equal("she", s[0].mod);
+            Assert.Equal("она", s[0].trans[0].wrd);
+            Assert.Equal(ecapital.capital, s[0].prm.capital.value);
+        }
+
+        [Fact]
+        public void Rule_CopiesCaseGenderNumber_CaseReplayedAfterLaterChange()
+        {
+            string pos1 = "<TPos><start>true</start><value>1</value></TPos>";
+            TMStr s = Work("They read big books.", Group("an",
+                Word(0, "", Prm("copyPadeg", pos1) + Prm("copyRod", pos1) + Prm("copyMnog", pos1))
+                + Word(1, "", Prm("padeg", "p_vin"))));
+            Assert.Equal("big", s[2].orig);
+            Assert.Equal(epadeg.p_vin, s[2].prm.padeg.value);
+            Assert.Equal(erod.woman, s[2].prm.rod.value);
+            Assert.True(s[2].prm.find(eparam.mnog));
+        }
+
+        [Fact]
+        public void Rule_SetsTypesAndLinksWords()
+        {
+            TMStr s = Work("They work at home.", Group("p3",
+                Word(1, "<types><main_type>verb</main_type></types>", ""),
+                "<link>" + Pos("from", true, 0) + Pos("to", false, 0) + "</link>"));
+            Assert.Equal(etype.verb, s[1].type.main_type);
+            Assert.False(s[1].type.find(etype.noun));
+            Assert.Equal("работать", s[1].trans[0].wrd);
+            Assert.Equal(1, s[1].trans.Count);
+            Assert.Equal(1, s.links.Count);
+            Assert.Equal(0, s.links[0].from);
+            Assert.Equal(1, s.links[0].to);
+        }
+
+        [Fact]
+        public void Rule_LowerCaseTypeLetterDoesNotMatchCombinationLetter()
+        {
+            // like: глагол и предлог, буква маски 'B'; 'b' - другая часть речи.
+            TMStr s = Work("They like home.", Group("b", Word(0, "", Prm("delete"))));
+            Assert.Equal("like", s[1].orig);
+        }
+    }
+}
