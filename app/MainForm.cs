@@ -86,7 +86,8 @@ namespace RenvaLor
             this.engBox.HideSelection = false;
             this.engBox.Name = "engBox";
             this.engBox.ContextMenuStrip = this.wordMenu;
-            this.engBox.MouseUp += new System.Windows.Forms.MouseEventHandler(this.engBox_MouseUp);
+            this.engBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.engBox_MouseDown);
+            this.engBox.TextChanged += new System.EventHandler(this.engBox_TextChanged);
             this.rusBox.Dock = System.Windows.Forms.DockStyle.Fill;
             this.rusBox.Font = this.engBox.Font;
             this.rusBox.HideSelection = false;
@@ -94,7 +95,7 @@ namespace RenvaLor
             this.rusBox.ReadOnly = true;
             this.rusBox.BackColor = System.Drawing.SystemColors.Window;
             this.rusBox.ContextMenuStrip = this.wordMenu;
-            this.rusBox.MouseUp += new System.Windows.Forms.MouseEventHandler(this.rusBox_MouseUp);
+            this.rusBox.MouseDown += new System.Windows.Forms.MouseEventHandler(this.rusBox_MouseDown);
             // 
             // split
             // 
@@ -206,11 +207,12 @@ namespace RenvaLor
             e.Cancel = wordMenu.Items.Count == 0;
         }
 
-        // Выбор в меню модуля (блокировка, предпочтительный перевод) меняет перевод: переводим заново.
+        // Выбор в меню модуля (блокировка, предпочтительный перевод) меняет перевод: переводим заново,
+        // когда обработчик выбранного пункта уже отработал.
         private void wordMenu_Closed(object sender, ToolStripDropDownClosedEventArgs e)
         {
             if (e.CloseReason == ToolStripDropDownCloseReason.ItemClicked && model.text_parced)
-                Retranslate();
+                BeginInvoke(new MethodInvoker(Retranslate));
         }
 
         private void Retranslate()
@@ -220,19 +222,20 @@ namespace RenvaLor
             ShowResult();
         }
 
-        private void engBox_MouseUp(object sender, MouseEventArgs e)
+        // Слово выбирается при нажатии кнопки мыши, до открытия контекстного меню; позиции в модели считаются с 1.
+        private void engBox_MouseDown(object sender, MouseEventArgs e)
         {
             if (!model.text_parced) return;
             SelectedWord sel = model.pos_en;
-            model.tpos.GetEngWordPos(model, engBox.GetCharIndexFromPosition(e.Location), ref sel);
+            model.tpos.GetEngWordPos(model, engBox.GetCharIndexFromPosition(e.Location) + 1, ref sel);
             model.pos_en = sel;
         }
 
-        private void rusBox_MouseUp(object sender, MouseEventArgs e)
+        private void rusBox_MouseDown(object sender, MouseEventArgs e)
         {
             if (!model.text_parced) return;
             SelectedWord sel = model.pos_ru;
-            model.tpos.GetRusWordPos(model, rusBox.GetCharIndexFromPosition(e.Location), ref sel);
+            model.tpos.GetRusWordPos(model, rusBox.GetCharIndexFromPosition(e.Location) + 1, ref sel);
             model.pos_ru = sel;
         }
 
@@ -275,6 +278,13 @@ namespace RenvaLor
                 else rtf.Append("\\'" + b.ToString("x2"));
             rusBox.Rtf = rtf.ToString();
             engBox.Text = translator.txt;
+            model.after_parce_text_changed = false;
+        }
+
+        // Правка английского текста после разбора: модули не предлагают выбор по устаревшему переводу.
+        private void engBox_TextChanged(object sender, EventArgs e)
+        {
+            if (model.text_parced) model.after_parce_text_changed = true;
         }
 
         private void clearItem_Click(object sender, EventArgs e)

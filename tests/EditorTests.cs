@@ -230,7 +230,7 @@ namespace RenvaLor.Tests
             tr.txt = "The teapot.";
             tr.reparse = true;
             tr.TranslateText(null, null);
-            Assert.Contains("чайник", tr.output.ToString());
+            Assert.Contains("Чайник", tr.output.ToString());
         }
 
         [Fact]

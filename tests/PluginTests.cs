@@ -46,7 +46,7 @@ namespace RenvaLor.Tests
         static string Rus(ITextModel tp, int par, int snt)
         {
             int len, spaces;
-            return ModulesFactory.GetModule<ITextGenerator>().ConvertSentence(tp[par][snt].rus[0], out len, out spaces, etextmode.text);
+            return ModulesFactory.GetModule<ITextGenerator>().ConvertSentence(tp[par][snt].rus[0], out len, out spaces, etextmode.text).ToLower();
         }
 
         static ToolStripMenuItem Menu(string module, ITextModel tp, bool eng_active)

@@ -32,7 +32,7 @@ namespace RenvaLor.Tests
             Assert.Equal(model.ReCreateEngText().ToString(), loaded.ReCreateEngText().ToString());
             Assert.Equal(ru, gen.ConvertText(loaded, etextmode.text).ToString());
             Assert.Equal(gen.ConvertText(model, etextmode.rtf).ToString(), gen.ConvertText(loaded, etextmode.rtf).ToString());
-            Assert.Contains("мальчик", ru);
+            Assert.Contains("Мальчик", ru);
         }
 
         [Fact]

@@ -74,7 +74,7 @@ namespace RenvaLor.Tests
             string ru = Translate("The boy reads a big book.");
             Assert.DoesNotContain("этот", ru);
             Assert.DoesNotContain("один", ru);
-            Assert.Contains("мальчик читает большую книгу.", ru);
+            Assert.Contains("Мальчик читает большую книгу.", ru);
         }
 
         [Fact]

@@ -231,24 +231,24 @@ namespace RenvaLor
         TMWord GetEngWordBySelection()
         {
             if (!text_parced) return null;
-            // No word is returned when any part of the English selection is unset.
-            if (pos_en.CheckAny()) return null;
+            // No word is returned when any part of the Russian selection is unset.
+            if (pos_ru.CheckAny()) return null;
             // Words carrying the translation parameter are resolved in the English variant with
             // the same index as the Russian one; others in the source sentence.
-            if (this[pos_en.par][pos_en.snt].rus[pos_en.rus][pos_en.wrd].prm.find(eparam.inserted))
-                return (TMWord)this[pos_en.par][pos_en.snt].eng[pos_en.rus].FindWord(
-                    this[pos_en.par][pos_en.snt].rus[pos_en.rus][pos_en.wrd].luid);
+            if (this[pos_ru.par][pos_ru.snt].rus[pos_ru.rus][pos_ru.wrd].prm.find(eparam.inserted))
+                return (TMWord)this[pos_ru.par][pos_ru.snt].eng[pos_ru.rus].FindWord(
+                    this[pos_ru.par][pos_ru.snt].rus[pos_ru.rus][pos_ru.wrd].luid);
             else
-                return (TMWord)this[pos_en.par][pos_en.snt].snt.FindWord(
-                    this[pos_en.par][pos_en.snt].rus[pos_en.rus][pos_en.wrd].luid);
+                return (TMWord)this[pos_ru.par][pos_ru.snt].snt.FindWord(
+                    this[pos_ru.par][pos_ru.snt].rus[pos_ru.rus][pos_ru.wrd].luid);
         }
         TMWord GetRusWordBySelection()
         {
             if (!text_parced) return null;
-            if (pos_ru.CheckAny()) return null;
-            // The Russian selection indexes a word of the source sentence directly and then looks
+            if (pos_en.CheckAny()) return null;
+            // The English selection indexes a word of the source sentence directly and then looks
             // it up again by its luid.
-            return (TMWord)this[pos_ru.par][pos_ru.snt].snt.FindWord(this[pos_ru.par][pos_ru.snt].snt[pos_ru.wrd].luid);
+            return (TMWord)this[pos_en.par][pos_en.snt].snt.FindWord(this[pos_en.par][pos_en.snt].snt[pos_en.wrd].luid);
         }
     }
 }

@@ -392,11 +392,11 @@ namespace RenvaLor
         {
             int i;
             TMStr snt = ersent.snt;
-            // Only the first three slots are used.
+            // Only the first four slots are used.
             bool[] par = new bool[5];
 
             // Symbols keep their parameters; every other word is reduced to its capitalization
-            // plus the Protected, Auxiliary and iterative flags. Its type and any earlier
+            // plus the Protected, Auxiliary, iterative and first-word flags. Its type and any earlier
             // translations are dropped.
             for (i = 0; i < snt.words.Count; i++)
             {
@@ -409,6 +409,7 @@ namespace RenvaLor
                 par[0] = snt.words[i].prm.find(eparam.Protected);
                 par[1] = snt.words[i].prm.find(eparam.auxverb);
                 par[2] = snt.words[i].prm.find(eparam.iterative);
+                par[3] = snt.words[i].prm.find(eparam.first_word);
 
                 snt.words[i].prm.Clear();
 
@@ -432,6 +433,11 @@ namespace RenvaLor
                 if (par[2])
                 {
                     snt.words[i].prm.add(eparam.iterative);
+                }
+
+                if (par[3])
+                {
+                    snt.words[i].prm.add(eparam.first_word);
                 }
 
                 snt.words[i].type.del(snt.words[i].type);

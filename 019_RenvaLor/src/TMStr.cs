@@ -654,6 +654,7 @@ namespace RenvaLor
             s.str = new List<TIndInfo>();
 
             s.use_virtual_wrd_segment = use_virtual_wrd_segment;
+            s.set_first_word_capital = set_first_word_capital;
             s.last_luid = last_luid;
             if (words != null)
                 for (int i = 0; i < words.Count; i++)
