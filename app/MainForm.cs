@@ -24,6 +24,7 @@ namespace RenvaLor
         private System.Windows.Forms.ToolStripMenuItem serviceMenu;
         private System.Windows.Forms.ToolStripMenuItem modulesItem;
         private System.Windows.Forms.ToolStripMenuItem logItem;
+        private System.Windows.Forms.ToolStripMenuItem dbEditItem;
         private System.Windows.Forms.SplitContainer split;
         private System.Windows.Forms.RichTextBox engBox;
         private System.Windows.Forms.RichTextBox rusBox;
@@ -61,6 +62,7 @@ namespace RenvaLor
             this.serviceMenu = new System.Windows.Forms.ToolStripMenuItem("Сервис");
             this.modulesItem = new System.Windows.Forms.ToolStripMenuItem("Модули", null, new EventHandler(this.modulesItem_Click));
             this.logItem = new System.Windows.Forms.ToolStripMenuItem("Отладочная информация", null, new EventHandler(this.logItem_Click));
+            this.dbEditItem = new System.Windows.Forms.ToolStripMenuItem("Редактор словаря", null, new EventHandler(this.dbEditItem_Click));
             this.split = new System.Windows.Forms.SplitContainer();
             this.engBox = new System.Windows.Forms.RichTextBox();
             this.rusBox = new System.Windows.Forms.RichTextBox();
@@ -75,7 +77,7 @@ namespace RenvaLor
             this.translateItem.ShortcutKeys = System.Windows.Forms.Keys.F5;
             this.fileMenu.DropDownItems.AddRange(new ToolStripItem[] { this.openItem, this.saveItem, new ToolStripSeparator(), this.exitItem });
             this.translateMenu.DropDownItems.AddRange(new ToolStripItem[] { this.translateItem, this.clearItem });
-            this.serviceMenu.DropDownItems.AddRange(new ToolStripItem[] { this.modulesItem, this.logItem });
+            this.serviceMenu.DropDownItems.AddRange(new ToolStripItem[] { this.dbEditItem, this.modulesItem, this.logItem });
             this.mainMenu.Items.AddRange(new ToolStripItem[] { this.fileMenu, this.translateMenu, this.serviceMenu });
             this.mainMenu.Name = "mainMenu";
             // 
@@ -269,14 +271,21 @@ namespace RenvaLor
             if (!e.Cancelled && translator.output != null) ShowResult();
         }
 
+        /// <summary>
+        /// RichTextBox под Mono читает RTF только в ASCII: русские буквы передаются байтами кодовой страницы 1251.
+        /// </summary>
+        public static string Rtf1251(string rtf)
+        {
+            StringBuilder ascii = new StringBuilder();
+            foreach (byte b in Encoding.GetEncoding(1251).GetBytes(rtf))
+                if (b < 128) ascii.Append((char)b);
+                else ascii.Append("\\'" + b.ToString("x2"));
+            return ascii.ToString();
+        }
+
         private void ShowResult()
         {
-            // RichTextBox под Mono читает RTF только в ASCII: русские буквы передаются байтами кодовой страницы 1251.
-            StringBuilder rtf = new StringBuilder();
-            foreach (byte b in Encoding.GetEncoding(1251).GetBytes(translator.output.ToString()))
-                if (b < 128) rtf.Append((char)b);
-                else rtf.Append("\\'" + b.ToString("x2"));
-            rusBox.Rtf = rtf.ToString();
+            rusBox.Rtf = Rtf1251(translator.output.ToString());
             engBox.Text = translator.txt;
             model.after_parce_text_changed = false;
         }
@@ -372,6 +381,11 @@ namespace RenvaLor
             if (logForm == null) logForm = new LogViewForm();
             logForm.UpdateContent();
             logForm.Show(this);
+        }
+
+        private void dbEditItem_Click(object sender, EventArgs e)
+        {
+            new BaseEditor2().Show(this);
         }
 
         private void exitItem_Click(object sender, EventArgs e)

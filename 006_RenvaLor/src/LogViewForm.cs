@@ -125,7 +125,7 @@ namespace RenvaLor
 
             ReColor(sb);     
       
-            logBox.Rtf = sb.ToString();
+            logBox.Rtf = MainForm.Rtf1251(sb.ToString());
         }
 
         private static void ReColor(StringBuilder sb)
