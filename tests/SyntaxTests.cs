@@ -93,6 +93,25 @@ namespace RenvaLor.Tests
         }
 
         [Fact]
+        public void Translate_VerbNounAfterPronounTakenAsVerb()
+        {
+            Assert.Equal("Он работает.", Translate("He works."));
+        }
+
+        [Fact]
+        public void Translate_WillDeletedAndVerbInFuture()
+        {
+            Assert.Equal("Она будет работать.", Translate("She will work."));
+        }
+
+        [Fact]
+        public void Translate_AdjectiveTakesAnimacyOfItsNoun()
+        {
+            // Одушевлённое "собаки": винительный падеж прилагательного как родительный.
+            Assert.Equal("Она любит больших собак.", Translate("She likes big dogs."));
+        }
+
+        [Fact]
         public void LinkedWordsAbsent_VariantRemoved()
         {
             TMStr s = Prepare("They work at work.");
