@@ -28,7 +28,7 @@ namespace RenvaLor
         public void saveSovForms()
         {
             File.Delete(GlobalParams.db_path + "base.svfs.backup");
-            File.Copy(GlobalParams.db_path + "base.svfs",GlobalParams.db_path + "base.svfs.backup");
+            File.Copy(GlobalParams.db_path + "base.svfs",GlobalParams.db_path + "base.svfs.backup", true);
             using (StreamWriter f = new StreamWriter(GlobalParams.db_path + "base.svfs")) {
                 StringBuilder val = new StringBuilder();
                 IDictionaryEnumerator ide = svf.GetEnumerator();

@@ -131,6 +131,7 @@ namespace RenvaLor
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
+			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SklonPhrase));
 			this.statusBar1 = new System.Windows.Forms.StatusBar();
 			this.infinBox = new System.Windows.Forms.TextBox();
 			this.checkBox1 = new System.Windows.Forms.CheckBox();
@@ -189,6 +190,7 @@ namespace RenvaLor
 			this.label2.Name = "label2";
 			this.label2.Size = new System.Drawing.Size(224, 171);
 			this.label2.TabIndex = 16;
+			this.label2.Text = resources.GetString("label2.Text");
 			//linksBox
 			this.linksBox.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.linksBox.FormattingEnabled = true;
@@ -360,6 +362,7 @@ namespace RenvaLor
 			this.Controls.Add(this.cb1);
 			this.Controls.Add(this.listBox1);
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
+			this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 			this.MaximizeBox = false;
 			this.Name = "SklonPhrase";
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
