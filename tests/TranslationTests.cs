@@ -42,6 +42,19 @@ namespace RenvaLor.Tests
         }
 
         [Fact]
+        public void TranslateText_BlankLineBetweenParagraphs()
+        {
+            Modules.Load();
+            TextTranslator tr = new TextTranslator(new TextModel());
+            tr.textmode = etextmode.text;
+            tr.txt = "He works.\n\nShe works.";
+            tr.TranslateText(null, null);
+            string ru = tr.output.ToString();
+            Assert.Matches("^Он работает\\.\n+Она работает\\.\n*$", ru);
+            Assert.Equal("He works.\n\nShe works.\n", tr.txt);
+        }
+
+        [Fact]
         public void GetOrigForm_IrregularPast()
         {
             etype[] types; TwrdParam prms; bool found;

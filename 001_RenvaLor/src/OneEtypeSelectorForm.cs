@@ -5,24 +5,27 @@ using System.Windows.Forms;
 namespace RenvaLor
 {
     /// <summary>
-    /// Picks one part of speech; on OK the choice is left in type.
+    /// Picks one value of an enum from its names listed in enum order; on OK the chosen index goes
+    /// to Choose, which leaves it in the subclass's field.
     /// </summary>
-    public class OneEtypeSelectorForm : Form
+    public abstract class EnumSelectorForm : Form
     {
         private Label label1;
         private ComboBox typeCB;
         private Button okBut;
         private Button cancelBut;
 
-        public etype type;
-
-        public OneEtypeSelectorForm(etype t)
+        protected EnumSelectorForm(string caption, string title, string[] names, int selected)
         {
             InitializeComponent();
-            // The combo is filled in enum order, so the index is the etype value.
-            typeCB.Items.AddRange(ERTNames.GetAllEnumNames<etype>());
-            typeCB.SelectedIndex = (int)t;
+            this.label1.Text = caption;
+            this.Text = title;
+            // The combo is filled in enum order, so the index is the enum value.
+            typeCB.Items.AddRange(names);
+            typeCB.SelectedIndex = selected;
         }
+
+        protected abstract void Choose(int index);
 
         private void InitializeComponent()
         {
@@ -33,7 +36,6 @@ namespace RenvaLor
             this.SuspendLayout();
             this.label1.Location = new Point(8, 8);
             this.label1.Size = new Size(232, 16);
-            this.label1.Text = "Часть речи:";
             this.typeCB.DropDownStyle = ComboBoxStyle.DropDownList;
             this.typeCB.FlatStyle = FlatStyle.Flat;
             this.typeCB.Location = new Point(8, 28);
@@ -58,14 +60,31 @@ namespace RenvaLor
             this.MinimizeBox = false;
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "Выбор части речи";
             this.ResumeLayout(false);
         }
 
         private void okBut_Click(object sender, EventArgs e)
         {
-            type = (etype)typeCB.SelectedIndex;
+            Choose(typeCB.SelectedIndex);
             this.DialogResult = DialogResult.OK;
+        }
+    }
+
+    /// <summary>
+    /// Picks one part of speech; on OK the choice is left in type.
+    /// </summary>
+    public class OneEtypeSelectorForm : EnumSelectorForm
+    {
+        public etype type;
+
+        public OneEtypeSelectorForm(etype t)
+            : base("Часть речи:", "Выбор части речи", ERTNames.GetAllEnumNames<etype>(), (int)t)
+        {
+        }
+
+        protected override void Choose(int index)
+        {
+            type = (etype)index;
         }
     }
 }

@@ -5,10 +5,10 @@ using System.Windows.Forms;
 namespace RenvaLor
 {
     /// <summary>
-    /// Asks for an English word (the original form of a phrase word, or linked words separated by
-    /// spaces); on OK the lower-case text is left in entered_word.
+    /// One text box with OK and Cancel; on OK the trimmed lower-case text, passed through Read, is
+    /// left in entered_word, and an empty word keeps the dialog open.
     /// </summary>
-    public class PhraseOrigWordWizard : Form
+    public abstract class WordWizardForm : Form
     {
         private Label label1;
         private TextBox wordTB;
@@ -17,10 +17,23 @@ namespace RenvaLor
 
         public string entered_word;
 
-        public PhraseOrigWordWizard(string word)
+        protected WordWizardForm(string caption, string ok, string title, string word)
         {
             InitializeComponent();
+            this.label1.Text = caption;
+            this.okBut.Text = ok;
+            this.Text = title;
             wordTB.Text = word;
+        }
+
+        protected virtual string Read(string text)
+        {
+            return text;
+        }
+
+        /// <summary>Runs on OK with entered_word set, before the dialog closes.</summary>
+        protected virtual void Accept()
+        {
         }
 
         private void InitializeComponent()
@@ -32,7 +45,6 @@ namespace RenvaLor
             this.SuspendLayout();
             this.label1.Location = new Point(8, 8);
             this.label1.Size = new Size(272, 16);
-            this.label1.Text = "Английское слово (слова):";
             this.wordTB.BorderStyle = BorderStyle.FixedSingle;
             this.wordTB.Location = new Point(8, 28);
             this.wordTB.Name = "wordTB";
@@ -40,7 +52,6 @@ namespace RenvaLor
             this.okBut.FlatStyle = FlatStyle.Flat;
             this.okBut.Location = new Point(124, 60);
             this.okBut.Name = "okBut";
-            this.okBut.Text = "OK";
             this.okBut.Click += new EventHandler(this.okBut_Click);
             this.cancelBut.DialogResult = DialogResult.Cancel;
             this.cancelBut.FlatStyle = FlatStyle.Flat;
@@ -56,17 +67,29 @@ namespace RenvaLor
             this.MinimizeBox = false;
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.CenterParent;
-            this.Text = "Английское слово";
             this.ResumeLayout(false);
         }
 
         private void okBut_Click(object sender, EventArgs e)
         {
             // The translator compares these words with the lower-case form of the text's words.
-            entered_word = wordTB.Text.Trim().ToLower();
+            entered_word = Read(wordTB.Text.Trim().ToLower());
             if (entered_word.Length == 0)
                 return;
+            Accept();
             this.DialogResult = DialogResult.OK;
+        }
+    }
+
+    /// <summary>
+    /// Asks for an English word (the original form of a phrase word, or linked words separated by
+    /// spaces); on OK the lower-case text is left in entered_word.
+    /// </summary>
+    public class PhraseOrigWordWizard : WordWizardForm
+    {
+        public PhraseOrigWordWizard(string word)
+            : base("Английское слово (слова):", "OK", "Английское слово", word)
+        {
         }
     }
 }

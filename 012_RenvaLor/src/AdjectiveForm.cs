@@ -13,7 +13,7 @@ namespace RenvaLor
 	public class AdjectiveForm : Form
 	{
 		private Button button3;
-		private Label label1;
+		protected Label label1;
 		private Button button2;
 		private Button genTempl_But;
 
@@ -26,6 +26,8 @@ namespace RenvaLor
 		public int template_ind;
 
 		private TemplateManager tman;
+		// The part of speech the template is generated for; NumeralForm sets etype.numeral.
+		protected etype form_etype = etype.adjective;
 
 		public AdjectiveForm(string[] padeg_txt, TemplateManager tm)
 		{
@@ -187,7 +189,7 @@ namespace RenvaLor
 				// cases each.
 				this.templ[i] = this.tboxs[i].Text;
 			}
-			this.templ = TemplateManager.GenTemplate(etype.adjective, this.templ);
+			this.templ = TemplateManager.GenTemplate(this.form_etype, this.templ);
 			StringBuilder sb = new StringBuilder();
 			for (int i = 0; i < this.templ.Length; i++)
 			{
