@@ -6,7 +6,8 @@ namespace RenvaLor.Tests
 {
     /// <summary>
     /// Синтаксический анализ (SyntaxAnalysator, правила bases/base.idm.xml и base.idm1.xml) и
-    /// связанные слова (PhrasesFinder, статья "at" + "home" словаря bases/base.bse.xml).
+    /// связанные слова и фразы (PhrasesFinder, статьи "at" + "home" и "white paper" словаря
+    /// bases/base.bse.xml).
     /// </summary>
     public class SyntaxTests
     {
@@ -81,6 +82,21 @@ namespace RenvaLor.Tests
         public void Translate_LinkedWordsJoined()
         {
             Assert.Equal("Они работают дома.", Translate("They work at home."));
+        }
+
+        [Fact]
+        public void Translate_DictionaryPhraseJoinedAndDeclined()
+        {
+            Assert.Equal("Мальчик читает белую книгу.", Translate("The boy reads a white paper."));
+        }
+
+        [Fact]
+        public void PhraseWithOtherOrMissingNextWord_NotJoined()
+        {
+            TMStr s = Prepare("The white book.");
+            Assert.Equal("white", s[1].mod);
+            Assert.Equal("book", s[2].mod);
+            Assert.Equal("white", Prepare("It is white")[2].mod);
         }
 
         [Fact]

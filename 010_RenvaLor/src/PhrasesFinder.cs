@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
 
@@ -6,9 +7,56 @@ namespace RenvaLor
 {
     public class PhrasesFinder: IMStrProcessor
     {
+        private IDictionaryDb bse = ModulesFactory.GetModule<IDictionaryDb>();
+        private IWordTranslator wrd_trans = ModulesFactory.GetModule<IWordTranslator>();
+
         public void ProcessString(TMStr s, int par, int sent)
         {
+            SearchPhrases(s);
             SearchPhrases2(s);
+        }
+
+        /// <summary>
+        /// Joins the tokens of a dictionary phrase that starts at a word into that word, which then
+        /// gets the phrase's translations as a single word gets them.
+        /// </summary>
+        private void SearchPhrases(TMStr eng)
+        {
+            for (int i = 0; i < eng.Count; i++)
+            {
+                List<string[]> phrases = bse.GetPhrasesStartedFromWord(eng[i].mod);
+                if (phrases == null) continue;
+                string[] phr = phrases.FirstOrDefault(p => MatchPhrase(eng, i, p));
+                if (phr == null) continue;
+
+                int spaces_after = eng[i + phr.Length - 1].text.spaces_after;
+                JoinPhraseWords(eng, i, phr);
+                TMWord w = eng[i];
+                w.text.spaces_after = spaces_after;
+                w.trans = new TTranslation();
+                w.type.Clear();
+                wrd_trans.FindWordTrans(w, true);
+                for (int t = 0; t < w.trans.Count; t++)
+                {
+                    w.type.add(w.trans[t].type);
+                    w.prm.add(w.trans[t].prm);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Checks that the tokens after position i are the phrase's following words.
+        /// </summary>
+        private static bool MatchPhrase(TMStr eng, int i, string[] phr)
+        {
+            if (i + phr.Length > eng.Count)
+                return false;
+            for (int k = 1; k < phr.Length; k++)
+            {
+                if (eng[i + k].mod != phr[k] && !DeclenseCompare(eng[i + k].mod, phr[k]))
+                    return false;
+            }
+            return true;
         }
 
         private void SearchPhrases2(TMStr eng)
