@@ -69,14 +69,14 @@ namespace RenvaLor.Tests
         /// <summary>
         /// Как новый запуск программы: флаг редактора снова поднят, словарь будет прочитан заново из path.
         /// </summary>
-        static void UseDictionary(string path)
+        internal static void UseDictionary(string path)
         {
             TBasedb.is_db_editor = true;
             GlobalParams.db_path = path;
             TBasedb.Instance = null;
         }
 
-        static T Get<T>(Control c, string name) where T : Control
+        internal static T Get<T>(Control c, string name) where T : Control
         {
             return (T)c.Controls.Find(name, true)[0];
         }
@@ -91,8 +91,12 @@ namespace RenvaLor.Tests
 
         void Answer(Func<Form, bool> match, Action<Form> act)
         {
+            answers.Add(Reply(match, act));
+        }
+
+        internal static Timer Reply(Func<Form, bool> match, Action<Form> act)
+        {
             Timer t = new Timer();
-            answers.Add(t);
             t.Interval = 20;
             t.Tick += delegate
             {
@@ -103,6 +107,7 @@ namespace RenvaLor.Tests
                 act(f);
             };
             t.Start();
+            return t;
         }
 
         /// <summary>

@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using RenvaLor;
 using Xunit;
@@ -153,6 +155,78 @@ namespace RenvaLor.Tests
 			Assert.Equal("кошек", tm.Sklon("кошка", tm.find("кошка"), 7));
 			Assert.Equal("домов", tm.Sklon("дом", tm.find("дом"), 7));
 			Assert.Equal("дом", tm.Sklon("дом", -1, 7));
+		}
+	}
+
+	/// <summary>
+	/// Окно SklonPhrase на словаре из bases/ с двумя существительными без шаблона, добавленными в
+	/// памяти; после теста словарь и модули загружаются заново.
+	/// </summary>
+	public class SklonWindowTests : IDisposable
+	{
+		readonly SklonPhrase form;
+
+		public SklonWindowTests()
+		{
+			Modules.Load();
+			TBasedb.is_db_editor = true;
+			AddNoun("girl", "девочка");
+			AddNoun("table", "стол");
+			form = new SklonPhrase();
+			form.Show();
+		}
+
+		public void Dispose()
+		{
+			form.Close();
+			EditorTests.UseDictionary("bases\\");
+			Modules.LoadFrom("modules.cfg");
+		}
+
+		static void AddNoun(string eng, string rus)
+		{
+			TBasedb.TElement el = TBasedb.GetNewElement(new TBasedb.TOrig(eng));
+			TBasedb.TtrnsVariant vr = new TBasedb.TtrnsVariant();
+			TMWord w = new TMWord(rus);
+			w.type.main_type = etype.noun;
+			vr.AddWord(w);
+			el.trans.add(vr);
+			TBasedb.Instance.add(el);
+		}
+
+		void Select(string word)
+		{
+			ListBox words = EditorTests.Get<ListBox>(form, "listBox1");
+			words.SelectedIndex = words.Items.IndexOf(word);
+		}
+
+		[Fact]
+		public void VerbDialogTemplate_GivesOneAuxiliaryInTheFuture()
+		{
+			EditorTests.Get<ComboBox>(form, "cb1").SelectedIndex = (int)etype.verb;
+			Select("идти");
+			VerbForm vf = null;
+			EditorTests.Reply(f => f is VerbForm, f => { vf = (VerbForm)f; EditorTests.Get<Button>(f, "button2").PerformClick(); });
+			EditorTests.Reply(f => f.GetType().Name == "MessageBoxForm", f => f.DialogResult = DialogResult.Yes);
+			EditorTests.Get<Button>(form, "button2").PerformClick();
+
+			Declenser d = (Declenser)typeof(SklonPhrase).GetField("sklon", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+			Assert.Equal("буду идти", d.verbSklon.SklonVerb("идти", econj.ec_i, etime.future, false, false, vf.template_ind));
+		}
+
+		[Fact]
+		public void NextWordWithFewerCandidates_SetsTheTrackbarRange_RedrawKeepsTheChoice()
+		{
+			TrackBar tb = EditorTests.Get<TrackBar>(form, "trackBar1");
+			Select("девочка");
+			Assert.Equal(6, tb.Maximum);
+			tb.Value = 5;
+			Select("стол");
+			Assert.Equal(2, tb.Maximum);
+			Assert.Equal("Выберите шаблон из 3 вариантов:", EditorTests.Get<Label>(form, "label1").Text);
+			tb.Value = 2;
+			typeof(SklonPhrase).GetMethod("TrackBar1Scroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { tb, EventArgs.Empty });
+			Assert.Equal(2, tb.Value);
 		}
 	}
 }

@@ -1101,7 +1101,8 @@ namespace RenvaLor
 		
 		/// <summary>
 		/// Updates the trackbar and caption. The trackbar is reset to 0 and re-ranged only when it
-		/// goes from disabled to enabled, so a redraw after a scroll keeps the chosen candidate.
+		/// goes from disabled to enabled, so a redraw after a scroll keeps the chosen candidate. A
+		/// lookup for a new word disables it first, so the new candidates set the range.
 		/// </summary>
 		private void SklonInfo(bool skloned)
 		{
@@ -1136,6 +1137,7 @@ namespace RenvaLor
 		{
 			if(ti == -1 && w != curr_word) {
 				templs = sklon.nounSklon.nouns.fullfind(w);
+				trackBar1.Enabled = false;
 				curr_word = w;
 			}
 			SklonInfo(skloned);
@@ -1151,6 +1153,7 @@ namespace RenvaLor
 		{
 			if(ti == -1 && w != curr_word) {
 				templs = sklon.pronounSklon.pns.fullfind(w);
+				trackBar1.Enabled = false;
 				curr_word = w;
 			}
 			SklonInfo(skloned);
@@ -1174,6 +1177,7 @@ namespace RenvaLor
 		{
 			if(ti == -1 && w != curr_word) {
 				templs = sklon.adjSklon.adjs.fullfind(w);
+				trackBar1.Enabled = false;
 				curr_word = w;
 			}
 			SklonInfo(skloned);			
@@ -1212,6 +1216,7 @@ namespace RenvaLor
 		{
 			if(ti == -1 && w != curr_word) {
 				templs = sklon.numSklon.nums.fullfind(w);
+				trackBar1.Enabled = false;
 				curr_word = w;
 			}
 			SklonInfo(skloned);			

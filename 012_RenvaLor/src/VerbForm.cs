@@ -7,7 +7,9 @@ namespace RenvaLor
 	/// <summary>
 	/// Dialog collecting the 26 verb forms in the order of the verb table: past 0-3, perfective
 	/// past 4-7, present 8-13, future 14-19, perfective future 20-25. The forms are added to the
-	/// template base whole, because the verb decliner reads whole forms, not endings.
+	/// template base whole, because the verb decliner reads whole forms, not endings. The
+	/// imperfective future is stored as the infinitive alone, as in base.verbs, because SklonVerb
+	/// adds the auxiliary ("буду") itself.
 	/// </summary>
 	public class VerbForm : Form
 	{
@@ -131,6 +133,10 @@ namespace RenvaLor
 			for (int i = 0; i < this.tboxs.Length; i++)
 			{
 				this.templ[i] = this.tboxs[i].Text;
+			}
+			for (int i = 14; i < 20; i++)
+			{
+				this.templ[i] = this.templ[i].Substring(this.templ[i].LastIndexOf(' ') + 1);
 			}
 			if (MessageBox.Show("Добавить полученный шаблон в базу шаблонов?", "Генератор шаблонов",
 			                    MessageBoxButtons.YesNo, MessageBoxIcon.Question,
