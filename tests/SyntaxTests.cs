@@ -79,6 +79,12 @@ namespace RenvaLor.Tests
         }
 
         [Fact]
+        public void Translate_ArticleADeleted_NextWordCapitalised()
+        {
+            Assert.Equal("Мальчик читает книгу.", Translate("A boy reads a book."));
+        }
+
+        [Fact]
         public void Translate_LinkedWordsJoined()
         {
             Assert.Equal("Они работают дома.", Translate("They work at home."));

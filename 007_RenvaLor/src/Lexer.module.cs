@@ -71,13 +71,13 @@ namespace RenvaLor
       }
 
       /// <summary>
-      /// "I" alone counts as a capitalised word. Otherwise: one upper letter at the start with
+      /// "I" or "A" alone counts as a capitalised word. Otherwise: one upper letter at the start with
       /// lowercase after gives UPPER, e.g. "Paris". Only upper letters gives ALL_UPPER, e.g.
       /// "NATO". Any other mix gives MIX. No upper letters, or an empty string, gives NO.
       /// </summary>
       static ecapital GetCapitalType(string s)
       {
-         if (s == "I") return ecapital.capital;
+         if (s == "I" || s == "A") return ecapital.capital;
 
          int cnt1 = 0;
          int cnt2 = 0;
