@@ -82,6 +82,7 @@ namespace RenvaLor.Tests
         public void Translate_ArticleADeleted_NextWordCapitalised()
         {
             Assert.Equal("Мальчик читает книгу.", Translate("A boy reads a book."));
+            Assert.Equal("БОЛЬШАЯ СОБАКА ЧИТАЕТ КНИГУ.", Translate("A BIG DOG READS A BOOK."));
         }
 
         [Fact]

@@ -407,7 +407,7 @@ namespace RenvaLor
                 return;
 
             //Фикс SPR:2734 
-            if (str.set_first_word_capital)
+            if (str.set_first_word_capital && str[0].prm.capital.value != ecapital.all_capital)
                 str[0].prm.add(ParamFactory.Get(ecapital.capital));
             
             TMWord w = null;
