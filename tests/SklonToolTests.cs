@@ -127,6 +127,19 @@ namespace RenvaLor.Tests
 		}
 
 		[Fact]
+		public void PhraseLinks_APickInOneListOnly_AddsNoLink()
+		{
+			TTransPhrase ph = new TTransPhrase();
+			ph.words = new List<TMWord> { new TMWord("белый"), new TMWord("дом") };
+			PhraseLinks pl = new PhraseLinks(ph);
+			pl.Show();
+			EditorTests.Get<ListBox>(pl, "listBox1").SelectedIndex = 0;
+			EditorTests.Get<Button>(pl, "button1").PerformClick();
+			Assert.NotEqual(DialogResult.OK, pl.DialogResult);
+			pl.Close();
+		}
+
+		[Fact]
 		public void GenTemplate_CutsAtAShorterFormOrKeepsLastLetterOfEqualForms()
 		{
 			string[] sobaka = TemplateManager.GenTemplate(etype.noun, new[] { "собака", "собаки", "собаке", "собаку",
@@ -227,6 +240,23 @@ namespace RenvaLor.Tests
 			tb.Value = 2;
 			typeof(SklonPhrase).GetMethod("TrackBar1Scroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { tb, EventArgs.Empty });
 			Assert.Equal(2, tb.Value);
+		}
+
+		[Fact]
+		public void PartOfSpeechChange_ToNoEntry_ThenSearchAndTrackbarScroll()
+		{
+			Select("девочка");
+			EditorTests.Get<ComboBox>(form, "cb1").SelectedIndex = (int)etype.symb;
+			EditorTests.Get<Button>(form, "button1").PerformClick();
+			typeof(SklonPhrase).GetMethod("TrackBar1Scroll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { form, EventArgs.Empty });
+		}
+
+		[Fact]
+		public void AddLink_WithNoEntry_DoesNothing()
+		{
+			EditorTests.Get<ComboBox>(form, "cb1").SelectedIndex = (int)etype.symb;
+			EditorTests.Get<Button>(form, "button3").PerformClick();
+			Assert.Empty(EditorTests.Get<ListBox>(form, "listBox1").Items);
 		}
 	}
 }

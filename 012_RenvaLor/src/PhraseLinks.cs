@@ -121,14 +121,14 @@ namespace RenvaLor
 
 		private void Button1Click(object sender, EventArgs e)
 		{
-			// Also true when nothing is picked in either list, since both indices are then -1; a
-			// single missing pick passes through with -1.
+			// Also true when nothing is picked in either list, since both indices are then -1.
 			if (this.listBox1.SelectedIndex == this.listBox2.SelectedIndex)
 			{
 				MessageBox.Show("Слово не может быть связано само с собой!", "Ошибка!",
 				                MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 				return;
 			}
+			if (this.listBox1.SelectedIndex == -1 || this.listBox2.SelectedIndex == -1) return;
 			// Setting DialogResult closes the modal dialog; link is only meaningful when the
 			// result is OK.
 			this.link = new TLink(this.listBox1.SelectedIndex, this.listBox2.SelectedIndex, false, false);

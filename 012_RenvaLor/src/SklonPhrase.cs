@@ -544,6 +544,7 @@ namespace RenvaLor
 		/// </summary>
 		private void MRedraw3()
 		{
+			if(listBox1.SelectedIndex == -1) return;
 			TMWord tmp = phrases[listBox1.SelectedIndex];
 			int t;
 			string[] skl = null;
@@ -1330,6 +1331,7 @@ namespace RenvaLor
 		private void ListBox2DrawItem(object sender, DrawItemEventArgs e)
 		{
 			e.DrawBackground();
+			if(e.Index == -1) return;
 			Brush tb;
 			switch(e.Index) {
 				case 0:
@@ -1383,6 +1385,7 @@ namespace RenvaLor
 		private void Button1Click(object sender, EventArgs e)
 		{
 			if(listBox2.Items.Count == 0) return;
+			if(listBox1.SelectedIndex == -1) return;
 			TMWord tmp = phrases[listBox1.SelectedIndex];
 			int t = listBox2.SelectedIndex - 4;
 			int t1, t2;
@@ -1517,6 +1520,7 @@ namespace RenvaLor
 							}
 							trackBar1.Maximum = 0;			
 						}
+						nf.Dispose();
 					break;
 					case etype.adjective:
 						skl_b = FindAdjSklons(tmp,selt-4);
@@ -1536,6 +1540,7 @@ namespace RenvaLor
 							}
 							trackBar1.Maximum = 0;			
 						}
+						af.Dispose();
 					break;
 					case etype.numeral:
 						skl_b = FindNumSklons(tmp,selt-4);
@@ -1555,6 +1560,7 @@ namespace RenvaLor
 							}
 							trackBar1.Maximum = 0;			
 						}
+						numf.Dispose();
 					break;
 					case etype.pronoun:
 						skl_b = FindProNounSklons(tmp,selt-4);
@@ -1574,6 +1580,7 @@ namespace RenvaLor
 							}
 							trackBar1.Maximum = 0;			
 						}
+						proform.Dispose();
 					break;					
 					case etype.verb:
 						skl_b = FindVerbSklons(tmp,selt-4);
@@ -1599,6 +1606,7 @@ namespace RenvaLor
 							}
 							trackBar1.Maximum = 0;			
 						}					
+						vb.Dispose();
 					break;
 				}
 				cs = listBox2.SelectedIndex;
@@ -1616,6 +1624,7 @@ namespace RenvaLor
 		private void ListBox1DrawItem(object sender, DrawItemEventArgs e)
 		{
 			e.DrawBackground();
+			if(e.Index == -1) return;
 			Brush tb;
 			if(phrases[e.Index].trans[0].is_phrase) {
 				int t;
@@ -1733,6 +1742,7 @@ namespace RenvaLor
 		/// </summary>
 		private void Button3Click(object sender, EventArgs e)
 		{
+			if(listBox1.SelectedIndex == -1) return;
 			TMWord tmp = phrases[listBox1.SelectedIndex];
 			if(!tmp.trans[0].is_phrase) {
 				MessageBox.Show("Связи между словами можно добавить только во фразе!",
@@ -1763,6 +1773,7 @@ namespace RenvaLor
 				listBox2.SelectedIndex = curr_sel;
 				MRedraw3();
 			}
+			pl.Dispose();
 		}
 
 		/// <summary>
@@ -1774,6 +1785,7 @@ namespace RenvaLor
 			if(listBox1.SelectedIndex == -1) return;
 			if(listBox1.Items.Count == 0) return;
 			if(templs.Count == 0) return;
+			if(!trackBar1.Enabled) return;
 			TMWord tmp = phrases[listBox1.SelectedIndex];
 			if(tmp.trans[0].is_phrase) {
 				int t = listBox2.SelectedIndex - 4;
