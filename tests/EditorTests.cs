@@ -411,5 +411,25 @@ namespace RenvaLor.Tests
             Assert.Equal(etype.noun, t.main_type);
             Assert.Equal(1, t.Count);
         }
+
+        [Fact]
+        public void PhraseVariantWithoutLinks_IsTranslated()
+        {
+            TBasedb.TElement el = TBasedb.GetNewElement(new TBasedb.TOrig("look after"));
+            TBasedb.TtrnsVariant v = new TBasedb.TtrnsVariant();
+            v.is_phrase = true;
+            v.AddWord(new TMWord("присматривать"));
+            el.trans.add(v);
+            Assert.Equal("присматривать", el.GetTranslations(null, null)[0].wrd);
+        }
+
+        [Fact]
+        public void NewElementAfterDelete_GetsAnUnusedId()
+        {
+            Find("cat");
+            Bse.del(Words.SelectedIndex);
+            TBasedb.TElement el = TBasedb.GetNewElement(new TBasedb.TOrig("teapot"));
+            Assert.DoesNotContain(Enumerable.Range(0, Bse.Count), i => Bse[i].orig.orig_id == el.orig.orig_id);
+        }
     }
 }

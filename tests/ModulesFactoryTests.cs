@@ -8,19 +8,26 @@ namespace RenvaLor.Tests
 {
     public class ModulesFactoryTests
     {
-        [Fact]
-        public void LoadModules_RegistersConfiguredModulesAndReportsEachState()
+        // Loads the given config lines as the program does and returns each reported state.
+        static List<string> LoadStates(IEnumerable<string> lines)
         {
-            Modules.Load();
-            File.WriteAllLines("modules.test.cfg", File.ReadAllLines("modules.cfg").Concat(new[] { "IGUIModule|RenvaLor.exe" }));
+            File.WriteAllLines("modules.test.cfg", lines);
             List<string> states = new List<string>();
             ModulesFactory.Instance = null;
             GlobalParams.modules_config_path = "modules.test.cfg";
             ModulesFactory.Instance.OnModuleLoad += (i, f, st, e) => states.Add(i + "|" + f + "=" + st);
+            ModulesFactory.Instance.LoadConfig();
+            ModulesFactory.Instance.LoadModules();
+            return states;
+        }
+
+        [Fact]
+        public void LoadModules_RegistersConfiguredModulesAndReportsEachState()
+        {
+            Modules.Load();
             try
             {
-                ModulesFactory.Instance.LoadConfig();
-                ModulesFactory.Instance.LoadModules();
+                List<string> states = LoadStates(File.ReadAllLines("modules.cfg").Concat(new[] { "IGUIModule|RenvaLor.exe" }));
 
                 Assert.Contains("IDictionaryDb|RenvaLor.exe=loaded", states);
                 Assert.Contains("IGUIModule|RenvaLor.exe=not_found", states);
@@ -29,6 +36,22 @@ namespace RenvaLor.Tests
                 Assert.IsType<TBasedb>(ModulesFactory.GetModule<IDictionaryDb>());
                 Assert.IsType<Lexer>(ModulesFactory.GetModule<ILexer>());
                 Assert.Throws<KeyNotFoundException>(() => ModulesFactory.GetModule<IGUIModule>());
+            }
+            finally
+            {
+                Modules.LoadFrom("modules.cfg");
+            }
+        }
+
+        [Fact]
+        public void LoadModules_ConstructorFailureReported_NextModulesLoaded()
+        {
+            // Morph's constructor asks for the dictionary, which is not loaded yet.
+            Modules.Load();
+            try
+            {
+                Assert.Equal(new[] { "IMorph|RenvaLor.exe=not_loaded", "IDictionaryDb|RenvaLor.exe=loaded", "|=loading_complete" },
+                    LoadStates(new[] { "IMorph|RenvaLor.exe", "IDictionaryDb|RenvaLor.exe" }));
             }
             finally
             {

@@ -49,9 +49,9 @@ namespace RenvaLor.Tests
             return s;
         }
 
-        static string Group(string mask, string words, string links = "")
+        static string Group(string mask, string words, string links = "", string segment = "")
         {
-            return "<group><gname>test</gname><gmask>" + mask + "</gmask><words>" + words + "</words><links>" + links + "</links></group>";
+            return "<group><gname>test</gname><gmask>" + mask + "</gmask><words>" + words + "</words><links>" + links + "</links>" + segment + "</group>";
         }
 
         static string Pos(string tag, bool start, int value)
@@ -107,6 +107,12 @@ namespace RenvaLor.Tests
         }
 
         [Fact]
+        public void CapitalisedUnknownSecondWord_TakenAsName()
+        {
+            Assert.Equal(etype.noun, Prepare("Big Zorbo works.")[1].trans[0].type);
+        }
+
+        [Fact]
         public void Translate_VariantWithoutSentenceRuleDropped()
         {
             // like: глагол "любить" или предлог "как"; правило предложения узнаёт только глагол.
@@ -140,6 +146,18 @@ namespace RenvaLor.Tests
             TMStr s = Prepare("They work at work.");
             Assert.Equal("at", s[2].orig);
             Assert.Equal(0, s[2].trans.Count);
+        }
+
+        [Fact]
+        public void StepOne_CopiesOnlySecondStageParamsToRules()
+        {
+            // cat: "кошка" (ж. р.) и "кот" (м. р.); first_word первого слова идёт на второй этап, род слова - нет.
+            TMStr s = Prepare("Cats like the boy.");
+            new SyntaxAnalysator().ProcessString(s, 0, 0);
+            TtrnsWord kot = s[0].trans[0].wrd == "кот" ? s[0].trans[0] : s[0].trans[1];
+            Assert.Equal("кот", kot.wrd);
+            Assert.Equal(erod.man, kot.prm.rod.value);
+            Assert.True(kot.prm.find(eparam.first_word));
         }
 
         [Fact]
@@ -188,6 +206,74 @@ namespace RenvaLor.Tests
             Assert.Equal(1, s.links.Count);
             Assert.Equal(0, s.links[0].from);
             Assert.Equal(1, s.links[0].to);
+        }
+
+        const string Pos1 = "<TPos><start>true</start><value>1</value></TPos>";
+
+        [Fact]
+        public void Rule_WordDeletedBeforeOrAtStartOfRecordedMatch_MatchNotReapplied()
+        {
+            // Перестановка "big book" не повторяется после удаления "a" перед ней или в её начале.
+            TMStr s = Work("He reads a big book.", Group("[an][an]", Word(0, "", Prm("swap", Pos1)))
+                + Group("t", Word(0, "", Prm("delete"))));
+            Assert.Equal("book", s[2].orig);
+            string back1 = "<TPos><start>false</start><value>1</value></TPos>";
+            s = Work("He reads a big book.", Group("t?[an][an]", "<word>" + Pos("pos", false, 0) + "<params><param>" + Prm("swap", back1) + "</param></params></word>")
+                + Group("t", Word(0, "", Prm("delete"))));
+            Assert.Equal("book", s[2].orig);
+        }
+
+        [Fact]
+        public void Rule_FirstRecordedMatchDropped_NextOneStillShifted()
+        {
+            // Запись правила "t" (первая в списке) пропадает вместе с "a", запись перестановки за ней сдвигается.
+            TMStr s = Work("He reads a big book.", Group("t", "")
+                + Group("[an][an]", Word(0, "", Prm("swap", Pos1)))
+                + Group("[t]", Word(0, "", Prm("delete"))));
+            Assert.Equal("book", s[2].orig);
+        }
+
+        [Fact]
+        public void Segment_MainWordFromEndAfterDeletion()
+        {
+            TMStr s = Work("He reads a big book.", Group("tan", Word(0, "", Prm("delete")), "",
+                "<is_segment>true</is_segment><segment>" + Pos("main_word", false, 0) + "</segment>"));
+            Assert.Equal(etype.noun, s[2].type.main_type);
+            Assert.Equal(erod.woman, s[2].prm.rod.value);
+        }
+
+        [Fact]
+        public void Segment_WithDeletion_LaterRecordedMatchShiftedByMergedWords()
+        {
+            // Перестановка "boy reads" записана до сегмента "a big book" и не повторяется после него.
+            TMStr s = Work("He reads a big book and the boy reads.", Group("[nv][nv]", Word(0, "", Prm("swap", Pos1)))
+                + Group("tan", Word(0, "", Prm("delete")), "",
+                "<is_segment>true</is_segment><segment>" + Pos("main_word", true, 0) + "</segment>"));
+            Assert.Equal("reads", s[5].orig);
+            Assert.Equal("boy", s[6].orig);
+        }
+
+        static TMStr ThreeWords()
+        {
+            return new TMStr(new System.Collections.Generic.List<TMWord> { new TMWord("a"), new TMWord("b"), new TMWord("c") });
+        }
+
+        [Fact]
+        public void SegmentAfterInsertedWord_GetsItsOwnLuid()
+        {
+            TMStr s = ThreeWords();
+            s.InsertWord(3, new TMWord("d"));
+            s.CreateSegment("g", "nn", new TMWord("g"), 0, 1, new TPos(true, 0));
+            Assert.NotEqual(s.words[3].luid, s.seg[0].word.luid);
+        }
+
+        [Fact]
+        public void NestedSegment_TargetStringKeepsItsLuid()
+        {
+            TMStr s = ThreeWords();
+            s.CreateSegment("g1", "nn", new TMWord("g1"), 1, 2, new TPos(true, 0));
+            s.CreateSegment("g2", "nn", new TMWord("g2"), 0, 1, new TPos(true, 0));
+            Assert.Equal(s.seg[0].word.luid, new TRStr(s).segments[1].word_luids[1]);
         }
 
         [Fact]

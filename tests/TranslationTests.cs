@@ -55,6 +55,16 @@ namespace RenvaLor.Tests
         }
 
         [Fact]
+        public void Dictionary_ReloadedAfterResetOutsideEditMode()
+        {
+            Modules.Load();
+            Assert.False(TBasedb.is_db_editor);
+            TBasedb.Instance = null;
+            Assert.NotNull(TBasedb.Instance.Find("cat"));
+            Assert.False(TBasedb.is_db_editor);
+        }
+
+        [Fact]
         public void GetOrigForm_IrregularPast()
         {
             etype[] types; TwrdParam prms; bool found;
@@ -123,6 +133,36 @@ namespace RenvaLor.Tests
             Assert.Equal(1, w.trans.Count);
             Assert.Equal("zorbo", w.trans[0].wrd);
             Assert.Equal(etype.unknown, w.trans[0].type);
+        }
+
+        [Fact]
+        public void ParseText_NumbersJoinedByDoubleHyphen_DashStaysApart()
+        {
+            Modules.Load();
+            string[] words = ModulesFactory.GetModule<ILexer>().ParseText("1996--1997").Select(w => w.orig).ToArray();
+            Assert.Equal(new[] { "1996", "--", "1997" }, words.Take(3).ToArray());
+        }
+
+        [Fact]
+        public void FindWordTrans_CapitalisedNameAlsoInDictionary_KeepsDictionaryVariants()
+        {
+            Modules.Load();
+            PronounDB prons = (PronounDB)ModulesFactory.GetModule<IPronounDB>();
+            prons.add(new TPronoun("cat", false, prons));
+            try
+            {
+                Assert.Equal(new[] { "cat", "кошка", "кот" }, Translate("Cat", true).trans.trans.Select(t => t.wrd).ToArray());
+            }
+            finally { prons.RemoveAt(prons.Count - 1); }
+        }
+
+        [Fact]
+        public void Pronoun_MadeWithGender_GivesItsTranslation()
+        {
+            Modules.Load();
+            TtrnsWord t = new TPronoun("kitty", false, erod.woman).GetTranslations(null, new TwrdParam())[0];
+            Assert.Equal("kitty", t.wrd);
+            Assert.Equal(erod.woman, t.prm.rod.value);
         }
     }
 }

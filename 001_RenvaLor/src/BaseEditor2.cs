@@ -251,10 +251,10 @@ namespace RenvaLor
                     bse[sel_ind].trans[trans_num].lwords.Add(lin);
                 }
 
-                // Reopens the linked-words block after adding. The value is the same text the page
-                // script passes back, and GetLinkedWordsVisible puts it straight into the span's
-                // display style.
-                visible_linked_sub_words[trans_num] = "ref" + (trans_num + 100) + ".style.display";
+                // Reopens the linked-words block after adding. An empty display shows the span, as
+                // the page script's toggle does, and GetLinkedWordsVisible puts it straight into the
+                // span's display style.
+                visible_linked_sub_words[trans_num] = "";
                 UpdateInfo();
             }
 

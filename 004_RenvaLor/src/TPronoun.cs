@@ -26,9 +26,7 @@ namespace RenvaLor
         TwrdParam dep_cust_pronoun;
 
         /// <summary>
-        /// Only this constructor fills dep_cust_pronoun; the two word constructors leave it null
-        /// and the 56 constructor also leaves db null, so GetTranslations on such an entry fails at
-        /// db.find_id.
+        /// Only this constructor fills dep_cust_pronoun; the two word constructors leave it null.
         /// </summary>
         public TPronoun(IPronounDB db)
         {
@@ -64,6 +62,8 @@ namespace RenvaLor
             rod = syn;
             // A template_ind of -1 means no template is attached.
             template_ind = -1;
+
+            this.db = ModulesFactory.GetModule<IPronounDB>();
         }
 
         //каждый раз, когда встречается это слово

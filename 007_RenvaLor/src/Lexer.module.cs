@@ -445,7 +445,7 @@ namespace RenvaLor
                }
 
                //ll76-ly2
-               if (i < words.Count && words[i].word.EndsWith("-") && i + 1 < words.Count && words[i + 1].type == eswtype.word)
+               if (i < words.Count && words[i].word.EndsWith("-") && words[i].word != "--" && i + 1 < words.Count && words[i + 1].type == eswtype.word)
                {
                   words[i].word += words[i + 1].word;
                   words.RemoveAt(i + 1);

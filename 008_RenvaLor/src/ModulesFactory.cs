@@ -63,7 +63,7 @@ namespace RenvaLor
         public List<ModuleInfo> evar_proccess_queue = new List<ModuleInfo>();
         public List<ModuleInfo> rvar_proccess_queue = new List<ModuleInfo>();
 
-        public delegate void OnModuleLoadEventHandler(string module_interface, string module_dll, eloadstate state, SystemException e);
+        public delegate void OnModuleLoadEventHandler(string module_interface, string module_dll, eloadstate state, Exception e);
 
         public delegate void OnModuleLoadingEventHandler(string module_interface, string module_dll);
 
@@ -101,7 +101,7 @@ namespace RenvaLor
         /// Default handler, which writes each state to the debug output. Exception details are
         /// printed only for failures that carry an exception.
         /// </summary>
-        public void OnModuleLoad_f(string module_interface, string module_dll, eloadstate state, SystemException e)
+        public void OnModuleLoad_f(string module_interface, string module_dll, eloadstate state, Exception e)
         {
             switch (state)
             {
@@ -132,8 +132,8 @@ namespace RenvaLor
         /// </summary>
         public void LoadConfig()
         {
-            // Each non-empty line is split on '|'. Field 0 is the interface name and field 1 is
-            // the library path. Empty lines are skipped.
+            // Each line with a '|' is split on it. Field 0 is the interface name and field 1 is
+            // the library path. Empty lines and lines without a '|' are skipped.
             using (StreamReader sr = new StreamReader(GlobalParams.modules_config_path)) 
             {            
                 String line;               
@@ -141,7 +141,7 @@ namespace RenvaLor
                 // the file is reached.
                 while ((line = sr.ReadLine()) != null)
                 {
-                    if (line.Length > 0)
+                    if (line.IndexOf('|') != -1)
                         config.Add(line.Split('|'));
                 }
             }
@@ -325,7 +325,7 @@ namespace RenvaLor
                     if (ModuleLoad != null)
                         ModuleLoad(config[i][0], config[i][1], state, null);
                 }
-                catch(SystemException e)
+                catch(Exception e)
                 {
                     // A failure in one module is reported and the loop goes on with the next
                     // config entry.

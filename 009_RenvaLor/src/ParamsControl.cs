@@ -300,6 +300,7 @@ namespace RenvaLor
                 _prms.add(pf.ret_prm);
                 ReInit(true);
             }
+            pf.Dispose();
         }
 
         void Del_prmClick(object sender, EventArgs e)

@@ -50,7 +50,7 @@ namespace RenvaLor
                 {
                     add_but.Enabled = true;
                     del_but.Enabled = true;
-                    edTypeCB.Enabled = true;
+                    edTypeCB.Enabled = !_onlyOneType;
                 }
             }
         }
@@ -63,7 +63,7 @@ namespace RenvaLor
             set
             {
                 _onlyOneType = value;
-                edTypeCB.Enabled = !value;
+                edTypeCB.Enabled = !value && _can_modify;
             }
         }
 

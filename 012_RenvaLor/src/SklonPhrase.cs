@@ -405,6 +405,7 @@ namespace RenvaLor
 						for(int k = 0; k < tv.words.Count; k++) {
 							tmp_tw.tphrase.words.Add((TMWord)tv.words[k].Clone());
 						}
+						if(tv.tlinks != null)
 						for(int k = 0; k < tv.tlinks.Count; k++) {
 							tmp_tw.tphrase.tlinks.Add((TLink)tv.tlinks[k].Clone());
 						}

@@ -103,9 +103,9 @@ namespace RenvaLor
                         {
                             for (int j = 0; j < s_k.trans.Count; j++)
                             {
-                                // The whole parameter set of the word is added once per qualifying
-                                // parameter, then trimmed to what suits each rule type.
-                                s_k.trans[j].prm.add(s_k.prm);
+                                // Each qualifying parameter is added, then trimmed to what suits
+                                // each rule type.
+                                s_k.trans[j].prm.add(s_k.prm[i]);
                                 s_k.trans[j].prm.KeepParamsByType(s_k.trans[j].type);
                             }
                         }

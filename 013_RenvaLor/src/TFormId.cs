@@ -1000,9 +1000,8 @@ namespace RenvaLor
                                 break;
 
                             case eparam.insert_wrd:
-                                // The shared template object itself is inserted, not a clone.
-                                // Every insertion by this rule puts the same TMWord instance into
-                                // the sentence.
+                                // InsertWord puts a clone of the shared template into the sentence,
+                                // so the rule's word stays as it was loaded.
                                 tw = prmword.insertion;
                                 s.InsertWord(temp, tw);
                                 if (debug)
@@ -1214,23 +1213,22 @@ namespace RenvaLor
 
                     if (segment.types_from_main_word)
                     {
-                        // main_word is resolved against the match bounds from before the
-                        // deletions. If a word before it was deleted, this index points one word
-                        // further on.
-                        int temp = GetNumFromPos(segment.main_word, m.Index, m.Index + m.Length - 1);
+                        // main_word is resolved against the match bounds left after the deletions,
+                        // as the segment itself resolves it.
+                        int temp = GetNumFromPos(segment.main_word, m.Index, real_len - 1);
                         created.type.add(s[temp].type);
                     }
                     else created.type.add(segment.type);
 
                     if (segment.add_params)
                     {
-                        int temp = GetNumFromPos(segment.main_word, m.Index, m.Index + m.Length - 1);
+                        int temp = GetNumFromPos(segment.main_word, m.Index, real_len - 1);
                         created.prm.add(s[temp].prm);
                         created.prm.add(segment.prm);
                     }
                     else
                     {
-                        int temp = GetNumFromPos(segment.main_word, m.Index, m.Index + m.Length - 1);
+                        int temp = GetNumFromPos(segment.main_word, m.Index, real_len - 1);
                         created.prm.add(s[temp].prm);
                     }
 
@@ -1249,22 +1247,22 @@ namespace RenvaLor
                     debug_strs.Append("-----\n");
 
                     {
-                        // Matches inside the merged range are dropped and later ones shift by
-                        // Length-1. k is reset to 0 on removal, so index 0 is never rechecked once
-                        // past. Deletions made above have already been applied to founds by
-                        // CorrectFounds.
+                        // Matches inside the merged range m.Index..real_len-1 are dropped and later
+                        // ones shift by the number of merged words less one. k steps back on
+                        // removal, so the match that moves into slot k is checked next. Deletions
+                        // made above have already been applied to founds by CorrectFounds.
                         for (int k = 0; k < founds.Count; k++)
-                            if ((founds[k].start >= m.Index) && (founds[k].end <= m.Index + m.Length - 1))
+                            if ((founds[k].start >= m.Index) && (founds[k].end <= real_len - 1))
                             {
                                 founds.RemoveAt(k);
-                                k = 0;
+                                k--;
                             }
                             else
                             {
-                                if (founds[k].start > m.Index + m.Length - 1)
+                                if (founds[k].start > real_len - 1)
                                 {
-                                    founds[k].start -= m.Length - 1;
-                                    founds[k].end -= m.Length - 1;
+                                    founds[k].start -= real_len - m.Index - 1;
+                                    founds[k].end -= real_len - m.Index - 1;
                                 }
                             }
                     }
@@ -1407,7 +1405,7 @@ namespace RenvaLor
                                     )
                                     ||
                                     (
-                                        (founds[j].start < (mi[i].Index + mi[i].Length - 1))
+                                        (founds[j].start <= (mi[i].Index + mi[i].Length - 1))
                                         &&
                                         (founds[j].end >= (mi[i].Index + mi[i].Length - 1))
                                     )
@@ -1696,8 +1694,7 @@ namespace RenvaLor
                     founds[i].start -= len;
                     founds[i].end -= len;
                 }
-
-                if ((founds[i].start < st) && (founds[i].end > st))
+                else if ((founds[i].start < st) && (founds[i].end > st))
                 {
                     founds[i].end -= len;
 
@@ -1705,15 +1702,14 @@ namespace RenvaLor
                     {
                         founds.RemoveAt(i);
                         b = true;
-                        // After a removal the scan restarts at index 0, so matches already passed
-                        // can be adjusted a second time in the same call.
-                        i = 0;
+                        // After a removal the scan steps back, so the match that moved into slot i
+                        // is the next one checked.
+                        i--;
                     } // if
                 } //if
-
                 // Only a one-position removal at the end is adjusted here. Longer removals are
                 // logged and the match is left unchanged.
-                if ((!b) && (founds[i].end == st))
+                else if ((!b) && (founds[i].end == st))
                 {
                     if (len == 1)
                     {
@@ -1723,7 +1719,7 @@ namespace RenvaLor
                         {
                             founds.RemoveAt(i);
                             b = true;
-                            i = 0;
+                            i--;
                         } // if
                     }
                     else
@@ -1732,17 +1728,16 @@ namespace RenvaLor
                             + " символов с конца участка!"
                             );
                 }
-
-                // A match that begins exactly at st has its start moved right by len, not shifted
-                // left like the matches after st.
-                if ((!b) && (founds[i].start == st))
+                // A match that begins exactly at st keeps its start and loses len from its end,
+                // like a match straddling st.
+                else if ((!b) && (founds[i].start == st))
                 {
-                    founds[i].start += len;
+                    founds[i].end -= len;
                     if (founds[i].start > founds[i].end)
                     {
                         founds.RemoveAt(i);
                         b = true;
-                        i = 0;
+                        i--;
                     } //if
                 }
             } // for
@@ -1768,11 +1763,9 @@ namespace RenvaLor
         public void Load(string fname)
         {
             XmlSerializer formIdSer = new XmlSerializer(typeof(TFormId));
-            TextReader rdr = new StreamReader(fname);
             groups = null;
-            groups = ((TFormId)formIdSer.Deserialize(rdr)).groups;
-
-            rdr.Close();
+            using (TextReader rdr = new StreamReader(fname))
+                groups = ((TFormId)formIdSer.Deserialize(rdr)).groups;
 
             IWordTranslator ERTrans = ModulesFactory.GetModule<IWordTranslator>();
 

@@ -435,7 +435,8 @@ namespace RenvaLor
 								wrd.tphrase.words.Add((TMWord)vr.words[j].Clone());
 							}
 							//копируем ссылки перевода TLink
-							wrd.tphrase.tlinks = new List<TLink>(vr.tlinks.Count);
+							wrd.tphrase.tlinks = new List<TLink>();
+							if (vr.tlinks != null)
 							for (int j = 0; j < vr.tlinks.Count; j++) {
 								wrd.tphrase.tlinks.Add((TLink)vr.tlinks[j].Clone());
 							}
@@ -497,9 +498,10 @@ namespace RenvaLor
 		public static TElement GetNewElement (TOrig org) {
 			TElement el = new TElement ();
 			el.orig = org;
-			// The id is the current element count, so it must be set before the element is added
-			// to the list. Reusing a count after a delete can repeat an id.
-			el.orig.orig_id = TBasedb.Instance.Count;
+			// The id is one past the largest id in use, so it stays unique after a delete.
+			el.orig.orig_id = 0;
+			for (int i = 0; i < TBasedb.Instance.Count; i++)
+				el.orig.orig_id = Math.Max (el.orig.orig_id, TBasedb.Instance[i].orig.orig_id + 1);
 			return el;
 		}
 
@@ -549,17 +551,20 @@ namespace RenvaLor
 
 		//read file .xml
 		private static void LoadDb (string dbXmlFile) {
+			// Reading assigns the guarded properties, so edit mode is on meanwhile and then set
+			// back as it was.
+			bool mode = _is_db_editor;
+			_is_db_editor = true;
 			XmlSerializer xs = new XmlSerializer( typeof( TBasedb ));
-			TextReader temp_reader = new StreamReader( dbXmlFile );
-			instance = (TBasedb) xs.Deserialize(temp_reader);
-			temp_reader.Close();
+			using (TextReader temp_reader = new StreamReader( dbXmlFile ))
+				instance = (TBasedb) xs.Deserialize(temp_reader);
+			is_db_editor = mode;
 		}
 
 		public void SaveDb(string fn) {
 			XmlSerializer xs = new XmlSerializer( typeof( TBasedb ));
-			TextWriter temp_wr = new StreamWriter( fn );
-			xs.Serialize(temp_wr, this);
-			temp_wr.Close ();
+			using (TextWriter temp_wr = new StreamWriter( fn ))
+				xs.Serialize(temp_wr, this);
 		}	
 		//здесь хранится хеш-списки индекса слов и списки начинающихся со слова фраз (для быстрого поиска)
 		private void PrepareQuickSearchLists () {
@@ -694,6 +699,7 @@ namespace RenvaLor
 		static bool _is_db_editor = true;
 		public static void ClearNullElements () {
 			//для того чтобы обнулить дополнительные данные, которые были выделены при инициализации с защитой от записи
+			bool mode = is_db_editor;
 			is_db_editor = true;
 			for (int i = 0; i < instance.Count; i++) {
 				for (int j = 0; j < instance[i].trans.Count; j++) {
@@ -704,7 +710,7 @@ namespace RenvaLor
 					}
 				}
 			}
-			is_db_editor = false;
+			is_db_editor = mode;
 		}
 #endregion
 	}

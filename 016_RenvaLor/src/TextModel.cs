@@ -206,19 +206,20 @@ namespace RenvaLor
             bool formating = true;
 
             XmlSerializer xs = new XmlSerializer(typeof(TextModel));
-            Stream s = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read, 16384);
             TextModel buftm;
-            if (compress)
+            using (Stream s = new FileStream(filename, FileMode.Open, FileAccess.Read, FileShare.Read, 16384))
             {
-                InflaterInputStream scompressed = new InflaterInputStream(s, new Inflater(), 16384);
-                buftm = (TextModel)xs.Deserialize(scompressed);
-                scompressed.Close();
+                if (compress)
+                {
+                    InflaterInputStream scompressed = new InflaterInputStream(s, new Inflater(), 16384);
+                    buftm = (TextModel)xs.Deserialize(scompressed);
+                    scompressed.Close();
+                }
+                else
+                {
+                    buftm = (TextModel)xs.Deserialize(s);
+                }
             }
-            else
-            {
-                buftm = (TextModel)xs.Deserialize(s);
-            }
-            s.Close();
 
             // Only paragraphs and the parsed flag are taken from the loaded copy; both selections
             // keep their current values.

@@ -526,10 +526,7 @@ namespace RenvaLor
 			// existing words or older segments.
 			s.SetMainWord();
 			s.word = wrd;
-			// Unlike next_luid, which increments before returning, this takes the current
-			// last_luid and then increments it.
-			s.word.luid = last_luid;
-			last_luid++;
+			s.word.luid = next_luid;
 			seg.Add(s);
             str.Insert(from, new TIndInfo());
             str[from].is_segment = true;
@@ -750,7 +747,7 @@ namespace RenvaLor
                 for (int j = 0; j < oldseg.str.Count; j++)
                 {
                     seg.is_segment[j] = oldseg.str[j].is_segment;
-                    seg.word_luids[j] = s.words[oldseg.str[j].ind].luid;
+                    seg.word_luids[j] = oldseg.str[j].is_segment ? s.seg[oldseg.str[j].ind].word.luid : s.words[oldseg.str[j].ind].luid;
                 }
                 segments[i] = seg;
             }

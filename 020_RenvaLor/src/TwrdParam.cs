@@ -363,7 +363,7 @@ namespace RenvaLor
 			     	Int32 i = find_num(param);
 				    if (i != -1)
 				    	prms.RemoveAt(find_num(param));
-				    if (prms.Count == 0 ) ParamFactory.Get(eparam.none);
+				    if (prms.Count == 0 ) prms.Add(ParamFactory.Get(eparam.none));
 		}
 
 		public void del(TwrdParam param)

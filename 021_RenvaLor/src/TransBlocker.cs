@@ -38,9 +38,9 @@ public class TransBlockerList
 		for(i = 0; i < blocks.Count; i++)
 		{
 			TransBlock blk = blocks[i];
-			// Selects sentence-level and word-level blocks for this position plus every text
-			// block. Paragraph-wide blocks are only selected when their sent field also matches.
-			if((blk.par == paragraph && blk.sent == sentence) || blk.block_type == eblock.text)
+			// Selects sentence-level and word-level blocks for this position, paragraph blocks of
+			// this paragraph and every text block.
+			if((blk.par == paragraph && (blk.sent == sentence || blk.block_type == eblock.paragraph)) || blk.block_type == eblock.text)
 			{
 				ret.Add(blk);
 			}
@@ -332,13 +332,12 @@ public class TransBlocker : ISaveable, ILoadable, IMStrProcessor, IGUIModule
 		{
 			clone_word.prm.add(tw.prm.capital);
 		}
-		ModulesFactory.GetModule<IWordTranslator>().FindWordTrans(clone_word, false);
+		ModulesFactory.GetModule<IWordTranslator>().FindWordTrans(clone_word, true);
 		ToolStripMenuItem[] menus = new ToolStripMenuItem[clone_word.trans.Count];
 		
 		
-		// A single variant gives no menu. If there are no variants, the loop adds nothing and the
-		// menu is returned empty.
-		if(clone_word.trans.Count == 1)
+		// A single variant or none gives no menu.
+		if(clone_word.trans.Count <= 1)
 		{
 			return null;
 		}

@@ -25,7 +25,7 @@ namespace RenvaLor
                 TMWord w = s[i];
                 wrd_trans.FindWordTrans(w, true);
                 // если слово - заглавное без контекста 100% имя
-                if (i > 1)
+                if (i > 0)
                 {
                     // Only a lone unknown guess is promoted to a name; a word with any dictionary
                     // or suffix result keeps its type.

@@ -114,9 +114,9 @@ namespace RenvaLor
                     if (trans != null)
                     {
                         w.trans.add(trans.GetTranslations(null, dep_cust_pronoun));
-                        // With use_all_variants a pronoun match ends the lookup; otherwise
+                        // Without use_all_variants a pronoun match ends the lookup; with it
                         // dictionary forms are added as well.
-                        if (use_all_variants) return;
+                        if (!use_all_variants) return;
                     }
                 }
                 else
@@ -125,7 +125,7 @@ namespace RenvaLor
                     if (trans != null)
                     {
                         w.trans.add(trans.GetTranslations(null, cust_pronoun));
-                        if (use_all_variants) return;
+                        if (!use_all_variants) return;
                     }
                 }
        
