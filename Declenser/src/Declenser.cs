@@ -92,11 +92,11 @@ namespace RenvaLor
         public static void SetVerbConj(TMWord wrd1, TMWord wrd2, bool is_segment_mnog)
         {
             econj cnj = econj.ec_unknown;
-            bool is_future = false;
-            if (wrd2.prm.time.value == etime.past) is_future = true;
+            bool is_past = false;
+            if (wrd2.prm.time.value == etime.past) is_past = true;
             if (is_segment_mnog)
             {
-                if (is_future) cnj = econj.ec_we_they_past;
+                if (is_past) cnj = econj.ec_we_they_past;
                 else cnj = econj.ec_they;
                 wrd2.prm.add(cnj);
                 return;
@@ -106,7 +106,7 @@ namespace RenvaLor
             {
                 if (wrd2.prm.find(eparam.mnog))
                 {
-                    if (is_future) wrd2.prm.add(econj.ec_we_they_past);
+                    if (is_past) wrd2.prm.add(econj.ec_we_they_past);
                     else wrd2.prm.add(econj.ec_they);
                     return;
                 }
@@ -114,7 +114,7 @@ namespace RenvaLor
                 switch (wrd1.mod)
                 {
                     case "i": 
-                        if (is_future) cnj = econj.ec_i_he_past;
+                        if (is_past) cnj = econj.ec_i_he_past;
                         else cnj = econj.ec_i;
                         break;
 
@@ -122,12 +122,12 @@ namespace RenvaLor
                         {
                             if (wrd1.prm.find(eparam.mnog))
                             {
-                                if (is_future) cnj = econj.ec_we_they_past;
+                                if (is_past) cnj = econj.ec_we_they_past;
                                 else cnj = econj.ec_you_mnog;
                                 break;
                             }
 
-                            if (is_future)
+                            if (is_past)
                             {
                                 switch (wrd1.prm.rod.value)
                                 {
@@ -144,7 +144,7 @@ namespace RenvaLor
                     case "she":
                     case "it":
                         {
-                            if (is_future)
+                            if (is_past)
                             {
                                 if (wrd1.mod == "he") cnj = econj.ec_i_he_past;
                                 if (wrd1.mod == "she") cnj = econj.ec_she_past;
@@ -155,14 +155,14 @@ namespace RenvaLor
 
                     case "we":
                         {
-                            if (is_future) cnj = econj.ec_we_they_past;
+                            if (is_past) cnj = econj.ec_we_they_past;
                             else cnj = econj.ec_we;
                         } break;
 
                     case "they":
                     case "them":
                         {
-                            if (is_future) cnj = econj.ec_we_they_past;
+                            if (is_past) cnj = econj.ec_we_they_past;
                             else cnj = econj.ec_they;
                         } break;
 
@@ -170,14 +170,14 @@ namespace RenvaLor
                         {
                             if (wrd1.prm.find(eparam.custom_pronoun))
                             {
-                                erod rd = is_future ? wrd1.trans[0].prm.rod.value : erod.unknown; // род - только в прошедшем времени
+                                erod rd = is_past ? wrd1.trans[0].prm.rod.value : erod.unknown; // род - только в прошедшем времени
                                 bool oburd = wrd1.trans[0].prm.find(eparam.mnog);
 
                                 switch (rd)
                                 {
                                     case erod.unknown: 
                                         {
-                                            if (is_future) cnj = econj.ec_we_they_past;
+                                            if (is_past) cnj = econj.ec_we_they_past;
                                             else
                                             {
                                                 if (oburd) cnj = econj.ec_they;
@@ -199,19 +199,19 @@ namespace RenvaLor
             {
                 if (wrd2.prm.find(eparam.mnog))
                 {
-                    if (is_future) wrd2.prm.add(econj.ec_we_they_past);
+                    if (is_past) wrd2.prm.add(econj.ec_we_they_past);
                     else wrd2.prm.add(econj.ec_they);
                     return;
                 }
 
                 if (wrd1.prm.find(eparam.mnog))
                 {
-                    if (is_future) cnj = econj.ec_we_they_past;
+                    if (is_past) cnj = econj.ec_we_they_past;
                     else cnj = econj.ec_they;
                 }
                 else
                 {
-                    if (!is_future) cnj = econj.ec_he_she_it;
+                    if (!is_past) cnj = econj.ec_he_she_it;
                     else
                     {
                         switch (wrd1.prm.rod.value)
