@@ -171,7 +171,7 @@ namespace RenvaLor
                             if (wrd1.prm.find(eparam.custom_pronoun))
                             {
                                 erod rd = is_past ? wrd1.trans[0].prm.rod.value : erod.unknown; // род - только в прошедшем времени
-                                bool oburd = wrd1.trans[0].prm.find(eparam.mnog);
+                                bool trans_mnog = wrd1.trans[0].prm.find(eparam.mnog);
 
                                 switch (rd)
                                 {
@@ -180,7 +180,7 @@ namespace RenvaLor
                                             if (is_past) cnj = econj.ec_we_they_past;
                                             else
                                             {
-                                                if (oburd) cnj = econj.ec_they;
+                                                if (trans_mnog) cnj = econj.ec_they;
                                                 else cnj = econj.ec_he_she_it;
                                             }
                                         } break;
