@@ -294,12 +294,12 @@ namespace RenvaLor
             if (GlobalParams.write_debug)
             {
                 System.Diagnostics.Debug.WriteLine("--------- Перед подготовкой к склонению ---------- Вариант №" + variant.ToString());
-                bool tmp_b = GlobalParams.hide_wtrans_variants;
+                bool old_hide_variants = GlobalParams.hide_wtrans_variants;
                 GlobalParams.hide_wtrans_variants = false;
                 for (int i = 0; i < s.Count; i++) System.Diagnostics.Debug.WriteLine(s[i].ToString());
                 System.Diagnostics.Debug.WriteLine("---------\nСтруктура:");
                 System.Diagnostics.Debug.WriteLine(s.ToString());
-                GlobalParams.hide_wtrans_variants = tmp_b;
+                GlobalParams.hide_wtrans_variants = old_hide_variants;
                 System.Diagnostics.Debug.WriteLine("---------             Конец             ---------- Вариант №" + variant.ToString());
             }
 
