@@ -61,15 +61,15 @@ public class TemplateManager: ICloneable // Класс для работы с ш
 			if (flag) return i;
 		}
 		// пересоздание массива
-		string[][] __temps = new string[_temps.Length + 1][];
+		string[][] new_temps = new string[_temps.Length + 1][];
 		for (i = 0; i < _temps.Length; i++)
 		{
-			__temps[i] = _temps[i];
+			new_temps[i] = _temps[i];
 		}
 		// добавление в последнюю строку нового шаблонного слова
-		__temps[_temps.Length] = w;
+		new_temps[_temps.Length] = w;
 		// замена массива _temps
-		_temps = __temps;
+		_temps = new_temps;
 		return _temps.Length - 1;
 	}
 	public int find(string s) { // нахождение шаблонного слова для слова с конца
