@@ -46,19 +46,19 @@ public class TemplateManager: ICloneable // Класс для работы с ш
 	public int AddTemplate(string[] w) { // добавление шаблонного слово в длл-м _temps
 		int i = -1;
 		int j;
-		bool flag = true;
+		bool is_same = true;
 		// Only the first tl words are compared, so two templates equal there count as a duplicate
 		// even if later words differ. Word arrays must hold at least tl entries.
 		for (i = 0; i < _temps.Length; i++) { // проверка на существование такого шаблона
-			flag = true;
+			is_same = true;
 			for (j = 0; j < tl; j++) {
 				if (w[j] != _temps[i][j]) {
-					flag = false;
+					is_same = false;
 					break;
 				}
 			}
 			// если шаблон в базе есть - возращаем индекс его
-			if (flag) return i;
+			if (is_same) return i;
 		}
 		// пересоздание массива
 		string[][] new_temps = new string[_temps.Length + 1][];
