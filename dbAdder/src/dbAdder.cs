@@ -35,14 +35,14 @@ namespace RenvaLor
 
         public ToolStripItem ReInitMenu(ITextModel tp, bool eng_active)
         {
-            TMWord model = tp.GetSelectedWord(eng_active);
+            TMWord word = tp.GetSelectedWord(eng_active);
             // No selected word means no menu item is offered; returning null is the signal for
             // that.
-            if (model == null) return null;
+            if (word == null) return null;
 
             // The menu label includes the selected word, so the item is rebuilt with each new
             // selection.
-            ToolStripItem menu = new ToolStripMenuItem("Добавить перевод: " + model.orig.ToString());
+            ToolStripItem menu = new ToolStripMenuItem("Добавить перевод: " + word.orig.ToString());
             menu.Click += new EventHandler(MenuClick);
 
             return menu;
