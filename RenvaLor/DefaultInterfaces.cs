@@ -205,7 +205,7 @@ namespace RenvaLor
 
     public interface IDictTranslation
     {
-        TTranslation GetTranslations(etype[] except_types, TwrdParam prm);
+        TTranslation GetTranslations(etype[] accept_types, TwrdParam prm);
     }
 
     public interface IDictionaryDb : IDatabase

@@ -388,14 +388,14 @@ namespace RenvaLor
 				orig = new TOrig (); trans = new TTrans ();
 			}
 			/// <summary>
-			/// A null list lets every type through. Despite the parameter name, a type passes only
+			/// A null list lets every type through. Otherwise a type passes only
 			/// when it is in the list.
 			/// </summary>
-			static bool CheckAddType (etype typ, etype[] except_types) {
-				if (except_types == null) {return true;}
+			static bool CheckAddType (etype typ, etype[] accept_types) {
+				if (accept_types == null) {return true;}
 				
-				for (int i = 0; i < except_types.Length; i++) {
-					if (typ == except_types[i]) {
+				for (int i = 0; i < accept_types.Length; i++) {
+					if (typ == accept_types[i]) {
 						return true;
 					}
 				}
@@ -412,7 +412,7 @@ namespace RenvaLor
 			/// Returns one TtrnsWord per variant whose type passes the filter. Variants with linked
 			/// words are always returned, whatever the filter.
 			/// </summary>
-			public TTranslation GetTranslations (etype[] except_types, TwrdParam prm) {
+			public TTranslation GetTranslations (etype[] accept_types, TwrdParam prm) {
 				// этот метод дает наиболее подробную интерпретацию слова,используя все варианты
 				TTranslation tr = new TTranslation();
 				TtrnsVariant vr;
@@ -421,7 +421,7 @@ namespace RenvaLor
 				for (int i = 0; i < trans.Count; i++) {
 					vr = trans[i];
 					wtyp = GetType (vr);
-					if (CheckAddType (wtyp, except_types) || vr.is_linkedwords) {						
+					if (CheckAddType (wtyp, accept_types) || vr.is_linkedwords) {						
 						//если перевод - фраза
 						if (vr.is_phrase) {
 							// Parameters are cloned so later changes to the result do not reach

@@ -68,7 +68,7 @@ namespace RenvaLor
 
         //каждый раз, когда встречается это слово
         //поиск среди словаря не идет. И все остальные устаревшие перевода мигом забываются
-        public TTranslation GetTranslations(etype[] except_types, TwrdParam prm)
+        public TTranslation GetTranslations(etype[] accept_types, TwrdParam prm)
         {
             int id = db.find_id(word);
 
