@@ -54,12 +54,12 @@ namespace RenvaLor
             this.db = db;
         }
 
-        public TPronoun(string w, bool ip, erod syn)
+        public TPronoun(string w, bool ip, erod rod)
         {
             word = w;
             trans = w;
             is_phrase = ip;
-            rod = syn;
+            this.rod = rod;
             // A template_ind of -1 means no template is attached.
             template_ind = -1;
 
