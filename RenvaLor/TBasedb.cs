@@ -401,11 +401,11 @@ namespace RenvaLor
 				}
 				return false;
 			}
-			static etype GetType (TtrnsVariant fntj) {
-				if (fntj.is_phrase) {return fntj.phrase_params.type.main_type;}
+			static etype GetType (TtrnsVariant vr) {
+				if (vr.is_phrase) {return vr.phrase_params.type.main_type;}
 				// A word variant's part of speech comes from its first word, so the variant needs
 				// at least one word.
-				return fntj.words[0].type.main_type;
+				return vr.words[0].type.main_type;
 			}
 
 			/// <summary>
