@@ -574,15 +574,15 @@ namespace RenvaLor
 			for (int i = 0; i < instance.Count; i++) {
 				//каждое слово-список первых слов из фраз словаря
 				if (instance[i].orig.is_phrase && (instance[i].orig.ephrase.words.Count >= 1)) {
-					List <int> pfrp;
+					List <int> phrase_inds;
 					// Phrases are grouped by the original form of their first word; for example,
 					// "take off" and "take over" both go in the list under "take".
-					if (phrases_list.TryGetValue (instance[i].orig.ephrase.words[0].origword, out pfrp)) {
+					if (phrases_list.TryGetValue (instance[i].orig.ephrase.words[0].origword, out phrase_inds)) {
 						phrases_list[instance[i].orig.ephrase.words[0].origword].Add (i);
 					}else {
-						pfrp = new List <int>();
-						pfrp.Add (i);
-						phrases_list[instance[i].orig.ephrase.words[0].origword] = pfrp;
+						phrase_inds = new List <int>();
+						phrase_inds.Add (i);
+						phrases_list[instance[i].orig.ephrase.words[0].origword] = phrase_inds;
 					}
 				}
 				if (instance[i].orig.is_abbrev) {
