@@ -105,10 +105,10 @@ namespace RenvaLor
                 
         public void UpdateContent()
         {
-            System.Text.Encoding EE = System.Text.Encoding.GetEncoding(1251);
+            System.Text.Encoding enc = System.Text.Encoding.GetEncoding(1251);
             FileStream f = new FileStream("output.txt", FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
             StringBuilder sb = new StringBuilder();
-            using (StreamReader s = new StreamReader(f, EE))
+            using (StreamReader s = new StreamReader(f, enc))
             {                
                 string l;
                 while ((l = s.ReadLine()) != null)
