@@ -79,24 +79,24 @@ namespace RenvaLor
       {
          if (s == "I" || s == "A") return ecapital.capital;
 
-         int cnt1 = 0;
-         int cnt2 = 0;
+         int upper_cnt = 0;
+         int lower_cnt = 0;
          for (int i = 0; i < s.Length; i++)
          {
-            if (char.IsUpper(s[i])) cnt1++;
+            if (char.IsUpper(s[i])) upper_cnt++;
             else
-               if (char.IsLetter(s[i])) cnt2++;
+               if (char.IsLetter(s[i])) lower_cnt++;
          }
 
-         if (cnt1 == 1 && cnt2 != 0)
+         if (upper_cnt == 1 && lower_cnt != 0)
          {
             if (s.Length > 0 && char.IsUpper(s[0])) return ecapital.capital;
             else return ecapital.mixed;
          }
 
-         if (cnt1 > 0 && cnt2 == 0) return ecapital.all_capital;
+         if (upper_cnt > 0 && lower_cnt == 0) return ecapital.all_capital;
 
-         if (cnt1 != 0 && cnt2 != 0) return ecapital.mixed;
+         if (upper_cnt != 0 && lower_cnt != 0) return ecapital.mixed;
 
          return ecapital.plain;
       }
