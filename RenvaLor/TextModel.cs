@@ -112,7 +112,7 @@ namespace RenvaLor
             if ((par == -1) || (snt == -1)) return null;
             // Whichever side supplied the word, the result is looked up by luid in the first
             // translation variant of the selected sentence.
-            return (TMWord)this[par][snt].rus[0].FindWord(wrd.luid);
+            return this[par][snt].rus[0].FindWord(wrd.luid);
         }
 
         public ITextModel CreateNew()
@@ -237,10 +237,10 @@ namespace RenvaLor
             // Words carrying the translation parameter are resolved in the English variant with
             // the same index as the Russian one; others in the source sentence.
             if (this[pos_ru.par][pos_ru.snt].rus[pos_ru.rus][pos_ru.wrd].prm.find(eparam.inserted))
-                return (TMWord)this[pos_ru.par][pos_ru.snt].eng[pos_ru.rus].FindWord(
+                return this[pos_ru.par][pos_ru.snt].eng[pos_ru.rus].FindWord(
                     this[pos_ru.par][pos_ru.snt].rus[pos_ru.rus][pos_ru.wrd].luid);
             else
-                return (TMWord)this[pos_ru.par][pos_ru.snt].snt.FindWord(
+                return this[pos_ru.par][pos_ru.snt].snt.FindWord(
                     this[pos_ru.par][pos_ru.snt].rus[pos_ru.rus][pos_ru.wrd].luid);
         }
         TMWord GetRusWordBySelection()
@@ -249,7 +249,7 @@ namespace RenvaLor
             if (pos_en.CheckAny()) return null;
             // The English selection indexes a word of the source sentence directly and then looks
             // it up again by its luid.
-            return (TMWord)this[pos_en.par][pos_en.snt].snt.FindWord(this[pos_en.par][pos_en.snt].snt[pos_en.wrd].luid);
+            return this[pos_en.par][pos_en.snt].snt.FindWord(this[pos_en.par][pos_en.snt].snt[pos_en.wrd].luid);
         }
     }
 }
