@@ -98,13 +98,13 @@ namespace RenvaLor
             int snt=-1;
             if (from_eng_selection)
             {
-                wrd = GetRusWordBySelection();
+                wrd = GetWordByEngSelection();
                 par = pos_en.par;
                 snt = pos_en.snt;
             }
             else
             {
-                wrd = GetEngWordBySelection();
+                wrd = GetWordByRusSelection();
                 par = pos_ru.par;
                 snt = pos_ru.snt;
             }
@@ -229,7 +229,7 @@ namespace RenvaLor
             text_parced = buftm.text_parced;
         }
 
-        TMWord GetEngWordBySelection()
+        TMWord GetWordByRusSelection()
         {
             if (!text_parced) return null;
             // No word is returned when any part of the Russian selection is unset.
@@ -243,7 +243,7 @@ namespace RenvaLor
                 return this[pos_ru.par][pos_ru.snt].snt.FindWord(
                     this[pos_ru.par][pos_ru.snt].rus[pos_ru.rus][pos_ru.wrd].luid);
         }
-        TMWord GetRusWordBySelection()
+        TMWord GetWordByEngSelection()
         {
             if (!text_parced) return null;
             if (pos_en.CheckAny()) return null;
