@@ -234,7 +234,7 @@ namespace RenvaLor
             if (!text_parced) return null;
             // No word is returned when any part of the Russian selection is unset.
             if (pos_ru.CheckAny()) return null;
-            // Words carrying the translation parameter are resolved in the English variant with
+            // Words carrying the inserted parameter are resolved in the English variant with
             // the same index as the Russian one; others in the source sentence.
             if (this[pos_ru.par][pos_ru.snt].rus[pos_ru.rus][pos_ru.wrd].prm.find(eparam.inserted))
                 return this[pos_ru.par][pos_ru.snt].eng[pos_ru.rus].FindWord(
