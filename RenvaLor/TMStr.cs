@@ -297,7 +297,7 @@ namespace RenvaLor
 		}
         /// <summary>
         /// Every word gets its own entry in str in the same order, the first word is marked
-        /// capitalised, and luids are set to the word indices.
+        /// first_word, and luids are set to the word indices.
         /// </summary>
         public TMStr(List<TMWord> tmw)
         {
@@ -479,7 +479,7 @@ namespace RenvaLor
         /// <summary>
         /// The copy is appended to the end of words, so afterwards word order in words no longer
         /// follows reading order in str; only str gives positions. Copy and translations are tagged
-        /// new_word.
+        /// inserted.
         /// </summary>
         public void InsertWord(int pos, TMWord wrd)
         {
@@ -772,7 +772,7 @@ namespace RenvaLor
             words.Capacity = s.words.Count;
             for (i = 0; i < s.Count; i++)
             {
-                // Entries flagged incorrect_segment are left out of the output.
+                // Entries flagged hidden are left out of the output.
                 if (s[i].prm.find(eparam.hidden))
                     continue;
                 if (s.str[i].is_segment)
