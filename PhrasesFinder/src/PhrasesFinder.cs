@@ -13,7 +13,7 @@ namespace RenvaLor
         public void ProcessString(TMStr s, int par, int sent)
         {
             SearchPhrases(s);
-            SearchPhrases2(s);
+            SearchLinkedWords(s);
         }
 
         /// <summary>
@@ -59,7 +59,7 @@ namespace RenvaLor
             return true;
         }
 
-        private void SearchPhrases2(TMStr eng)
+        private void SearchLinkedWords(TMStr eng)
         {
             for (int i = 0; i < eng.Count; i++)
             {
