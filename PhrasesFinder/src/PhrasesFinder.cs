@@ -125,7 +125,7 @@ namespace RenvaLor
                 // A phrase that would run past the end of the sentence counts as absent.
                 if (j >= eng.Count)
                     return false;
-                if (eng[j].mod != (lwords)[j - i - 1].word)
+                if (eng[j].mod != lwords[j - i - 1].word)
                     return false;
             }
             return true;
