@@ -134,7 +134,7 @@ namespace RenvaLor
                         System.Diagnostics.Debug.WriteLine("Перевод прерван!");
                         // The multiplier yields nanoseconds, so dividing by 1,000,000 stores
                         // worktime in milliseconds.
-                        this.worktime = (double)this.qpc.Duration(1) / 1000000.0;
+                        this.worktime = this.qpc.Duration(1) / 1000000.0;
                         System.Diagnostics.Debug.WriteLine("Общее время перевода: " + this.worktime);
                         e.Cancel = true;
                         return;
@@ -166,7 +166,7 @@ namespace RenvaLor
             // The source text is replaced by the rebuilt text of the model.
             txt = tp.ReCreateEngText().ToString();
 
-            this.worktime = (double)this.qpc.Duration(1) / 1000000.0;
+            this.worktime = this.qpc.Duration(1) / 1000000.0;
             System.Diagnostics.Debug.WriteLine("Общее время перевода: " + this.worktime);
 
             if (GlobalParams.rules_test_mode)
