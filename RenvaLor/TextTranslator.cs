@@ -400,7 +400,7 @@ namespace RenvaLor
             // translations are dropped.
             for (i = 0; i < snt.words.Count; i++)
             {
-                if (((TMWord)snt.words[i]).type.is_symbol)
+                if (snt.words[i].type.is_symbol)
                 {
                     continue;
                 }
@@ -441,7 +441,7 @@ namespace RenvaLor
                 }
 
                 snt.words[i].type.del(snt.words[i].type);
-                ((TMWord)snt.words[i]).trans.trans.Clear();
+                snt.words[i].trans.trans.Clear();
             }
 
             // Links between words come from an earlier pass and are cleared so they do not carry
