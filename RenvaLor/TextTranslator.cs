@@ -396,7 +396,7 @@ namespace RenvaLor
             bool[] par = new bool[5];
 
             // Symbols keep their parameters; every other word is reduced to its capitalization
-            // plus the Protected, Auxiliary, iterative and first-word flags. Its type and any earlier
+            // plus the Protected, auxverb, iterative and first-word flags. Its type and any earlier
             // translations are dropped.
             for (i = 0; i < snt.words.Count; i++)
             {
