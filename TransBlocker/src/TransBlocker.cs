@@ -255,19 +255,19 @@ public class TransBlocker : ISaveable, ILoadable, IMStrProcessor, IGUIModule
 	{
 		int w, ind;
 		TMWord wrd;
-		bool first;
+		bool removed;
 		bool ret = false;
 		for(w = 0; w < s.Count; w++)
 		{
 			if(s.str[w].is_segment == false) // if word
 			{
 				wrd = s[w];
-				first = false;
+				removed = false;
 				for(ind = 0; ind < wrd.trans.Count; ind++)
 				{
 					if(blockslist.is_blocked(par, snt, wrd.luid, wrd.trans[ind].id))
 					{
-						first = true;
+						removed = true;
 						ret = true;
 						// Removing the variant shifts the later ones down, so ind is decremented
 						// to recheck the same slot.
@@ -277,7 +277,7 @@ public class TransBlocker : ISaveable, ILoadable, IMStrProcessor, IGUIModule
 				}
 				// The type list is rebuilt from the surviving variants so it stays aligned with
 				// trans. prm is appended to without being cleared first.
-				if(first)
+				if(removed)
 				{
 					wrd.type.Clear();
 
