@@ -78,7 +78,7 @@ public class TransSorter:IGUIModule,IMStrProcessor
             TPrefTrans pref;
             pref = new TPrefTrans(pos.par, pos.snt, pos.rus, w.luid,w.trans[i].id);
             items[i].Tag = pref;
-            items[i].Click += new EventHandler(this.blockMenu_Click);
+            items[i].Click += new EventHandler(this.transMenu_Click);
 
             if (preflist.Contains(pref))
                 items[i].Font = underFont;
@@ -96,7 +96,7 @@ public class TransSorter:IGUIModule,IMStrProcessor
       Font boldFont;
       Font underFont;
 
-    void blockMenu_Click(object sender, EventArgs e)
+    void transMenu_Click(object sender, EventArgs e)
     {
         TPrefTrans trans;
         trans = ((sender as ToolStripMenuItem).Tag as TPrefTrans);
