@@ -61,7 +61,7 @@ namespace RenvaLor
             TMStr ss;
             TtrnsWord w;
 
-            // A VBS_PRON translation is typed as VB while variants are built and flagged so the
+            // A VBS_PRON translation is typed as verb while variants are built and flagged so the
             // pronoun type can be restored afterwards.
             for (; i < s.Count; i++)
             {
@@ -150,7 +150,7 @@ namespace RenvaLor
                 System.Diagnostics.Debug.WriteLine(snt.Count.ToString());
             }
 
-            // Cloning reads each translation's type as VB, so the pronoun type set aside above is
+            // Cloning reads each translation's type as verb, so the pronoun type set aside above is
             // put back on the translations of every built variant.
             for (j = 0; j < snt.Count; j++)
             {
