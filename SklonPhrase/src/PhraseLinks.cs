@@ -30,8 +30,8 @@ namespace RenvaLor
 			// index in ph.words.
 			for (int a = 0; a < ph.words.Count; a++)
 			{
-				this.listBox1.Items.Add((ph.words[a] as TMWord).orig);
-				this.listBox2.Items.Add((ph.words[a] as TMWord).orig);
+				this.listBox1.Items.Add(ph.words[a].orig);
+				this.listBox2.Items.Add(ph.words[a].orig);
 			}
 		}
 
