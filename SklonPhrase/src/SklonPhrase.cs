@@ -93,7 +93,7 @@ namespace RenvaLor
 		/// </summary>
 		private int selt;
 		private etype curr_type;
-		private Font bold_fnt;
+		private Font italic_fnt;
 		private Button button8;
 
 
@@ -117,7 +117,7 @@ namespace RenvaLor
 			InputLanguage.CurrentInputLanguage = InputLanguage.FromCulture(new System.Globalization.CultureInfo("ru-RU"));
 			// The italic font marks phrase entries in listBox1. It is built from the list font and
 			// created after InitializeComponent.
-			bold_fnt = new Font(listBox1.Font, FontStyle.Italic);
+			italic_fnt = new Font(listBox1.Font, FontStyle.Italic);
 		}
 
 
@@ -1648,7 +1648,7 @@ namespace RenvaLor
 					tb = Brushes.Red;
 				}
 				e.Graphics.DrawString(listBox1.Items[e.Index].ToString(),
-					bold_fnt, tb, e.Bounds, StringFormat.GenericDefault);
+					italic_fnt, tb, e.Bounds, StringFormat.GenericDefault);
 			}
 			else {
 				if(phrases[e.Index].trans[0].template_ind == -1) {
