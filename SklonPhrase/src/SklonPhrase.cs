@@ -1187,29 +1187,29 @@ namespace RenvaLor
 			erod rod = erod.man;
 			epadeg padeg;
 			int curr = 0;
-			bool plural = false;
+			bool is_soul = false;
 			for(int i = 0; i < 18; i++) {
 				// The extra flag is set only for call i = 3, the fourth case of the masculine
 				// block, and is cleared after each call.
 				if(i == 3) {
-					plural = true;
+					is_soul = true;
 				}
-				str[i] = sklon.adjSklon.SklonAdj(w, (epadeg)curr, rod, false, edegr.ed_normal, plural, ti);
-				plural = false;
+				str[i] = sklon.adjSklon.SklonAdj(w, (epadeg)curr, rod, false, edegr.ed_normal, is_soul, ti);
+				is_soul = false;
 				curr++;
 				if(curr == 6 || curr == 12) {
 					rod++;
 					curr = 0;
 				}							
 			}
-			plural = false;
+			is_soul = false;
 			for(padeg = epadeg.p_im; padeg <= epadeg.p_pad; padeg++) {
 				// In the plural block the extra flag is set only for p_vin.
 				if(padeg == epadeg.p_vin) {
-					plural = true;
+					is_soul = true;
 				}
-				str[(int)padeg+18] = sklon.adjSklon.SklonAdj(w, padeg, erod.unknown, true, edegr.ed_normal, plural, ti);
-				plural = false;
+				str[(int)padeg+18] = sklon.adjSklon.SklonAdj(w, padeg, erod.unknown, true, edegr.ed_normal, is_soul, ti);
+				is_soul = false;
 			}	
 			return str;		
 		}		
@@ -1226,26 +1226,26 @@ namespace RenvaLor
 			erod rod = erod.man;
 			epadeg padeg;
 			int curr = 0;
-			bool plural = false;
+			bool is_soul = false;
 			for(int i = 0; i < 18; i++) {
 				if(i == 3) {
-					plural = true;
+					is_soul = true;
 				}
-				str[i] = sklon.numSklon.SklonNum(w, (epadeg)curr, rod, false, plural, ti);
-				plural = false;
+				str[i] = sklon.numSklon.SklonNum(w, (epadeg)curr, rod, false, is_soul, ti);
+				is_soul = false;
 				curr++;
 				if(curr == 6 || curr == 12) {
 					rod++;
 					curr = 0;
 				}							
 			}
-			plural = false;
+			is_soul = false;
 			for(padeg = epadeg.p_im; padeg <= epadeg.p_pad; padeg++) {
 				if(padeg == epadeg.p_vin) {
-					plural = true;
+					is_soul = true;
 				}
-				str[(int)padeg+18] = sklon.numSklon.SklonNum(w, padeg, erod.unknown, true, plural, ti);
-				plural = false;
+				str[(int)padeg+18] = sklon.numSklon.SklonNum(w, padeg, erod.unknown, true, is_soul, ti);
+				is_soul = false;
 			}	
 			return str;		
 		}	
