@@ -460,7 +460,7 @@ namespace RenvaLor
             private static bool is_param(TwrdParam where, Param what, TwrdType typ)
             {
                 bool Ok;
-                int ssssssssss;
+                int i;
                 switch (what.param)
                 {
                     case eparam.padeg:
@@ -480,8 +480,8 @@ namespace RenvaLor
                     case eparam.is_oneoftype:
                         Ok = false;
                         // An empty type list gives false for _41 and true for _40.
-                        for (ssssssssss = 0; ssssssssss < ((ComplexParam<TwrdType>)what).value.Count; ssssssssss++)
-                            if (typ.find(((ComplexParam<TwrdType>)what).value[ssssssssss]))
+                        for (i = 0; i < ((ComplexParam<TwrdType>)what).value.Count; i++)
+                            if (typ.find(((ComplexParam<TwrdType>)what).value[i]))
                             {
                                 Ok = true;
                                 break;
@@ -489,8 +489,8 @@ namespace RenvaLor
                         return Ok;
                     case eparam.is_type:
                         Ok = true;
-                        for (ssssssssss = 0; ssssssssss < ((ComplexParam<TwrdType>)what).value.Count; ssssssssss++)
-                            if (!typ.find(((ComplexParam<TwrdType>)what).value[ssssssssss]))
+                        for (i = 0; i < ((ComplexParam<TwrdType>)what).value.Count; i++)
+                            if (!typ.find(((ComplexParam<TwrdType>)what).value[i]))
                             {
                                 Ok = false;
                                 break;
