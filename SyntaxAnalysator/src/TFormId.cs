@@ -16,7 +16,7 @@ namespace RenvaLor
         #region TOpCache
         /// <summary>
         /// Records agreement copies made while rules run, so they can be replayed once all passes
-        /// have finished. Only _17, _18 and _19 are kept. Entries follow their words through
+        /// have finished. Only eparam.copyPadeg, eparam.copyRod and eparam.copyMnog are kept. Entries follow their words through
         /// replacement and deletion.
         /// </summary>
         public class TOpCache
@@ -453,8 +453,8 @@ namespace RenvaLor
 
             /// <summary>
             /// Checks whether a word has one rule parameter. Enumerated parameters compare their
-            /// values. _46 looks up a custom parameter. _41 needs any one of the listed types and
-            /// _40 needs all of them. _38 and _39 always pass. Anything else only checks that the
+            /// values. eparam.cust_param looks up a custom parameter. eparam.is_oneoftype needs any one of the listed types and
+            /// eparam.is_type needs all of them. eparam.paramsAndList and eparam.paramsOrList always pass. Anything else only checks that the
             /// parameter is present.
             /// </summary>
             private static bool is_param(TwrdParam where, Param what, TwrdType typ)
@@ -479,7 +479,7 @@ namespace RenvaLor
                         return where.find_cust_param(((ComplexParam<string>)what).value);
                     case eparam.is_oneoftype:
                         Ok = false;
-                        // An empty type list gives false for _41 and true for _40.
+                        // An empty type list gives false for eparam.is_oneoftype and true for eparam.is_type.
                         for (i = 0; i < ((ComplexParam<TwrdType>)what).value.Count; i++)
                             if (typ.find(((ComplexParam<TwrdType>)what).value[i]))
                             {
@@ -560,7 +560,7 @@ namespace RenvaLor
                                 {
                                     switch (chi.prm[k].param)
                                     {
-                                        // _39 entries are skipped in this check.
+                                        // eparam.paramsOrList entries are skipped in this check.
                                         case eparam.paramsOrList:
                                             continue;
                                         case eparam.orig_word:
@@ -571,8 +571,8 @@ namespace RenvaLor
                                                 done = true;
                                             }
                                             break;
-                                        // _38 holds a list of sub-parameters. All of them must
-                                        // match (_47 compares the word text) before the mask
+                                        // eparam.paramsAndList holds a list of sub-parameters. All of them must
+                                        // match (eparam.orig_word compares the word text) before the mask
                                         // letter is replaced. An empty list matches every word.
                                         case eparam.paramsAndList:
                                             prm = ((ComplexParam<TwrdParam>)chi.prm[k]).value;
@@ -606,7 +606,7 @@ namespace RenvaLor
                                                 } // if else
                                                 if (!Ok) break;
                                             } // for l
-                                            // A failed _38 only skips to the next parameter of the
+                                            // A failed eparam.paramsAndList only skips to the next parameter of the
                                             // same change; it does not reject the whole change.
                                             if (!Ok) continue;
 
@@ -834,7 +834,7 @@ namespace RenvaLor
                     temp = GetNumFromPos(prmword.pos, start, end);
                     w = s[temp];
                     // All of the entry's params are added to the word, including the control codes
-                    // handled below. _15, for example, stays on the word so the caller can find
+                    // handled below. eparam.delete, for example, stays on the word so the caller can find
                     // and delete it.
                     w.prm.add(prmword.prm);
 
@@ -898,7 +898,7 @@ namespace RenvaLor
                                 p_temp = ((ComplexParam<TPos>)prmword.prm[j]).value;
                                 t = GetNumFromPos(p_temp, start, end);
 
-                                // A source word without _10 copies nothing and records nothing.
+                                // A source word without eparam.mnog copies nothing and records nothing.
                                 if (!s[t].prm.find(eparam.mnog)) continue;
 
 
@@ -1118,7 +1118,7 @@ namespace RenvaLor
             #region Work Segment Group
             /// <summary>
             /// Applies a segment rule at its first regex match only. It sets types, params and
-            /// links, deletes words marked _15, then merges the rest of the match into one word
+            /// links, deletes words marked eparam.delete, then merges the rest of the match into one word
             /// named gname. Returns true if a segment was created.
             /// </summary>
             public bool WorkWSegmentGroup(ref TMStr s, List<TFoundData> founds, TOpCache op_cache, string str_mask, ref bool is_ID_Sent_applyed, bool debug, StringBuilder debug_strs)
