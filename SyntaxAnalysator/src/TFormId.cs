@@ -1851,7 +1851,7 @@ namespace RenvaLor
         public void Work(ref TMStr s, bool debug)
         {
             int i, len = groups.Count;
-            bool enabled = false;
+            bool applied = false;
 
             op_cache.Clear();
 
@@ -1885,8 +1885,8 @@ namespace RenvaLor
 
                     if (!g.is_segment)
                     {
-                        enabled = g.WorkWGroup(ref s, founds, op_cache, s_mask, ref is_ID_Sent_applyed, debug, debug_strs);
-                        if (enabled)
+                        applied = g.WorkWGroup(ref s, founds, op_cache, s_mask, ref is_ID_Sent_applyed, debug, debug_strs);
+                        if (applied)
                         {
                             if (debug)
                             {
@@ -1904,8 +1904,8 @@ namespace RenvaLor
                     }
                     else do
                         {
-                            enabled = g.WorkWSegmentGroup(ref s, founds, op_cache, s_mask, ref is_ID_Sent_applyed, debug, debug_strs);
-                            if (enabled)
+                            applied = g.WorkWSegmentGroup(ref s, founds, op_cache, s_mask, ref is_ID_Sent_applyed, debug, debug_strs);
+                            if (applied)
                             {
                                 if (debug)
                                 {
@@ -1921,7 +1921,7 @@ namespace RenvaLor
                                 if (GlobalParams.rules_test_mode) GlobalParams.test_out.Append(g.gname + '\n');
                             }
                         }
-                        while (enabled);
+                        while (applied);
                 }
             } // do
             while (is_OneWorked);
