@@ -1069,13 +1069,13 @@ namespace RenvaLor
             /// </summary>
             public void ApplyLinks(TMStr s, int start, int end, bool debug, StringBuilder debug_strs)
             {
-                bool b = false, b2 = false;
+                bool to_segment = false, from_segment = false;
                 int temp, temp2;
 
                 for (int i = 0; i < links.Count; i++)
                 {
-                    b = false;
-                    b2 = false;
+                    to_segment = false;
+                    from_segment = false;
                     temp = GetNumFromPos(links[i].from, start, end);
                     temp2 = GetNumFromPos(links[i].to, start, end);
                     if (debug)
@@ -1093,12 +1093,12 @@ namespace RenvaLor
                     if (s.str[temp2].is_segment)
                     {
                         if (debug) debug_strs.Append(", ведет на сегмент");
-                        b = true;
+                        to_segment = true;
                     }
                     if (s.str[temp].is_segment)
                     {
                         if (debug) debug_strs.Append("], ведет с сегмента");
-                        b2 = true;
+                        from_segment = true;
                     }
 
                     if (debug)
@@ -1110,7 +1110,7 @@ namespace RenvaLor
                     temp2 = GetRealWordIndex(s, temp2);
 
 
-                    s.links.add(temp, temp2, b, b2);
+                    s.links.add(temp, temp2, to_segment, from_segment);
                 }
             }
             #endregion
