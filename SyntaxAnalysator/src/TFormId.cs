@@ -1682,11 +1682,11 @@ namespace RenvaLor
         /// </summary>
         public static void CorrectFounds(int st, int len) // корректировка сдвигов между соотнесениями в маске и ссылками
         {
-            bool b;
+            bool removed;
 
             for (int i = 0; i < founds.Count; i++)
             {
-                b = false;
+                removed = false;
                 // Both start and end must lie after st; a match that only begins at st is handled
                 // further down.
                 if ((founds[i].start > st) && (founds[i].end > st))
@@ -1701,7 +1701,7 @@ namespace RenvaLor
                     if (founds[i].start > founds[i].end)
                     {
                         founds.RemoveAt(i);
-                        b = true;
+                        removed = true;
                         // After a removal the scan steps back, so the match that moved into slot i
                         // is the next one checked.
                         i--;
@@ -1709,7 +1709,7 @@ namespace RenvaLor
                 } //if
                 // Only a one-position removal at the end is adjusted here. Longer removals are
                 // logged and the match is left unchanged.
-                else if ((!b) && (founds[i].end == st))
+                else if ((!removed) && (founds[i].end == st))
                 {
                     if (len == 1)
                     {
@@ -1718,7 +1718,7 @@ namespace RenvaLor
                         if (founds[i].start > founds[i].end)
                         {
                             founds.RemoveAt(i);
-                            b = true;
+                            removed = true;
                             i--;
                         } // if
                     }
@@ -1730,13 +1730,13 @@ namespace RenvaLor
                 }
                 // A match that begins exactly at st keeps its start and loses len from its end,
                 // like a match straddling st.
-                else if ((!b) && (founds[i].start == st))
+                else if ((!removed) && (founds[i].start == st))
                 {
                     founds[i].end -= len;
                     if (founds[i].start > founds[i].end)
                     {
                         founds.RemoveAt(i);
-                        b = true;
+                        removed = true;
                         i--;
                     } //if
                 }
