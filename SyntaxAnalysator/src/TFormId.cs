@@ -1175,7 +1175,6 @@ namespace RenvaLor
 
                 if (m.Success)
                 {
-                    int j = 0;
                     ApplyTypes(s, m.Index, m.Index + m.Length - 1, debug, debug_strs);
                     ApplyParams(s, m.Index, m.Index + m.Length - 1, op_cache, debug, debug_strs);
                     ApplyLinks(s, m.Index, m.Index + m.Length - 1, debug, debug_strs);
@@ -1202,7 +1201,6 @@ namespace RenvaLor
                                     // изменили пометочку на 1 сто слово!
                                     s.set_first_word_capital = true;
                             s.delete(i);
-                            j++;
                             // Other recorded matches shift left by one for each deleted word.
                             TFormId.CorrectFounds(i, 1);
                             i--;
