@@ -316,8 +316,7 @@ namespace RenvaLor
 			// Если параметр единственный, значит это должно быть none.
 			if (prms.Count == 1)
 			{
-				// prms[0].param == 0 compares against the enum's zero value, the placeholder case.
-				if (prms[0].param == 0 || prms[0].param == prm.param)
+				if (prms[0].param == eparam.none || prms[0].param == prm.param)
 					prms.RemoveAt(0);
 			}
 			else
@@ -344,7 +343,7 @@ namespace RenvaLor
 			{
 				// Drops the single entry first if it is the placeholder or will be overwritten
 				// anyway.
-				if (prms[0].param == 0 || parms.find(prms[0].param)) prms.RemoveAt(0);
+				if (prms[0].param == eparam.none || parms.find(prms[0].param)) prms.RemoveAt(0);
 			}
 			
 			// Reserves room for every incoming entry up front. For example, with 2 present and 3
