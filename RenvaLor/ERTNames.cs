@@ -68,8 +68,7 @@ namespace RenvaLor
 
         public static string GetEnumName<T>(T p)
         {
-            string res = ((EnumNameAttribute)(typeof(T).GetField(p.ToString())).GetCustomAttributes(typeof(EnumNameAttribute), true)[0]).name;
-            return res;
+            return ((EnumNameAttribute)(typeof(T).GetField(p.ToString())).GetCustomAttributes(typeof(EnumNameAttribute), true)[0]).name;
         }
 
         public static string[] GetAllEnumNames<T>()

@@ -39,8 +39,7 @@ namespace RenvaLor
         /// </summary>
         public Object Clone()
         {
-            string wrd_clone = (String)wrd.Clone();
-            TtrnsWord o = new TtrnsWord(wrd_clone, type, (TwrdParam)(prm.Clone()), is_phrase, template_ind,id);
+            TtrnsWord o = new TtrnsWord((String)wrd.Clone(), type, (TwrdParam)(prm.Clone()), is_phrase, template_ind,id);
             o.skloned = skloned;
             o.word_class = word_class;
             o.is_was_pronoun = is_was_pronoun;
