@@ -55,7 +55,7 @@ namespace RenvaLor
             if (trans.Count == 0) return;
             for (int i = 0; i < trans.Count - 1; i++)
                 for (int j = 0; j < trans.Count - 1; j++)
-                    if ((int)trans[j].type < (int)trans[j + 1].type)
+                    if (trans[j].type < trans[j + 1].type)
                     {
                         Swap(j, j + 1);
                     }
