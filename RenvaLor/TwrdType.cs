@@ -177,9 +177,9 @@ namespace RenvaLor
 						tmp_sb[j] = tmp_sb[j + 1];
 						tmp_sb[j + 1] = t;
 					}
-			String rus = tmp_sb.ToString();
-			if (cmbs.Contains(rus)) return (Char)cmbs[rus];
-			Debug.WriteLine("unknown type combination: " + rus);
+			String key = tmp_sb.ToString();
+			if (cmbs.Contains(key)) return (Char)cmbs[key];
+			Debug.WriteLine("unknown type combination: " + key);
 			return '!';
 		}
 
