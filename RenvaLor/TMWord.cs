@@ -54,7 +54,7 @@ namespace RenvaLor
             get
             {
                 int res = 0;
-                if (trans.Count == 0) res += mod.Length;//для случаем словаря транскрипции, коry в строке перевода стоит скобочка
+                if (trans.Count == 0) res += mod.Length;//для случаем словаря транскрипции, когда в строке перевода стоит скобочка
                 if (GlobalParams.hide_wtrans_variants)
                 {
                     if (trans.Count > 0) res += trans[0].wrd.Length;
